@@ -1,0 +1,69 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace TALTATOR {
+public class NetworkSelectHeroEvents : MonoBehaviour {
+
+    public GameObject selectItem;
+    GameObject[] palyerPrefabs;
+
+    public GameObject selectGroupItem;
+    public GameObject selectSceneItem;
+
+	// Use this for initialization
+	void Start () {
+        // Entering this screen switches to online mode and resets the hero choice to 0.
+        TALTATOR.Util.s_offlineMode = false;
+        NetworkSave.Instance.selectHeroIndex = 0;
+
+        //get data
+        palyerPrefabs = new GameObject[6];
+        // Loads the models for the first six heroes by their config index.
+        for (int i = 0; i < 6; i++) {
+            TALTATOR.DataConf.Conf_RoleData roleData = TALTATOR.DataCenter.Conf().GetConfHeroData(i);
+            GameObject playerPrefab = Resources.Load<GameObject>("Models/Heroes/" + roleData.modelFileName);
+            palyerPrefabs[i] = playerPrefab;
+        }
+
+    }
+
+    public void DoSelectHero(GameObject source) {
+        // The button's object name must be the hero index as an integer, or the parse fails.
+        NetworkSave.Instance.selectHeroIndex = int.Parse(source.name);
+        selectItem.transform.position = source.transform.position;
+    }
+
+    public void DoSelectGroupRed(GameObject source) {
+        selectGroupItem.transform.position = source.transform.position;
+        // Red is group 0 and blue is group 1.
+        NetworkSave.Instance.selectGroup = 0;
+    }
+
+    public void DoSelectGroupBlue(GameObject source) {
+        selectGroupItem.transform.position = source.transform.position;
+        NetworkSave.Instance.selectGroup = 1;
+    }
+
+    public void DoEnter() {
+    }
+
+    public void DoOfflineMode()
+    {
+        // Offline mode makes the skills apply health and mana changes locally.
+        TALTATOR.Util.s_offlineMode = true;
+       SceneManager.LoadScene(TALTATOR.DataCenter.State().currentSceneName);
+    }
+
+    public void DoSelectTestScene(GameObject source) {
+        // The button's object name is used as the scene name to load.
+        NetworkSave.Instance.selecetSceneName = source.name;
+        selectSceneItem.transform.position = source.transform.position;
+    }
+
+    public void btBack()
+    {
+        SceneManager.LoadScene("SelectMode");
+    }
+}
+
+}

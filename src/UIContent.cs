@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Fills its own transform with copies of one template object.
+/// </summary>
+public class UIContent : MonoBehaviour
+{
+    public GameObject obj;
+
+    private List<GameObject> prefabList = new List<GameObject>();
+
+    // Use this for initialization
+    void Start()
+    {
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+
+    public void InstantiateNum(int num)
+    {
+        // The template itself counts as the first item, so num 3 adds the template plus 2 clones.
+        prefabList.Add(obj);
+        for (int i = 0; i < num - 1; i++)
+        {
+            GameObject go = Instantiate(obj, this.gameObject.transform) as GameObject;
+            prefabList.Add(go);
+        }
+    }
+
+    /// <summary>
+    /// Also destroys the template and never clears the list, so a later InstantiateNum adds
+    /// destroyed entries.
+    /// </summary>
+    public void DestoryObj()
+    {
+        foreach (GameObject go in prefabList)
+        {
+            if (go != null)
+            {
+                Destroy(go);
+            }
+        }
+    }
+
+    public int Count { get { return prefabList.Count; } }
+
+    public GameObject this[int index]
+    {
+        get { return prefabList[index]; }
+    }
+}
