@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml;
-using Defined;
+using static Defined;
 using TALTATOR;
 using System;
 

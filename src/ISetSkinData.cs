@@ -1,4 +1,3 @@
-using Altafen.Skin_List;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

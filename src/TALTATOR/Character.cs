@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DataConf;
+using static DataConf;
 using TALTATOR;
-using JsonSave;
 using Spine.Unity;
-using TALTATOR.Network;
 using System.Linq;
 using System;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using DataConf;
+using static DataConf;
 using TALTATOR;
 
 namespace TALTATOR

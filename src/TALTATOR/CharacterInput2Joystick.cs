@@ -1,5 +1,5 @@
 using UnityEngine;
-using Defined;
+using static Defined;
 
 namespace TALTATOR {
     /// <summary>

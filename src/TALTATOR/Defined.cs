@@ -1,4 +1,3 @@
-using TALTATOR.UI;
 using System.Collections.Generic;
 using UnityEngine;
 

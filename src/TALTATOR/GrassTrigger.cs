@@ -1,6 +1,5 @@
 namespace TALTATOR
 {
-    using PD;
     using UnityEngine;
 
     /// <summary>

@@ -1,4 +1,3 @@
-using PD;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using TeamUtility.IO;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TALTATOR.Defined;
+using static Defined;
 
 namespace TALTATOR{
 /// <summary>

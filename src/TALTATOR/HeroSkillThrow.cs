@@ -1,5 +1,5 @@
 using UnityEngine;
-using TALTATOR.Defined;
+using static Defined;
 
 namespace TALTATOR{
 /// <summary>

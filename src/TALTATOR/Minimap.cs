@@ -1,4 +1,3 @@
-using PD;
 using UnityEngine;
 
 namespace TALTATOR

@@ -20,7 +20,7 @@ public class NetworkSelectHeroEvents : MonoBehaviour {
         palyerPrefabs = new GameObject[6];
         // Loads the models for the first six heroes by their config index.
         for (int i = 0; i < 6; i++) {
-            TALTATOR.DataConf.Conf_RoleData roleData = TALTATOR.DataCenter.Conf().GetConfHeroData(i);
+            DataConf.Conf_RoleData roleData = TALTATOR.DataCenter.Conf().GetConfHeroData(i);
             GameObject playerPrefab = Resources.Load<GameObject>("Models/Heroes/" + roleData.modelFileName);
             palyerPrefabs[i] = playerPrefab;
         }

@@ -1,4 +1,3 @@
-using FTLib;
 using UnityEngine;
 
 namespace TALTATOR

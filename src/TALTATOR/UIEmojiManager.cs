@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.Remoting.Messaging;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;

@@ -1,7 +1,6 @@
 namespace TALTATOR
 {
 	using UnityEngine;
-	using ExitGames.Client.Photon;
 
 	/// <summary>
 	/// Requests the end-of-match statistics and, on reply, routes the local client to the win or

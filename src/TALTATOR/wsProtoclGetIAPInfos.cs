@@ -1,7 +1,6 @@
 namespace TALTATOR
 {
 	using UnityEngine;
-	using ExitGames.Client.Photon;
 
 
 	/// <summary>

@@ -2,7 +2,6 @@ namespace TALTATOR
 {
 	using UnityEngine;
 	using System.Collections.Generic;
-	using ExitGames.Client.Photon;
 	using TALTATOR;
 
 	/// <summary>

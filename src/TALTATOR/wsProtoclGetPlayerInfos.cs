@@ -1,7 +1,6 @@
 namespace TALTATOR
 {
 	using UnityEngine;
-	using ExitGames.Client.Photon;
 
 	/// <summary>
 	/// Refreshes currency, ad cooldown and daily gold and chicken limits from the server.

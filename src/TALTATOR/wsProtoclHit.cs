@@ -1,7 +1,6 @@
 namespace TALTATOR
 {
 	using UnityEngine;
-	using ExitGames.Client.Photon;
 
 	/// <summary>
 	/// Sends a hit and applies the server's resulting health and shield to the target.

@@ -1,7 +1,6 @@
 namespace TALTATOR
 {
 	using UnityEngine;
-	using ExitGames.Client.Photon;
 
 	/// <summary>
 	/// Joins the lobby under the device name and adds the joining player to the lobby list.

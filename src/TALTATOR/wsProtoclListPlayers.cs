@@ -1,7 +1,6 @@
 namespace TALTATOR
 {
 	using UnityEngine;
-	using ExitGames.Client.Photon;
 
 	/// <summary>
 	/// Lists lobby players, stores capacity and minimum count, then switches from main menu to

@@ -1,7 +1,6 @@
 namespace TALTATOR
 {
 	using UnityEngine;
-	using ExitGames.Client.Photon;
 
 	//断线重连
 	public class wsProtoclReconnection : wsProtoclBase

@@ -1,7 +1,6 @@
 namespace TALTATOR
 {
 	using UnityEngine;
-	using ExitGames.Client.Photon;
 
 	//毒圈刷新时间不同步时候的处理
 	public class wsProtoclSpread : wsProtoclBase

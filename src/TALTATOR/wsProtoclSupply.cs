@@ -1,7 +1,6 @@
 namespace TALTATOR
 {
 	using UnityEngine;
-	using ExitGames.Client.Photon;
 
 	//生成道具
 	public class wsProtoclSupply : wsProtoclBase

@@ -1,7 +1,6 @@
 namespace TALTATOR
 {
 	using UnityEngine;
-	using ExitGames.Client.Photon;
 
 	//表示客户端状态改变为“游戏”可以让服务器检测玩家状态
 	public class wsProtoclTellServerToBattleStart : wsProtoclBase

@@ -1,7 +1,6 @@
 namespace TALTATOR
 {
 	using UnityEngine;
-	using ExitGames.Client.Photon;
 
 	//表示玩家刷新成功，可以进入倒计时状态
 	public class wsProtoclTellServerToEnterGame : wsProtoclBase

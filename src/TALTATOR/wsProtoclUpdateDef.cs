@@ -1,7 +1,6 @@
 namespace TALTATOR
 {
 	using UnityEngine;
-	using ExitGames.Client.Photon;
 
 	//刷新Def
 	public class wsProtoclUpdateDef : wsProtoclBase

@@ -1,0 +1,80 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace TALTATOR
+{
+	/// <summary>
+	/// The game's data in one place: the configs read from Resources (Conf), what this run knows of the
+	/// match and the server (State) and the player's own data (Save).
+	/// </summary>
+	public static class DataCenter
+	{
+		private static DataConf m_conf;
+		private static DataState m_state;
+		private static DataSave m_save;
+
+		public static DataConf Conf()
+		{
+			if (m_conf == null)
+			{
+				m_conf = new DataConf();
+			}
+			return m_conf;
+		}
+
+		public static DataState State()
+		{
+			if (m_state == null)
+			{
+				m_state = new DataState();
+			}
+			return m_state;
+		}
+
+		public static DataSave Save()
+		{
+			if (m_save == null)
+			{
+				m_save = new DataSave();
+			}
+			return m_save;
+		}
+
+		/// <summary>Forgets State and Save, as a new run of the game starts with none.</summary>
+		public static void Reset()
+		{
+			m_state = null;
+			m_save = null;
+		}
+	}
+
+	/// <summary>What this run knows of the server, the lobby and the match.</summary>
+	public partial class DataState
+	{
+		public string currentSceneName = "";
+		public int selectHeroIndex;
+	}
+
+	/// <summary>The player's own data.</summary>
+	public partial class DataSave
+	{
+		public string uid = "";
+		public string userName = "";
+
+		public string GetDeviceId()
+		{
+			return SystemInfo.deviceUniqueIdentifier;
+		}
+
+		public string GetDeviceName()
+		{
+			return SystemInfo.deviceName;
+		}
+
+		/// <summary>The uuid the server gave at login, or the device id before it.</summary>
+		public string GetUUID()
+		{
+			return string.IsNullOrEmpty(uid) ? GetDeviceId() : uid;
+		}
+	}
+}
