@@ -7,20 +7,10 @@ namespace TALTATOR
 	/// The game's data in one place: the configs read from Resources (Conf), what this run knows of the
 	/// match and the server (State) and the player's own data (Save).
 	/// </summary>
-	public static class DataCenter
+	public static partial class DataCenter
 	{
-		private static DataConf m_conf;
 		private static DataState m_state;
 		private static DataSave m_save;
-
-		public static DataConf Conf()
-		{
-			if (m_conf == null)
-			{
-				m_conf = new DataConf();
-			}
-			return m_conf;
-		}
 
 		public static DataState State()
 		{
