@@ -29,7 +29,6 @@ namespace Host
             if (m_options.language != null) Application.systemLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), m_options.language, true);
             RegisterAll();
             Engine.StartScene(m_options.scene);
-            Engine.RunFrames(1);
         }
 
         public static void RegisterAll()

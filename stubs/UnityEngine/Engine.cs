@@ -41,6 +41,7 @@ namespace UnityEngine
         /// <summary>Forgets every object and queued work, as a new process would start.</summary>
         public static void Reset()
         {
+            foreach (GameObject root in s_roots.ToArray()) DestroyNow(root);
             s_roots.Clear(); s_pendingStart.Clear(); s_destroyQueue.Clear(); s_destroyLater.Clear();
             s_coroutines.Clear(); s_invokes.Clear(); s_prefabs.Clear(); Exceptions.Clear();
             s_pendingScene = null; s_pendingOp = null; s_activeScene = "";
@@ -403,7 +404,7 @@ namespace UnityEngine
                 {
                     bool engine = t.Assembly == s_engineAssembly;
                     bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField), true);
-                    if (!engine && (!serialized || f.IsNotSerialized || f.IsInitOnly)) continue;
+                    if (!engine && (!serialized || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly)) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
             }

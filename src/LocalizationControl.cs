@@ -1,0 +1,36 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Puts the localized text of a key on the Text of its object. Setting key alone only stores it;
+/// SetText shows it.
+/// </summary>
+public class LocalizationControl : MonoBehaviour
+{
+	public string key;
+
+	/// <summary>Shows the stored key.</summary>
+	public void SetText()
+	{
+		LocalizationText.SetText(GetComponent<Text>(), key);
+	}
+
+	public void SetText(string key)
+	{
+		this.key = key;
+		SetText();
+	}
+
+	/// <summary>Shows the text of key formatted with args.</summary>
+	public void SetText(string key, params object[] args)
+	{
+		this.key = key;
+		LocalizationText.SetText(GetComponent<Text>(), key, args);
+	}
+
+	/// <summary>Shows the stored key formatted with args.</summary>
+	public void SetText(string[] args)
+	{
+		LocalizationText.SetText(GetComponent<Text>(), key, args);
+	}
+}

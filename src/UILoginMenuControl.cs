@@ -1,0 +1,4 @@
+/// <summary>The login menu's panel.</summary>
+public class UILoginMenuControl : UIPanelControl
+{
+}
