@@ -21,5 +21,25 @@ namespace Game.Tests
             Assert.Equal("NextForTest", run.Do("scene"));
             Assert.NotNull(Run.Find("Marker"));
         }
+    
+        [Theory]
+        [InlineData("Chinese", "版本 1.0")]
+        [InlineData("English", "Version 1.0")]
+        public void TextsComeFromTheSystemLanguagesTable(string language, string version)
+        {
+            Engine.RegisterScene("VersionForTest", () => Host.Build.Add<VersionSet>(Host.Build.Label("Version", null).gameObject, v => v.verKey = "ui_version_0001"));
+            var run = new Run("--scene", "VersionForTest", "--version", "1.0", "--language", language);
+            run.Do("frames 1");
+            Assert.Equal(version, Run.Get<Text>("Version").text);
+        }
+
+        [Fact]
+        public void AMissingKeyShowsTheKeyAndGetTextGivesEmpty()
+        {
+            new Run("--scene", "GameLoading");
+            Assert.Equal("no_such_key", LocalizationT.Instance.Get("no_such_key").Text);
+            Assert.Equal("", LocalizationT.Instance.GetText("no_such_key"));
+            Assert.Equal("Not enough gold.", StringFormat.LocalizationStringFormat("error_101").Text);
+        }
     }
 }

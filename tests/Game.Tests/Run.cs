@@ -1,3 +1,4 @@
+using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -15,6 +16,9 @@ namespace Game.Tests
         public Run(params string[] args)
         {
             Debug.echo = false;
+            // A new run starts as a new process would: no data, no language tables loaded.
+            TALTATOR.DataCenter.Reset();
+            typeof(LocalizationT).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             game = new Host.Game(Options.Parse(args));
             game.Start();
         }
