@@ -85,6 +85,7 @@ public class DataConf {
 	private void LoadConf()
 	{
 		loadHeroConfig();
+		loadSkillConfig();
 		loadAnimationConfig();
 		loadBuffsData();
 		LoadEffectDataFromDisk();
@@ -247,6 +248,13 @@ public class DataConf {
 				confHero.activeSkills = new int[0];
 			} 
 			confHero.passiveSkill = int.Parse(XE1.GetAttribute ("passiveSkill"));
+			confHero.uniqueSkill = int.Parse(XE1.GetAttribute ("uniqueSkill"));
+			confHero.mp = int.Parse(XE1.GetAttribute("mp"));
+			confHero.mpRes = float.Parse(XE1.GetAttribute("mpRes"));
+			confHero.critPro = int.Parse(XE1.GetAttribute("critPro"));
+			confHero.critAtk = float.Parse(XE1.GetAttribute("critAtk"));
+			confHero.defPHY = float.Parse(XE1.GetAttribute("defPHY"));
+			confHero.defSpell = float.Parse(XE1.GetAttribute("defSpell"));
 			temp = int.Parse(XE1.GetAttribute("bulletType"));
 			// -1 in the file maps to BulletType.None instead of being cast straight to the enum.
 			if (temp == -1)

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Shared battle constants and type lists; several enums below hold explicit values, so reordering
 /// or inserting members shifts every implicit value that follows.
 /// </summary>
-public class Defined {
+public partial class Defined {
 
     /// <summary>
     /// 动画方向
@@ -171,7 +171,8 @@ public class Defined {
     /// </summary>
     public enum LockTargetType {
         Rect,       //矩形范围
-        Sector      //扇形范围
+        Sector,     //扇形范围
+        None        //no target locked
     };
 
     /// <summary>
@@ -179,7 +180,8 @@ public class Defined {
     /// </summary>
     public enum Natrue {
         PHY,    //物理攻击
-        Spell   //法术攻击
+        Spell,  //法术攻击
+        Melee = PHY
     };
 
     /// <summary>
@@ -323,7 +325,8 @@ public class Defined {
         CommonFiring,
         Snipe,
         AreaFiring,
-        SectorFiring
+        SectorFiring,
+        MeleeAttack = Melee
     };
     public enum WeaponType {
         /// <summary>
@@ -361,7 +364,8 @@ public class Defined {
         TargetArea,
         DrectionRect,
         DrectionSector,
-        MateSingle
+        MateSingle,
+        None = -1   //no skill aimed
     }
 
     public enum ItemType {
@@ -400,7 +404,20 @@ public class Defined {
         HunDouLuo,
         NuNiaoPao,
         EnergyAbsorption,
-        None = 208
+        None = 208,
+
+        // Ranges the code tests: every weapon is at or above RangedWeaponStart; the melee weapons
+        // are WoodStick..Sword and CanJiaoJi..GuangJian; Item3 is the first weapon, whose talk
+        // lines (DialogType.Damage3 on) run parallel to the weapons; no item kind is an extra item
+        // (NewbieItem..Skill_Attack).
+        RangedWeaponStart = WoodStick,
+        MeleeWeaponStart = WoodStick,
+        MeleeWeaponEnd = Sword,
+        DLCMeleeWeaponStart = CanJiaoJi,
+        DLCMeleeWeaponEnd = GuangJian,
+        Item3 = WoodStick,
+        NewbieItem = None,
+        Skill_Attack = None
     }
 
     public enum BulletType {
@@ -439,7 +456,8 @@ public class Defined {
         WeaponGrenadeLauncher,
         WeaponEnergyAbsorption,
         PlayerCount8,
-        PlayerCount3
+        PlayerCount3,
+        Damage3 = WeaponWoodStick
     }
 
     public enum DialogFrameType
@@ -481,8 +499,34 @@ public class Defined {
         OBJECT_TYPE_BULLET,
         OBJECT_TYPE_ACTIVEOBJ,
         OBJECT_TYPE_PET,
-        OBJECT_TYPE_ROPE
+        OBJECT_TYPE_ROPE,
+        OBJECT_TYPE_HERO = OBJECT_TYPE_PLAYER,
+        OBJECT_TYPE_LOCAL_PLAYER = OBJECT_TYPE_PLAYER,
+        OBJECT_TYPE_DYNAMIC = OBJECT_TYPE_PLAYER
     };
+
+    /// <summary>
+    /// Other names of OBJECT_TYPE members that callers use.
+    /// </summary>
+    public static class ObjectType {
+        public const OBJECT_TYPE Character = OBJECT_TYPE.OBJECT_TYPE_PLAYER;
+        public const OBJECT_TYPE PLAYER = OBJECT_TYPE.OBJECT_TYPE_PLAYER;
+        public const OBJECT_TYPE Player = OBJECT_TYPE.OBJECT_TYPE_PLAYER;
+    }
+
+    /// <summary>
+    /// The physics layers of the two sides (GameLayer.Player and GameLayer.Enemy).
+    /// </summary>
+    public enum ZoneLayerType {
+        Com = GameLayer.Player,
+        Sec = GameLayer.Enemy
+    };
+    public enum LAYER {
+        PLAYER = GameLayer.Player
+    };
+    public static class LayerName {
+        public const string Entity = "EnemyInputCollider";
+    }
 
     /// <summary>
     /// 击退击飞特效类型
@@ -498,8 +542,10 @@ public class Defined {
 
     public enum EffectSourceType {
         Unity3d = 0,
-        Spine
+        Spine,
+        SPINE = Spine
     };
+    public const EffectSourceType EFFECT_SOURCE_TYPE_PARTCLE = EffectSourceType.Unity3d;
 
     public enum EFFECT_TYPE {
         /// <summary>

@@ -39,6 +39,7 @@ public class GameBattle : MonoBehaviour
 
     #region 关卡
     private State m_gameState;						//闯关状态
+    public bool isWin { get { return m_gameState == State.Win; } }	//是否胜利
     private bool m_bPause;								//是否暂停
     private static GameBattle m_instance = null;			//单例
     #endregion
@@ -55,6 +56,7 @@ public class GameBattle : MonoBehaviour
     #region 敌人
     public static int s_enemyCount = 0;                     //当前敌人数量
     public static int s_enemyLimitCount = 0;                //限制敌人数量
+    public static float s_nextBattleDistance = 10.0f;       //下一场战斗的距离
     #endregion
 
     #region 剧情

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Two-state toggle: select 0 highlights the first image and text, any other value the second.
 /// </summary>
-public class UIButtonChoice : MonoBehaviour
+public partial class UIButtonChoice : MonoBehaviour
 {
     public GameObject image1;
     public GameObject text1;

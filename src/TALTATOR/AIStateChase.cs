@@ -143,7 +143,7 @@ namespace TALTATOR {
             if (Util.s_zAxis) {
                 m_character.GetTransform().Translate(diff.normalized * m_character.MoveSpeed * deltaTime);
             } else {
-                Vector3 dir = m_character.clique == Defined.GroupType.Team1 ? Vector3.right : Vector3.left;
+                Vector3 dir = m_character.groupType == Defined.GroupType.Team1 ? Vector3.right : Vector3.left;
                 m_character.GetTransform().Translate(dir * m_character.MoveSpeed * deltaTime);
             }
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using ActionReport = TALTATOR.HitResultInfo;
 
 namespace TALTATOR
 {
@@ -16,6 +17,8 @@ namespace TALTATOR
             Bezier,                                           // 贝塞尔曲线
             Tracking,                                         // 追踪
             Homming,                                          // 巡航
+            None = LINE,
+            Line = LINE,
         }
 
         public enum BULLET_DAMAGE_TYPE

@@ -13,7 +13,7 @@ namespace TALTATOR
 	/// table, the bullet pool, the held items and the target queries. Hit, heal and HP changes are
 	/// applied locally only when Util.s_offlineMode is set; otherwise they are sent as requests.
 	/// </summary>
-	public class Character : OMH2ActiveObject {
+	public partial class Character : OMH2ActiveObject {
 
 		public float defPHY { get; set; }  //物防
 		public float defSpell{ get; set; } //魔防

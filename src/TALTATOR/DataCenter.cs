@@ -41,8 +41,7 @@ namespace TALTATOR
 	/// <summary>What this run knows of the server, the lobby and the match.</summary>
 	public partial class DataState
 	{
-		public string currentSceneName = "";
-		public int selectHeroIndex;
+		// currentSceneName and selectHeroIndex: DataCenter.Battle.cs (one value with NetworkSave's).
 	}
 
 	/// <summary>The player's own data.</summary>

@@ -43,6 +43,8 @@ namespace TALTATOR
 
         public bool isShoot;       //是否是射击类的攻击
         public int hitEffectType;  //击中特效
+        public Vector3 hitPoint;        //击中位置
+        public Vector3 repelDirection;  //击退方向
 
         /// <summary>
         /// buffs and killerId stay null and the enum fields keep their default values until a
@@ -93,6 +95,8 @@ namespace TALTATOR
             this.critAtk = hitInfo.critAtk;
             this.finalAtk = hitInfo.finalAtk;
             this.isShoot = hitInfo.isShoot;
+            this.hitPoint = hitInfo.hitPoint;
+            this.repelDirection = hitInfo.repelDirection;
         }
 
         public void Copy(HitInfo hitInfo)
@@ -118,6 +122,8 @@ namespace TALTATOR
             this.critAtk = hitInfo.critAtk;
             this.finalAtk = hitInfo.finalAtk;
             this.isShoot = hitInfo.isShoot;
+            this.hitPoint = hitInfo.hitPoint;
+            this.repelDirection = hitInfo.repelDirection;
         }
     }
     //攻击结果信息

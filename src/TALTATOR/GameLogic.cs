@@ -31,6 +31,8 @@ namespace TALTATOR
             LookAtPosition, //看向某个视点
             MoveToTarget,   //移动到目标
             MoveToPosition, //移动到某个视点
+            Default = LookAtTarget,
+            Idle = LookAtTarget,
         };
 
         //战斗状态

@@ -190,7 +190,7 @@ namespace TALTATOR
             };
         }
 
-        public void SetSafeArea(float range, Vector3 center, int nextRange, Vector3 nextCenter)
+        public void SetSafeArea(float range, Vector3 center, float nextRange, Vector3 nextCenter)
         {
             // The range is a radius, so the rect side is twice it. Range 10 with ratio 0.5 gives a
             // 10x10 rect.

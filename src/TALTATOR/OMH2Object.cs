@@ -17,6 +17,7 @@ namespace TALTATOR
         protected int m_gameLayer;
 
         public Defined.OBJECT_TYPE objectType { get; set; }
+        public static class ObjectType { public const Defined.OBJECT_TYPE Role = Defined.OBJECT_TYPE.OBJECT_TYPE_PLAYER; } // the squad battle's name of a hero
 
         public string name { get; set; }
 

@@ -6,7 +6,7 @@ namespace TALTATOR
     /// <summary>
     /// Player
     /// </summary>	
-    public class Player : Character
+    public partial class Player : Character
     {
         /// <summary>
         /// 角色类型

@@ -19,7 +19,7 @@ namespace TALTATOR {
             m_trackIndex = trackIndex;
         }
         //===========骨骼动画=========
-        public bool AnimationPlay(string animName, bool loop, bool cut = false, float checkPlayTime = -1) {
+        public bool AnimationPlay(string animName, bool loop = false, bool cut = false, float checkPlayTime = -1) {
             if (string.IsNullOrEmpty(animName)) {
                 return false;
             }

@@ -33,6 +33,7 @@ namespace TALTATOR
         private SphereCollider m_colliderInput;
         private List<int> inTriggers;
         public int aliveMemberCount;
+        public Vector3[] SquadSite { get; set; }
         public int inGuardMemberCount;
         public float moveDistnce;
         private float m_moveDistnceSection;
@@ -461,6 +462,21 @@ namespace TALTATOR
         
         public void BoundTeamPoint(Character chracter)
         {
+        }
+
+        /// <summary>
+        /// True while a boss is on the field, so the squad holds there instead of walking on.
+        /// </summary>
+        public bool CheckBossShow(float step)
+        {
+            foreach (OMH2ActiveObject enemy in GameBattle.Instance.GetEnemyList())
+            {
+                if (enemy is Enemy && ((Enemy)enemy).isBoss && enemy.Alive() && enemy.isVisible)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         public enum SquadControllerStateType

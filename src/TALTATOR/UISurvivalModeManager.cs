@@ -310,7 +310,7 @@ namespace TALTATOR
             iconItemPickup[1].SetActive(enable);
         }
 
-        public void SetShootPickupShow( bool enable, Sprite sprite,int value,int maxValue)
+        public void SetShootPickupShow( bool enable, Sprite sprite,int value = 0,int maxValue = 0)
         {
             // When disabling, the sprite and text are left as they were; they are refreshed the
             // next time the prompt is shown.
@@ -322,7 +322,7 @@ namespace TALTATOR
             }
         }
 
-        public void SetMeleePickupShow(bool enable, Sprite sprite, int value, int maxValue)
+        public void SetMeleePickupShow(bool enable, Sprite sprite, int value = 0, int maxValue = 0)
         {
             meleePickup.SetActive(enable);
             if (enable)

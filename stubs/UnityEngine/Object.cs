@@ -38,6 +38,7 @@ namespace UnityEngine
             if (t > 0f) Engine.DestroyLater(obj, t); else Engine.QueueDestroy(obj);
         }
         public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
+        public static void DestroyObject(Object obj) { Destroy(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;

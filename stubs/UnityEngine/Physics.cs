@@ -32,7 +32,7 @@ namespace UnityEngine
     }
 
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-    public enum RigidbodyConstraints { None = 0, FreezePositionY = 4, FreezeRotation = 112, FreezeAll = 126 }
+    public enum RigidbodyConstraints { None = 0, FreezePositionY = 4, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112, FreezeAll = 126 }
     public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
 
     public class Rigidbody : Component
@@ -134,6 +134,7 @@ namespace UnityEngine
         public Rigidbody2D attachedRigidbody { get { return gameObject.GetComponentInParent<Rigidbody2D>(); } }
         internal Vector3 WorldCenter { get { return transform.TransformPoint(offset); } }
         internal virtual Vector2 HalfSize { get { return Vector2.zero; } }
+        public Bounds bounds { get { return new Bounds(WorldCenter, new Vector3(HalfSize.x * 2, HalfSize.y * 2, 0)); } }
         internal virtual float Radius { get { return -1f; } }
     }
     public class CircleCollider2D : Collider2D

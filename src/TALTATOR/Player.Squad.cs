@@ -1,0 +1,27 @@
+namespace TALTATOR
+{
+    /// <summary>The squad battle's side of a hero: the states it walks, fights and falls through as a squad member.</summary>
+    public partial class Player
+    {
+        /// <summary>
+        /// Guard (the default: keep to the formation slot), SquadReturn, Chase, Attack, Hurt and Death.
+        /// </summary>
+        void InitSquadAIStates()
+        {
+            AIStateSquadGuard guard = new AIStateSquadGuard(this, "SquadGuard");
+            AIStateSquadReturn squadReturn = new AIStateSquadReturn(this, "SquadReturn");
+            AIStateChase chase = new AIStateChase(this, "Chase");
+            AIStateAttack attack = new AIStateAttack(this, "Attack");
+            AIStateHurt hurt = new AIStateHurt(this, "Hurt");
+            hurt.enterOnly = true;
+            AIStateDeath death = new AIStateDeath(this, "Death");
+            AddAIState(guard.name, guard);
+            AddAIState(squadReturn.name, squadReturn);
+            AddAIState(chase.name, chase);
+            AddAIState(attack.name, attack);
+            AddAIState(hurt.name, hurt);
+            AddAIState(death.name, death);
+            SetDefaultAIState(guard);
+        }
+    }
+}

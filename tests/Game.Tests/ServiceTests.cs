@@ -1,0 +1,185 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using Syrolor;
+using Syrolor.IAP;
+using SyrolorGame.JSON;
+using UnityEngine;
+using WebSocketSharp.Server;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Share (J30), accounts (J31), WeChat (J32), the developer tools (J33), and the rules they rest on.</summary>
+	public class ServiceTests : IDisposable
+	{
+		readonly Run run;
+		HttpServer http;
+		GameServer.Server server;
+
+		public ServiceTests()
+		{
+			// A new run starts as a new process would: no account or WeChat manager yet.
+			foreach (Type t in new[] { typeof(SyrolorAccountManager), typeof(WeChatManager) })
+				t.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+			run = new Run("--scene", "ShareTest");
+		}
+
+		public void Dispose() { if (http != null) http.Stop(); }
+
+		/// <summary>The server stand-in's account service on a free loopback port, and the game's setting pointed at it.</summary>
+		GameServer.AccountService StartAccounts()
+		{
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			server = new GameServer.Server();
+			http = new HttpServer(IPAddress.Loopback, port);
+			http.OnPost += (s, e) => server.account.TryAnswer(e);
+			http.Start();
+			TAConfig.Instance.server_account_url = "http://127.0.0.1:" + port + GameServer.AccountService.Path;
+			return server.account;
+		}
+
+		static string Wait(Func<string> answer)
+		{
+			for (int i = 0; i < 100 && answer() == null; i++) Engine.RunFrames(1);
+			Assert.NotNull(answer());
+			return answer();
+		}
+
+		[Fact]
+		public void J30_ShareSendsTheUrlAndTheWrittenCapture()
+		{
+			SyrolorSDK.NativeShare.shared.Clear();
+			run.Do("click ShareURL");
+			Assert.StartsWith("url Share To: http://", SyrolorSDK.NativeShare.shared[0]);
+
+			string path = Application.persistentDataPath + "/screenshot.png";
+			run.Do("click ShareCapture", "frames 2");
+			Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(path)[..4]);
+			Assert.Equal("image Share Image test " + path, SyrolorSDK.NativeShare.shared[1]);
+		}
+
+		[Fact]
+		public void J31_GuestLoginGetsATidAndItsShortIdAndToken()
+		{
+			StartAccounts();
+			SyrolorAccountManager accounts = SyrolorAccountManager.GetInstance();
+			string login = null, shortId = null, init = null;
+			bool? valid = null;
+			accounts.OnInit += s => init = s;
+			accounts.OnLogin += s => login = s;
+			accounts.OnShortTID += s => shortId = s;
+			accounts.OnCheckTID += v => valid = v;
+
+			accounts.Init(SyrolorAccountManager.PLATFORM.GUEST);
+			accounts.Login(SyrolorAccountManager.PLATFORM.GUEST, "device-j31");
+			JSONObject json = JSONObject.Parse(Wait(() => login));
+			Assert.Equal("", json.GetString("error"));
+			Assert.Equal(accounts.TID, json.GetString("tid"));
+			Assert.Equal(32, accounts.TID.Length);
+
+			accounts.GetShortTID(accounts.TID);
+			Assert.True(JSONObject.Parse(Wait(() => shortId)).GetString("intId").Length > 0);
+			accounts.CheckTID(accounts.TID, accounts.TOKEN);
+			Wait(() => valid?.ToString());
+			Assert.True(valid);
+
+			login = null;
+			accounts.Init(SyrolorAccountManager.PLATFORM.FACEBOOK);
+			accounts.Login(SyrolorAccountManager.PLATFORM.FACEBOOK);
+			Assert.Equal("login error", JSONObject.Parse(login).GetString("error"));
+		}
+
+		[Fact]
+		public void J32_WeChatInitsOnTheNextFrameAndPassesTheLoginOn()
+		{
+			WeChatManager wechat = WeChatManager.GetInstance();
+			string init = null, login = null;
+			WeChatManager.OnInitCallback onInit = s => init = s;
+			WeChatManager.OnLoginCallback onLogin = s => login = s;
+			wechat.OnInit += onInit;
+			wechat.OnLogin += onLogin;
+			wechat.Init(true);
+			Assert.Null(init);
+			Assert.Equal("weixin init", Wait(() => init));
+
+			wechat.Login();
+			Assert.Contains("WeChatManager Login", Debug.log);
+			UnityEngine.Object.FindObjectOfType<WeChatCallback>().LoginCallback("code-1");
+			Assert.Equal("code-1", login);
+			wechat.OnInit -= onInit;
+			wechat.OnLogin -= onLogin;
+		}
+
+		[Fact]
+		public void J33_F10CapturesAndF11SavesAndTheFrameRateIsSet()
+		{
+			Assert.Equal(30, Application.targetFrameRate);
+			string file = "x:\\TestMovie\\xxx0.png";
+			File.Delete(file);
+			run.Do("key F10", "key F11");
+			Assert.Contains("Saved", Debug.log);
+			Assert.True(new FileInfo(file).Length > 0);
+			File.Delete(file);
+		}
+
+		[Fact]
+		public void XxteaRoundTripsAndAWrongKeyDoesNotGiveTheText()
+		{
+			string text = "{\"msgType\":6003,\"platform\":\"guest\",\"name\":\"玩家\"}";
+			byte[] data = XXTEA.Encrypt(text, "k1");
+			Assert.Equal(text, XXTEA.Decrypt(data, "k1"));
+			Assert.NotEqual(text, XXTEA.Decrypt(data, "k2"));
+			Assert.Equal("", XXTEA.Decrypt(new byte[0], "k1"));
+		}
+
+		[Fact]
+		public void IapSecurityZipRoundTrips()
+		{
+			string receipt = "{\"orderId\":\"A-1\",\"product\":\"gold_1000\"}";
+			Assert.Equal(receipt, IAPSecurity.UnZip(IAPSecurity.Zip(receipt)));
+		}
+
+		[Fact]
+		public void AccountCallbacksReportTheServiceErrors()
+		{
+			GameServer.AccountService service = StartAccounts();
+			SyrolorAccountManager accounts = SyrolorAccountManager.GetInstance();
+			string login = null, bind = null, shortId = null;
+			accounts.OnInit += s => { };
+			accounts.OnLogin += s => login = s;
+			accounts.OnBind += s => bind = s;
+			accounts.OnShortTID += s => shortId = s;
+
+			// 106 and 107: no such email, wrong password.
+			service.emails["a@b.c"] = "pw";
+			accounts.Init(SyrolorAccountManager.PLATFORM.EMAIL);
+			accounts.Login(SyrolorAccountManager.PLATFORM.EMAIL, "x@b.c", "pw", "1");
+			Assert.Equal("email帐号错误", JSONObject.Parse(Wait(() => login)).GetString("error"));
+			login = null;
+			accounts.Login(SyrolorAccountManager.PLATFORM.EMAIL, "a@b.c", "bad", "1");
+			Assert.Equal("email密码错误", JSONObject.Parse(Wait(() => login)).GetString("error"));
+
+			// 104: binding a guest id that already has its own tid.
+			accounts.Init(SyrolorAccountManager.PLATFORM.GUEST);
+			login = null;
+			accounts.Login(SyrolorAccountManager.PLATFORM.GUEST, "device-b");
+			Wait(() => login);
+			login = null;
+			accounts.Login(SyrolorAccountManager.PLATFORM.GUEST, "device-a");
+			Wait(() => login);
+			accounts.Bind(SyrolorAccountManager.PLATFORM.GUEST, "device-b");
+			JSONObject answer = JSONObject.Parse(Wait(() => bind));
+			Assert.Equal(104, answer.GetNumber("errorcode"));
+
+			// 105: no such tid.
+			accounts.GetShortTID("none");
+			Assert.Equal("id不存在", JSONObject.Parse(Wait(() => shortId)).GetString("error"));
+		}
+	}
+}
