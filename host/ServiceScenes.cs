@@ -41,7 +41,7 @@ namespace Host
 
         static void BuildShareTest()
         {
-            GameObject cam = Obj("Main Camera", null, typeof(Camera), typeof(CameraRender));
+            GameObject cam = Obj("Main Camera", null, typeof(Camera));
             cam.tag = "MainCamera";
             cam.AddComponent<SaveTex>();
             Add<SetFPS>(cam, s => s.FPS = 30);
@@ -50,16 +50,6 @@ namespace Host
             ShareTest share = canvas.gameObject.AddComponent<ShareTest>();
             Button(nameof(ShareTest.ShareURL), canvas, "Share URL").onClick.AddListener(share.ShareURL);
             Button(nameof(ShareTest.ShareCapture), canvas, "Share Capture").onClick.AddListener(share.ShareCapture);
-        }
-
-        /// <summary>The camera's render, which this headless engine does not do: after the frame's updates it sends OnPostRender to the camera object's scripts.</summary>
-        public class CameraRender : MonoBehaviour
-        {
-            void LateUpdate()
-            {
-                foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
-                    if (mb != this && mb.isActiveAndEnabled) Engine.Send(mb, "OnPostRender");
-            }
         }
     }
 }

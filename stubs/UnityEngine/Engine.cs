@@ -65,6 +65,8 @@ namespace UnityEngine
             StepCoroutines(false);
             StepInvokes();
             Broadcast("LateUpdate");
+            foreach (Camera camera in Object.FindObjectsOfType<Camera>())
+                foreach (MonoBehaviour mb in camera.GetComponents<MonoBehaviour>()) if (mb.m_started && mb.isActiveAndEnabled) Send(mb, "OnPostRender");
             StepCoroutines(true);
             Input.EndFrame();
             EndOfFrame();
