@@ -95,6 +95,7 @@ public class DataConf {
 		loadAvatarConfig();
 		LoadEmojisData();
 		LoadDialogsData();
+		loadTestConfig();
 	}
 
 	//*******************************************************************
@@ -927,11 +928,11 @@ public class DataConf {
 	
 	public WeaponData GetWeaponData(int index)
 	{
-		// Equipped-weapon numbers 100..109 map to slots 0..9. Secondary-weapon numbers 200..206
-		// map to slots 10..16, so 203 reads slot 13. Other values are used as a direct slot.
+		// Equipped-weapon numbers 100..109 map to slots 0..9. Secondary-weapon numbers 200..207
+		// map to slots 10..17, so 203 reads slot 13. Other values are used as a direct slot.
 		if (index >= 100 && index <= 109) {	//装备武器编号
 			index -= 100;
-		}else if(index >= 200 && index <= 206)	//副武器编号
+		}else if(index >= 200 && index <= 207)	//副武器编号
 		{
 			index = 10 + (index - 200);
 		}else if (index < 0 || index >= m_weaponsData.Count) {

@@ -407,11 +407,11 @@ namespace TALTATOR
 
 			effectPlayManager = new EffectPlayManager(this);
 			audioManager = new AudioManager(GetGameObject());
-			// The weapon manager, view list and two item slots exist only in survival mode. Item
-			// and weapon calls need that mode.
+			// The view list and two item slots exist only in survival mode. Item calls need that
+			// mode; the weapon manager (fists when it holds no weapon) serves every mode's states.
+			m_weaponManager = new WeaponManager(this);
 			if(DataCenter.State().customConfig.gameMode == Defined.GameMode.Survival)
 			{
-				m_weaponManager = new WeaponManager(this);
 				m_viewList = new List<string>();
 				currentItem = new GameItem[2];
 				currentSelectItem = -1;

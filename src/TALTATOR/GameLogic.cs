@@ -341,6 +341,7 @@ namespace TALTATOR
 
                 UIHpBarManager.Instance.CreateHpBar(player, true);
                 UIHpBarManager.Instance.CreateMpBar(player);
+                TargetArrowManager.Instance.CreateTargetArrow(player, true);
 
                 if (DataCenter.State().customConfig.gameMode == Defined.GameMode.Survival)
                 {

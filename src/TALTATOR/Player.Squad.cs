@@ -4,10 +4,14 @@ namespace TALTATOR
     public partial class Player
     {
         /// <summary>
-        /// Guard (the default: keep to the formation slot), SquadReturn, Chase, Attack, Hurt and Death.
+        /// The states (Guard, the default: keep to the formation slot; SquadReturn, Chase, Attack,
+        /// Hurt and Death) and the timers that Update runs.
         /// </summary>
-        void InitSquadAIStates()
+        void InitSquad()
         {
+            m_timerManager = new TimerManager();
+            CreateSquadBuffManager();
+            returnMoveSpeed = DataCenter.Conf().heroReturnMoveSpeed01;
             AIStateSquadGuard guard = new AIStateSquadGuard(this, "SquadGuard");
             AIStateSquadReturn squadReturn = new AIStateSquadReturn(this, "SquadReturn");
             AIStateChase chase = new AIStateChase(this, "Chase");

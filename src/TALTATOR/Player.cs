@@ -121,6 +121,7 @@ namespace TALTATOR
             hitInfo.damage = 10f;
             hitInfo.frequency = 1f;
             isRun = true;
+            InitSquad();
         }
 
         /// <summary>

@@ -1,6 +1,8 @@
 // Stand-in for the game's servers: the websocket game server (Login server of Server.json) and the HTTP
 // notice service (LoginMaintain), on one loopback port. Plain in-memory state, every answer computed
 // from the request and that state. Start(port)/Stop() run it in-process (tests); Program.cs runs it alone.
+// Transport: .NET's HttpListener (HTTP and websocket on one port). WebSocketSharp's server side was tried
+// and dropped: it loses a client's first frame when it follows the handshake at once (5-10% of connects).
 //
 // HTTP: GET /notice answers the maintenance notices as JSON:
 //   {"notices":[{"type":3,"language":"EN","title":"...","content":"..."}, ...]}
@@ -9,11 +11,12 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
+using System.Net.WebSockets;
 using System.Text;
 using System.Text.Json;
+using System.Threading;
+using System.Threading.Tasks;
 using TALTATOR;
-using WebSocketSharp;
-using WebSocketSharp.Server;
 
 namespace GameServer
 {
@@ -33,7 +36,7 @@ namespace GameServer
 		public readonly Dictionary<string, User> users = new Dictionary<string, User>();
 		public readonly List<Client> clients = new List<Client>();
 		readonly Dictionary<Command.Type, Action<Client, Frame>> m_handlers = new Dictionary<Command.Type, Action<Client, Frame>>();
-		HttpServer m_http;
+		HttpListener m_http;
 
 		public Server()
 		{
@@ -51,27 +54,99 @@ namespace GameServer
 		public void Start(int port)
 		{
 			Port = port;
-			m_http = new HttpServer(IPAddress.Loopback, port);
-			m_http.Log.Output = (data, path) => { };
-			m_http.AddWebSocketService<Session>("/", () => new Session(this));
-			m_http.OnGet += OnGet;
+			m_http = new HttpListener();
+			m_http.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			m_http.Start();
+			HttpListener listener = m_http;
+			Task.Run(() => Accept(listener));
 		}
 
+		/// <summary>Stops listening and drops every connection (the clients see the connection lost).</summary>
 		public void Stop()
 		{
-			if (m_http != null) m_http.Stop();
+			if (m_http == null) return;
+			m_http.Close();
 			m_http = null;
-			lock (sync) clients.Clear();
+			Client[] all;
+			lock (sync)
+			{
+				all = clients.ToArray();
+				clients.Clear();
+			}
+			foreach (Client client in all) client.Close();
 		}
 
-		void OnGet(object sender, HttpRequestEventArgs e)
+		async Task Accept(HttpListener listener)
 		{
-			string path = e.Request.Url.AbsolutePath.TrimEnd('/');
-			if (path != "/notice")
+			while (listener.IsListening)
 			{
-				e.Response.StatusCode = 404;
-				e.Response.Close();
+				HttpListenerContext context;
+				try
+				{
+					context = await listener.GetContextAsync();
+				}
+				catch (Exception)
+				{
+					return;
+				}
+				if (context.Request.IsWebSocketRequest)
+				{
+					_ = Task.Run(() => Serve(context));
+				}
+				else
+				{
+					OnGet(context);
+				}
+			}
+		}
+
+		/// <summary>One websocket client: its binary messages are frames, each answered in turn.</summary>
+		async Task Serve(HttpListenerContext context)
+		{
+			Client client;
+			try
+			{
+				client = new Client((await context.AcceptWebSocketAsync(null)).WebSocket);
+			}
+			catch (Exception)
+			{
+				return;
+			}
+			lock (sync) clients.Add(client);
+			var buffer = new byte[8192];
+			var message = new System.IO.MemoryStream();
+			try
+			{
+				while (client.socket.State == WebSocketState.Open)
+				{
+					WebSocketReceiveResult result = await client.socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
+					if (result.MessageType == WebSocketMessageType.Close) break;
+					message.Write(buffer, 0, result.Count);
+					if (!result.EndOfMessage) continue;
+					Frame frame;
+					if (result.MessageType == WebSocketMessageType.Binary && Frame.TryParse(message.ToArray(), out frame)) Handle(client, frame);
+					message.SetLength(0);
+				}
+			}
+			catch (Exception)
+			{
+			}
+			lock (sync)
+			{
+				clients.Remove(client);
+				OnClosed(client);
+			}
+			client.Close();
+		}
+
+		/// <summary>GET /notice: the maintenance notices; anything else is not found.</summary>
+		void OnGet(HttpListenerContext context)
+		{
+			HttpListenerResponse response = context.Response;
+			if (context.Request.HttpMethod != "GET" || context.Request.Url.AbsolutePath.TrimEnd('/') != "/notice")
+			{
+				response.StatusCode = 404;
+				response.Close();
 				return;
 			}
 			var list = new List<Dictionary<string, object>>();
@@ -83,9 +158,8 @@ namespace GameServer
 				}
 			}
 			byte[] json = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(new Dictionary<string, object> { { "notices", list } }));
-			e.Response.ContentType = "application/json";
-			e.Response.ContentEncoding = Encoding.UTF8;
-			e.Response.WriteContent(json);
+			response.ContentType = "application/json; charset=utf-8";
+			response.Close(json, false);
 		}
 
 		/// <summary>One frame from a client: its handler answers, or error 100 when there is none or it fails.</summary>
@@ -113,30 +187,16 @@ namespace GameServer
 				}
 			}
 		}
-
-		internal void Opened(Client client)
-		{
-			lock (sync) clients.Add(client);
-		}
-
-		internal void Closed(Client client)
-		{
-			lock (sync)
-			{
-				clients.Remove(client);
-				OnClosed(client);
-			}
-		}
 	}
 
 	/// <summary>A connected client: its socket, the uuid its frames carry and its account once logged in.</summary>
 	public class Client
 	{
-		readonly Session m_session;
+		public readonly WebSocket socket;
 		public string uuid = "";
 		public User user;
 
-		public Client(Session session) { m_session = session; }
+		public Client(WebSocket socket) { this.socket = socket; }
 
 		public void Send<T>(Command.Type cmd, T message)
 		{
@@ -150,35 +210,19 @@ namespace GameServer
 
 		void SendFrame(byte[] data)
 		{
-			if (m_session.State == WebSocketState.Open) m_session.SendBytes(data);
+			lock (socket)
+			{
+				try
+				{
+					if (socket.State == WebSocketState.Open) socket.SendAsync(new ArraySegment<byte>(data), WebSocketMessageType.Binary, true, CancellationToken.None).Wait();
+				}
+				catch (Exception)
+				{
+				}
+			}
 		}
 
-		public void Close() { m_session.CloseSocket(); }
-	}
-
-	/// <summary>The websocket side of one client.</summary>
-	public class Session : WebSocketBehavior
-	{
-		readonly Server m_server;
-		readonly Client m_client;
-
-		public Session(Server server)
-		{
-			m_server = server;
-			m_client = new Client(this);
-		}
-
-		internal void SendBytes(byte[] data) { Send(data); }
-		internal void CloseSocket() { Sessions.CloseSession(ID); }
-
-		protected override void OnOpen() { m_server.Opened(m_client); }
-
-		protected override void OnMessage(MessageEventArgs e)
-		{
-			Frame frame;
-			if (e.IsBinary && Frame.TryParse(e.RawData, out frame)) m_server.Handle(m_client, frame);
-		}
-
-		protected override void OnClose(CloseEventArgs e) { m_server.Closed(m_client); }
+		/// <summary>Drops the connection.</summary>
+		public void Close() { socket.Abort(); }
 	}
 }

@@ -210,7 +210,8 @@ namespace UnityEngine
             Vector3 dir = direction.normalized;
             var hits = new List<RaycastHit>();
             foreach (Collider c in Colliders(layerMask))
-                if (c.Raycast(origin, dir, out float dist, out Vector3 normal) && dist <= maxDistance)
+                // As in Unity, a collider the ray starts inside is not hit.
+                if ((c.ClosestPoint(origin) - origin).sqrMagnitude > 1e-8f && c.Raycast(origin, dir, out float dist, out Vector3 normal) && dist <= maxDistance)
                     hits.Add(new RaycastHit { collider = c, distance = dist, point = origin + dir * dist, normal = normal });
             return hits.OrderBy(h => h.distance).ToArray();
         }
@@ -259,9 +260,41 @@ namespace UnityEngine
             return Mathf.Abs(ca.x - cb.x) <= ha.x + hb.x && Mathf.Abs(ca.y - cb.y) <= ha.y + hb.y;
         }
 
+        /// <summary>
+        /// Moves the non-kinematic rigidbodies by their velocity, gravity added when they use it; a body
+        /// that would pass down through a solid collider rests on it (its vertical speed stops).
+        /// </summary>
+        static void Simulate()
+        {
+            float dt = Time.fixedDeltaTime;
+            foreach (GameObject go in Engine.AllSceneObjects().ToList())
+            {
+                if (!go.activeInHierarchy) continue;
+                Rigidbody body = go.GetComponent<Rigidbody>();
+                if (body == null || body.isKinematic) continue;
+                if (body.useGravity) body.velocity += gravity * dt;
+                if ((body.constraints & RigidbodyConstraints.FreezePositionY) != 0) body.velocity.y = 0;
+                if (body.velocity == Vector3.zero) continue;
+                Vector3 from = go.transform.position, to = from + body.velocity * dt;
+                if (to.y < from.y)
+                {
+                    float reach = 0.2f + (from.y - to.y);
+                    foreach (RaycastHit hit in RaycastAll(new Vector3(to.x, from.y + 0.2f, to.z), Vector3.down, reach))
+                    {
+                        if (hit.collider.isTrigger || hit.collider.attachedRigidbody == body) continue;
+                        to.y = hit.point.y;
+                        body.velocity.y = 0;
+                        break;
+                    }
+                }
+                go.transform.position = to;
+            }
+        }
+
         /// <summary>Trigger messages for overlapping pairs where one is a trigger and one has a rigidbody.</summary>
         internal static void Step()
         {
+            Simulate();
             var now = new HashSet<(Component, Component)>();
             var all = Colliders(AllLayers).ToList();
             for (int i = 0; i < all.Count; i++)

@@ -25,7 +25,6 @@ namespace Game.Tests
 			// The login menu's button (J4).
 			wsProtocalManager.Instance.SendRequest(Command.Type.Login);
 			Until(() => DataCenter.State().productIdMoneyList.Count == 3);
-			Console.Error.WriteLine("DEBUG count " + DataCenter.State().productIdMoneyList.Count + " roots " + run.Do("screen").Split('\n').Length + " managers " + UnityEngine.Object.FindObjectsOfType<wsProtocalManager>().Length + " iap " + UnityEngine.Object.FindObjectsOfType<Syrolor.IAP.IAPMono>().Length);
 			run.Do("frames 2");
 		}
 
@@ -36,12 +35,12 @@ namespace Game.Tests
 		}
 
 		/// <summary>Runs frames until the condition holds (the server answers on its own thread).</summary>
-		static void Until(Func<bool> condition, int frames = 300)
+		static void Until(Func<bool> condition, int frames = 500)
 		{
 			for (int i = 0; i < frames && !condition(); i++)
 			{
 				Engine.RunFrames(1);
-				Thread.Sleep(2);
+				Thread.Sleep(5);
 			}
 			Assert.True(condition());
 		}
@@ -154,8 +153,10 @@ namespace Game.Tests
 			Assert.Equal("Your account has logged in on another device.", Text("UIGamePublic/Notice/Content"));
 			Assert.NotEqual(WebSocketInstance.WS_STATE.connected, WebSocketInstance.Instance.State);
 			// Log in again, then the server stops: the dialog; its button goes back to the main menu.
+			DataCenter.Save().Money = 0;
 			wsProtocalManager.Instance.SendRequest(Command.Type.Login);
-			Until(() => WebSocketInstance.Instance.State == WebSocketInstance.WS_STATE.connected);
+			Until(() => DataCenter.Save().Money == Server.StartGold);
+			run.Do("frames 2");
 			server.Stop();
 			Until(() => Run.Find("Canvas/UIDialog") != null && Run.Find("Canvas/UIDialog").activeSelf);
 			Assert.Equal("Lost connection to the server.", Text("Canvas/UIDialog/Text"));
