@@ -10,10 +10,11 @@ namespace TALTATOR
     /// The socket to the game server (the Login server of the settings). It opens when a Login frame
     /// is sent (or on Connect). Frames from the server (int32 body length, int16 command, int16 error
     /// code, the uuid's bytes, the protobuf body) are queued on the socket's thread and handed on the
-    /// main thread, in Update, to wsProtocalManager: DoRespone(command, body), or errorCode when the
-    /// error code is not 0. A connection that drops shows wsProtocalManager's dialog.
+    /// main thread, in Update (WebSocketInstance.Dispatch.cs), to wsProtocalManager: DoRespone(command,
+    /// body), or errorCode when the error code is not 0. A connection that drops shows wsProtocalManager's
+    /// dialog.
     /// </summary>
-    public class WebSocketInstance : MonoBehaviour
+    public partial class WebSocketInstance : MonoBehaviour
     {
         public enum WS_STATE
         {
@@ -165,38 +166,6 @@ namespace TALTATOR
             body = new byte[length];
             Array.Copy(data, data.Length - length, body, 0, length);
             return true;
-        }
-
-        void Update()
-        {
-            byte[] data;
-            while (m_frames.TryDequeue(out data))
-            {
-                Command.Type cmd;
-                int errorCode;
-                byte[] body;
-                if (!ParseFrame(data, out cmd, out errorCode, out body))
-                {
-                    Debug.LogError("WebSocketInstance: not a frame, length " + data.Length);
-                    continue;
-                }
-                // The frame number the requests echo counts the server's frames.
-                DataCenter.State().serverFrameNum++;
-                if (errorCode != 0)
-                {
-                    wsProtocalManager.Instance.errorCode = errorCode;
-                }
-                else
-                {
-                    wsProtocalManager.Instance.DoRespone(cmd, body);
-                }
-            }
-            if (m_lost)
-            {
-                m_lost = false;
-                wsProtocalManager.Instance.ShowDialog();
-                wsProtocalManager.Instance.DisableConnection();
-            }
         }
 
         void OnDestroy()

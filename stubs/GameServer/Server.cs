@@ -48,6 +48,8 @@ namespace GameServer
 		partial void RegisterMore();
 		/// <summary>Called when a client's connection ends.</summary>
 		partial void OnClosed(Client client);
+		/// <summary>Where the other HTTP services (the IAP service) answer their requests; else /notice.</summary>
+		partial void OnHttp(HttpListenerContext context, ref bool handled);
 
 		public void On(Command.Type cmd, Action<Client, Frame> handler) { m_handlers[cmd] = handler; }
 
@@ -95,7 +97,9 @@ namespace GameServer
 				}
 				else
 				{
-					OnGet(context);
+					bool handled = false;
+					OnHttp(context, ref handled);
+					if (!handled) OnGet(context);
 				}
 			}
 		}
@@ -120,7 +124,11 @@ namespace GameServer
 				while (client.socket.State == WebSocketState.Open)
 				{
 					WebSocketReceiveResult result = await client.socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
-					if (result.MessageType == WebSocketMessageType.Close) break;
+					if (result.MessageType == WebSocketMessageType.Close)
+					{
+						client.CloseOutput();
+						break;
+					}
 					message.Write(buffer, 0, result.Count);
 					if (!result.EndOfMessage) continue;
 					Frame frame;
@@ -162,14 +170,16 @@ namespace GameServer
 			response.Close(json, false);
 		}
 
-		/// <summary>One frame from a client: its handler answers, or error 100 when there is none or it fails.</summary>
+		/// <summary>
+		/// One frame from a client: its handler answers; error 100 when there is none, when it fails, or
+		/// when the connection has not logged in (or was kicked off).
+		/// </summary>
 		public void Handle(Client client, Frame frame)
 		{
 			lock (sync)
 			{
 				client.uuid = frame.uuid;
 				Command.Type cmd = (Command.Type)frame.command;
-				if (cmd != Command.Type.Login && client.user == null) users.TryGetValue(frame.uuid, out client.user);
 				Action<Client, Frame> handler;
 				if (!m_handlers.TryGetValue(cmd, out handler) || (cmd != Command.Type.Login && client.user == null))
 				{
@@ -215,6 +225,21 @@ namespace GameServer
 				try
 				{
 					if (socket.State == WebSocketState.Open) socket.SendAsync(new ArraySegment<byte>(data), WebSocketMessageType.Binary, true, CancellationToken.None).Wait();
+				}
+				catch (Exception)
+				{
+				}
+			}
+		}
+
+		/// <summary>Answers the client's close.</summary>
+		public void CloseOutput()
+		{
+			lock (socket)
+			{
+				try
+				{
+					socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None).Wait();
 				}
 				catch (Exception)
 				{

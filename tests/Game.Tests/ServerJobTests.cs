@@ -135,7 +135,8 @@ namespace Game.Tests
 		[Fact]
 		public void J10_HeartbeatShowsTheLatency()
 		{
-			Until(() => Text("Canvas/ShowLatency") != "", 700);
+			run.Do("wait 10");
+			Until(() => Text("Canvas/ShowLatency") != "");
 			int latency = int.Parse(Text("Canvas/ShowLatency"));
 			Assert.Equal(DataCenter.State().latency, latency);
 			Assert.Equal(latency < 45 ? Color.green : latency < 100 ? Color.yellow : Color.red, Run.Get<Text>("Canvas/ShowLatency").color);

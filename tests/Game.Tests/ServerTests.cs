@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System.Threading;
 using GameServer;
 using TALTATOR;
+using UnityEngine;
 using WebSocketSharp;
 using Xunit;
 
@@ -89,6 +90,60 @@ namespace Game.Tests
 			Assert.Equal("ü-uuid", f.uuid);
 			Assert.Equal("Ann", new Framer().Read<proSetUserName>(f.body).userName);
 			Assert.Equal(f.body.Length, BitConverter.ToInt32(data, 0));
+		}
+
+		[Fact]
+		public void ServerFrameParse()
+		{
+			byte[] reply = Frame.Build((short)Command.Type.BuyAvatar, Server.ErrorNoGold, "dev-ü", Frame.Serialize(new proBuyAvatar { curAvatar = 4 }));
+			Command.Type cmd;
+			int error;
+			byte[] body;
+			Assert.True(WebSocketInstance.ParseFrame(reply, out cmd, out error, out body));
+			Assert.Equal(Command.Type.BuyAvatar, cmd);
+			Assert.Equal(101, error);
+			Assert.Equal(4, new Framer().Read<proBuyAvatar>(body).curAvatar);
+			Assert.False(WebSocketInstance.ParseFrame(new byte[] { 9, 0, 0, 0, 1, 0, 0, 0 }, out cmd, out error, out body));
+		}
+
+		[Fact]
+		public void WalletAndCatalogueHandlersUpdateTheSave()
+		{
+			Engine.Reset();
+			Host.LoginScenes.PublicPanels();
+			var reply = new proGetIAPInfos { ADAwardCdTime = 30 };
+			reply.Infos.Add(new proIAPInfo { Id = "gold_1000", Gold = 1000, Price = 0.99f });
+			byte[] body = Frame.Serialize(reply);
+			// Catalogue replies append: a second one lists the product twice.
+			Assert.True(new wsProtoclGetIAPInfos().SetRespone(body));
+			Assert.True(new wsProtoclGetIAPInfos().SetRespone(body));
+			Assert.Equal(new[] { "gold_1000", "gold_1000" }, DataCenter.State().productIdList);
+			Assert.Equal("0.99", DataCenter.State().productPriceList[0]);
+			Assert.Equal(30, DataCenter.Save().AdTime);
+			Assert.True(new wsProtoclGetPlayerInfos().SetRespone(Frame.Serialize(new proGetPlayerInfos { Gold = 7, Chicken = 3, maxDailyGetGold = 2000 })));
+			Assert.Equal(7, DataCenter.Save().Money);
+			Assert.Equal(3, DataCenter.Save().Crystal);
+			Assert.Equal(2000, DataCenter.Save().maxDailyGetGold);
+		}
+
+		[Fact]
+		public void NoticeOnlyWhenStartedWithOne()
+		{
+			UIhttpTools.serverUrl.Clear();
+			UIhttpTools.serverUrl.Add("LoginMaintain", "http://127.0.0.1:" + port + "/notice");
+			Notice notice;
+			Ask(UIhttpTools.ServerNotice("LoginMaintain"));
+			Assert.False(UIhttpTools.GetServerNotice(3, "EN", out notice));
+			server.notice = "Back at noon";
+			Ask(UIhttpTools.ServerNotice("LoginMaintain"));
+			Assert.True(UIhttpTools.GetServerNotice(3, "EN", out notice));
+			Assert.Equal("Back at noon", notice.content);
+		}
+
+		/// <summary>Runs a request's coroutine to its end (bounded).</summary>
+		static void Ask(System.Collections.IEnumerator request)
+		{
+			for (int i = 0; i < 500 && request.MoveNext(); i++) Thread.Sleep(5);
 		}
 
 		[Fact]
