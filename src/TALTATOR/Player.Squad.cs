@@ -5,10 +5,16 @@ namespace TALTATOR
     {
         /// <summary>
         /// The states (Guard, the default: keep to the formation slot; SquadReturn, Chase, Attack,
-        /// Hurt and Death) and the timers that Update runs.
+        /// Hurt and Death) and the timers that Update runs. The battle is seen from the side, so the
+        /// heroes walk the x/y plane by their states and no gravity pulls them off it.
         /// </summary>
         void InitSquad()
         {
+            UnityEngine.Rigidbody body = GetGameObject().GetComponent<UnityEngine.Rigidbody>();
+            if (body != null)
+            {
+                body.isKinematic = true;
+            }
             m_timerManager = new TimerManager();
             CreateSquadBuffManager();
             returnMoveSpeed = DataCenter.Conf().heroReturnMoveSpeed01;

@@ -8,13 +8,11 @@
 //                                                                                      106 (no such email), 107 (wrong password)
 //   6004 short   {tid}                                  -> {intId}              error 105
 //   6005 check   {tid, validToken}                      -> {valid: 1 or 0}
-// Wiring: Server.account answers POST /account through TryAnswer (see the report of this file's author).
 using System;
 using System.Collections.Generic;
 using System.IO;
 using SyrolorGame.JSON;
-using WebSocketSharp;
-using WebSocketSharp.Server;
+using System.Net;
 
 namespace GameServer
 {
@@ -22,6 +20,11 @@ namespace GameServer
 	{
 		/// <summary>The account service, at POST /account.</summary>
 		public readonly AccountService account = new AccountService();
+
+		partial void OnHttp(HttpListenerContext context, ref bool handled)
+		{
+			handled = account.TryAnswer(context);
+		}
 	}
 
 	public class AccountService
@@ -40,20 +43,20 @@ namespace GameServer
 		readonly Dictionary<string, int> m_intIds = new Dictionary<string, int>();
 
 		/// <summary>Answers a POST to /account; false for any other request, which it leaves alone.</summary>
-		public bool TryAnswer(HttpRequestEventArgs e)
+		public bool TryAnswer(HttpListenerContext context)
 		{
-			if (e.Request.HttpMethod != "POST" || e.Request.Url.AbsolutePath.TrimEnd('/') != Path) return false;
+			if (context.Request.HttpMethod != "POST" || context.Request.Url.AbsolutePath.TrimEnd('/') != Path) return false;
 			var body = new MemoryStream();
-			e.Request.InputStream.CopyTo(body);
+			context.Request.InputStream.CopyTo(body);
 			byte[] answer = Answer(body.ToArray());
 			if (answer == null)
 			{
-				e.Response.StatusCode = 400;
-				e.Response.Close();
+				context.Response.StatusCode = 400;
+				context.Response.Close();
 				return true;
 			}
-			e.Response.ContentType = "application/octet-stream";
-			e.Response.WriteContent(answer);
+			context.Response.ContentType = "application/octet-stream";
+			context.Response.Close(answer, false);
 			return true;
 		}
 

@@ -197,11 +197,13 @@ namespace Game.Tests
 			var run = Battle(0, "TestRandom");
 			Character mate = Mate("1110");
 			Vector3 start = mate.GetTransform().position;
-			AIStateRepel repel = (AIStateRepel)mate.GetAIState("Repel");
-			repel.SetRepel(2f, 0.2f, Vector3.right);
-			mate.SwitchFSM(repel);
+			Vector3 away = (start - Player.GetTransform().position).normalized;
+			mate.OnHit(new HitInfo(Player.hitInfo) { damage = 1, repelDistance = 2f });
+			Assert.Equal("Repel", mate.GetCurrentAIState().name);
 			run.Do("wait 0.3");
-			Assert.Equal(start.x + 2f, mate.GetTransform().position.x, 2);
+			Vector3 moved = mate.GetTransform().position - start;
+			Assert.Equal(2f, moved.magnitude, 1);
+			Assert.True(Vector3.Dot(moved.normalized, away) > 0.99f);
 			// Repel is enter-only: the mate goes back to the state before it.
 			Assert.Equal("Idle", mate.GetCurrentAIState().name);
 			Assert.Equal("Idle", mate.GetLastAIState().name);

@@ -7,7 +7,6 @@ using Syrolor;
 using Syrolor.IAP;
 using SyrolorGame.JSON;
 using UnityEngine;
-using WebSocketSharp.Server;
 using Xunit;
 
 namespace Game.Tests
@@ -16,7 +15,6 @@ namespace Game.Tests
 	public class ServiceTests : IDisposable
 	{
 		readonly Run run;
-		HttpServer http;
 		GameServer.Server server;
 
 		public ServiceTests()
@@ -27,19 +25,14 @@ namespace Game.Tests
 			run = new Run("--scene", "ShareTest");
 		}
 
-		public void Dispose() { if (http != null) http.Stop(); }
+		public void Dispose() { if (server != null) server.Stop(); }
 
 		/// <summary>The server stand-in's account service on a free loopback port, and the game's setting pointed at it.</summary>
 		GameServer.AccountService StartAccounts()
 		{
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
+			int port = ServerTests.FreePort();
 			server = new GameServer.Server();
-			http = new HttpServer(IPAddress.Loopback, port);
-			http.OnPost += (s, e) => server.account.TryAnswer(e);
-			http.Start();
+			server.Start(port);
 			TAConfig.Instance.server_account_url = "http://127.0.0.1:" + port + GameServer.AccountService.Path;
 			return server.account;
 		}
