@@ -9,7 +9,7 @@ namespace Host
     {
         public static void Register()
         {
-            //LOGIN Engine.RegisterScene("UIGameLogin", BuildLogin);
+            Engine.RegisterScene("UIGameLogin", BuildLogin);
             Engine.RegisterScene("GameLoading", BuildLoading);
         }
 
@@ -48,8 +48,28 @@ namespace Host
             mask.SetActive(false);
         }
 
-        //LOGIN-BODY
-        static void BuildLoading()
+static void BuildLogin()
+        {
+            Transform canvas = UI("Canvas", null, typeof(Canvas), typeof(UIGameLoginCanvasInit)).transform;
+            Panel<UIPanelControl>("UINetworkError", canvas);
+            Label("Text", canvas.Find("UINetworkError"), "No network");
+
+            UILoginLoadingControl loading = Panel<UILoginLoadingControl>("UILoading", canvas);
+            loading.loadingSlider = UI("Slider", loading.transform).AddComponent<Slider>();
+            loading.loadingSlider.maxValue = 100;
+            loading.loadingText = Label("Text", loading.transform);
+
+            UILoginMenuControl menu = Panel<UILoginMenuControl>(UIMenuState.m_panel_login, canvas);
+            menu.buttonLogin = EventButton("ButtonLogin", menu.transform, "Login");
+
+            UIUpdateControl update = Panel<UIUpdateControl>("UIUpdate", canvas);
+            update.buttonUpdate = EventButton("ButtonUpdate", update.transform, "Update");
+
+            Add<VersionSet>(Label("Version", canvas).gameObject, v => v.verKey = "ui_version_0001");
+            PublicPanels();
+        }
+
+                static void BuildLoading()
         {
             Transform canvas = UI("Canvas", null, typeof(Canvas)).transform;
             Add<UIGameLoadingControl>(canvas.gameObject, c =>

@@ -30,12 +30,9 @@ namespace Host
         {
             billing = new AndroidIAP(catalogue);
             AndroidJavaClass.Register("com.syrolorgame.iap.AndroidIAP", billing);
-#if SERVER_MENUS // until the menus compile (wsProtocalManager waits for the battle and lobby code); then drop the three #if/#endif lines
             Engine.RegisterScene("UIGame", BuildUIGame);
-#endif
         }
 
-#if SERVER_MENUS
 
         static void BuildUIGame()
         {
@@ -53,6 +50,7 @@ namespace Host
                 c.buttonDaily = EventButton("ButtonDaily", t, "Daily award");
                 c.buttonWallet = EventButton("ButtonWallet", t, "Wallet");
                 c.buttonShop = EventButton("ButtonShop", t, "Shop");
+                c.buttonPlay = EventButton("ButtonPlay", t, "Play");
             }, true);
 
             Panel<UIInputNameMenuControl>("InputNameMenu", canvas).Set(c =>
@@ -131,6 +129,5 @@ namespace Host
         {
             target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
         }
-#endif
     }
 }

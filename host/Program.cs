@@ -14,6 +14,8 @@ namespace Host
         public static int Main(string[] args)
         {
             var options = Options.Parse(args);
+            // Typed at a running game: its frames keep to the clock, so the servers' answers come in time.
+            Engine.paced = true;
             var game = new Game(options);
             game.Start();
             string line;

@@ -4,8 +4,8 @@ using TALTATOR;
 
 /// <summary>
 /// The main menu: the player's name and wallet, and the buttons that ask the game server for the
-/// skins, the ranking, the daily award, the wallet and the store's catalogue. A player without a
-/// name is asked for one first.
+/// skins, the ranking, the daily award, the wallet and the store's catalogue; the play button searches
+/// a match (Search). A player without a name is asked for one first.
 /// </summary>
 public class UIMainMenuControl : UIPanelControl
 {
@@ -17,6 +17,7 @@ public class UIMainMenuControl : UIPanelControl
 	public GameObject buttonDaily;
 	public GameObject buttonWallet;
 	public GameObject buttonShop;
+	public GameObject buttonPlay;
 
 	public override void SetEvent()
 	{
@@ -25,6 +26,7 @@ public class UIMainMenuControl : UIPanelControl
 		buttonDaily.GetComponent<UIEventButton>().onButtonClick += OnDaily;
 		buttonWallet.GetComponent<UIEventButton>().onButtonClick += OnWallet;
 		buttonShop.GetComponent<UIEventButton>().onButtonClick += OnShop;
+		buttonPlay.GetComponent<UIEventButton>().onButtonClick += OnPlay;
 	}
 
 	void Start()
@@ -70,5 +72,10 @@ public class UIMainMenuControl : UIPanelControl
 	void OnShop(GameObject sender)
 	{
 		wsProtocalManager.Instance.SendRequest(Command.Type.GetIAPInfos);
+	}
+
+	void OnPlay(GameObject sender)
+	{
+		wsProtocalManager.Instance.SendRequest(Command.Type.Search);
 	}
 }

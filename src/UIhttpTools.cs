@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Net.Http;
-using System.Threading.Tasks;
 using LitJson;
 using UnityEngine;
 
@@ -15,7 +13,6 @@ public static class UIhttpTools
 	public static Dictionary<string, string> serverUrl = new Dictionary<string, string>();
 
 	private static List<Notice> m_notices = new List<Notice>();
-	private static readonly HttpClient s_client = new HttpClient();
 
 	public static IEnumerator ServerNotice(string serverName)
 	{
@@ -25,17 +22,14 @@ public static class UIhttpTools
 		{
 			yield break;
 		}
-		Task<string> request = s_client.GetStringAsync(url);
-		while (!request.IsCompleted)
+		WWW request = new WWW(url);
+		yield return request;
+		if (!string.IsNullOrEmpty(request.error))
 		{
-			yield return null;
-		}
-		if (request.IsFaulted || request.IsCanceled)
-		{
-			Debug.Log("notice request failed: " + url);
+			Debug.Log("notice request failed: " + url + " " + request.error);
 			yield break;
 		}
-		JsonData notices = JsonMapper.ToObject(request.Result)["notices"];
+		JsonData notices = JsonMapper.ToObject(request.text)["notices"];
 		for (int i = 0; i < notices.Count; i++)
 		{
 			Notice notice = new Notice();

@@ -1248,7 +1248,8 @@ namespace TALTATOR
 				
 				if(hitInfo.source != null)
 				{
-					if(hitInfo.itemType >= Defined.ItemType.Item3 && hitInfo.source.objectType == Defined.OBJECT_TYPE.OBJECT_TYPE_HERO)
+					// Speech bubbles exist only in Survival (Player.Initialize makes them there).
+					if(hitInfo.itemType >= Defined.ItemType.Item3 && hitInfo.source.objectType == Defined.OBJECT_TYPE.OBJECT_TYPE_HERO && ((Player)hitInfo.source).dialogManager != null)
 					{
 						Player eachP = hitInfo.source as Player;
 						// The dialog type is offset by item tier. Item3 maps to Damage3, Item3 + 1

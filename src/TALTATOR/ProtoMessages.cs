@@ -347,4 +347,69 @@ namespace TALTATOR
 	public class proExitRadiate
 	{
 	}
+	[ProtoContract]
+	public class proVerifyIAP
+	{
+		[ProtoMember(1)] public string orderId = "";
+		[ProtoMember(2)] public int Gold;
+		[ProtoMember(3)] public int Chicken;
+	}
+
+	// The players' actions in the match (the Game* commands): the request names the action, the server
+	// relays it to every player of the match with Uid set to the player who did it.
+
+	/// <summary>GameMove, GameIsAiming, GameIsShoot, GameIsShootOnce, GameIsMelee, GameIsMeleeOnce: on or
+	/// off, the direction (the aimed point for an area weapon's single shot), and whether the face is locked
+	/// to it.</summary>
+	[ProtoContract]
+	public class proGameAction
+	{
+		[ProtoMember(1)] public string Uid = "";
+		[ProtoMember(2)] public bool isOn;
+		[ProtoMember(3)] public float X;
+		[ProtoMember(4)] public float Y;
+		[ProtoMember(5)] public float Z;
+		[ProtoMember(6)] public bool isLock;
+	}
+
+	/// <summary>GameIsFire: on or off.</summary>
+	[ProtoContract]
+	public class proGameIsFire
+	{
+		[ProtoMember(1)] public string Uid = "";
+		[ProtoMember(2)] public bool isFire;
+	}
+
+	/// <summary>GameGetItem: the item's id and the item slot (-1 for a weapon or a heal point).</summary>
+	[ProtoContract]
+	public class proGameGetItem
+	{
+		[ProtoMember(1)] public string Uid = "";
+		[ProtoMember(2)] public int itemId;
+		[ProtoMember(3)] public int Index;
+	}
+
+	/// <summary>GameUseItem, GameDropItem, GameSelectEmoji: the item slot or the emoji.</summary>
+	[ProtoContract]
+	public class proGameIndex
+	{
+		[ProtoMember(1)] public string Uid = "";
+		[ProtoMember(2)] public int Index;
+	}
+
+	/// <summary>GameAddHp, GameAddMp: the amount.</summary>
+	[ProtoContract]
+	public class proGameValue
+	{
+		[ProtoMember(1)] public string Uid = "";
+		[ProtoMember(2)] public int Value;
+	}
+
+	/// <summary>GameDeadInfo: who died and who killed.</summary>
+	[ProtoContract]
+	public class proGameDeadInfo
+	{
+		[ProtoMember(1)] public string Uid = "";
+		[ProtoMember(2)] public string killerId = "";
+	}
 }

@@ -2,8 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using ProtoBuf;
-using Common;
-using Proto;
+using CmdType = TALTATOR.Command.Type;
 using UnityEngine;
 using WebSocketSharp;
 
@@ -23,7 +22,9 @@ namespace TALTATOR
         /// </summary>
         public TestRobot()
         {
-            socket = new WebSocket("ws://203.0.113.10:8890/taltator/dispatcher");
+            SyrolorGame.Server server = default(SyrolorGame.Server);
+            ServerManager.GetServer("Login", ref server);
+            socket = new WebSocket(server.url);
             socket.OnOpen += OnOpen;
             socket.OnMessage += OnMessage;
             socket.OnClose += OnClose;

@@ -54,9 +54,20 @@ namespace UnityEngine
         public static void RunFrames(int count) { for (int i = 0; i < count; i++) Step(); }
         public static void RunSeconds(float seconds) { RunFrames(Mathf.CeilToInt(seconds / Time.fixedDeltaTime - 1e-4f)); }
 
+        /// <summary>When set, frames keep to the wall clock (a frame each fixedDeltaTime), as a game on a device does.</summary>
+        public static bool paced;
+        static readonly System.Diagnostics.Stopwatch s_clock = System.Diagnostics.Stopwatch.StartNew();
+        static double s_nextFrame;
+
         /// <summary>One frame: starts, FixedUpdate and physics, Update, coroutines and Invokes, LateUpdate, end of frame.</summary>
         public static void Step()
         {
+            if (paced)
+            {
+                double now = s_clock.Elapsed.TotalSeconds;
+                s_nextFrame = Math.Max(s_nextFrame + Time.fixedDeltaTime, now);
+                if (s_nextFrame > now) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(s_nextFrame - now));
+            }
             Time.Advance();
             RunStarts();
             Broadcast("FixedUpdate");

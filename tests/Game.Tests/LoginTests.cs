@@ -6,6 +6,31 @@ namespace Game.Tests
 {
     public class LoginTests
     {
+        static float Alpha(string panel) { return Run.Get<CanvasGroup>("Canvas/" + panel).alpha; }
+
+        [Fact]
+        public void StartRunsTheLoadingToTheLoginMenu()
+        {
+            var run = new Run("--version", "1.0", "--language", "English");
+            run.Do("wait 5");
+            Assert.Equal(1, Alpha("UILoginMenu"));
+            Assert.Equal(0, Alpha("UILoading"));
+            Assert.Equal("Connected. Entering the game...", Run.Get<Text>("Canvas/UILoading/Text").text);
+        }
+
+        [Fact]
+        public void StartStopsAtNoNetworkOrAnOtherVersion()
+        {
+            new Run("--no-network").Do("wait 2");
+            Assert.Equal(1, Alpha("UINetworkError"));
+            Assert.Equal(0, Alpha("UILoading"));
+
+            new Run("--version", "0.9").Do("wait 2");
+            Assert.Equal(1, Alpha("UIUpdate"));
+            Assert.Equal(0, Alpha("UILoginMenu"));
+            Assert.Equal("http://127.0.0.1:8890/update", Run.Get<UIUpdateControl>("Canvas/UIUpdate").url);
+        }
+
         [Fact]
         public void LoadingScreenRunsItsSliderToHundredAndLoadsTheNextScene()
         {

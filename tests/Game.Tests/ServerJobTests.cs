@@ -1,4 +1,3 @@
-#if SERVER_MENUS // until the menus compile (wsProtocalManager waits for the battle and lobby code); then drop this line and the last
 using System;
 using System.Threading;
 using GameServer;
@@ -167,4 +166,3 @@ namespace Game.Tests
 		}
 	}
 }
-#endif

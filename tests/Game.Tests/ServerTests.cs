@@ -140,10 +140,11 @@ namespace Game.Tests
 			Assert.Equal("Back at noon", notice.content);
 		}
 
-		/// <summary>Runs a request's coroutine to its end (bounded).</summary>
+		/// <summary>Runs a request's coroutine to its end (bounded), waiting on what it yields as the engine does.</summary>
 		static void Ask(System.Collections.IEnumerator request)
 		{
-			for (int i = 0; i < 500 && request.MoveNext(); i++) Thread.Sleep(5);
+			for (int i = 0; i < 500 && request.MoveNext(); i++)
+				while (request.Current is CustomYieldInstruction wait && wait.keepWaiting) Thread.Sleep(5);
 		}
 
 		[Fact]

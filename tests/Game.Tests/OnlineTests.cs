@@ -1,0 +1,231 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using GameServer;
+using TALTATOR;
+using UnityEngine;
+using UnityEngine.UI;
+using WebSocketSharp;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The lobby, the online Survival match, the remote players and the bots (J12..J15), against
+	/// the server stand-in in-process (its clock ticking every 20 ms) with a second player as a bare socket.</summary>
+	public class OnlineTests : IDisposable
+	{
+		readonly Server server = new Server { tickMs = 50, countdownSeconds = 2, minPlayers = 2, protectSeconds = 2, firstSpreadSeconds = 3, spreadSeconds = 1000, supplySeconds = 1000, bombingSeconds = 1000 };
+		readonly int port = ServerTests.FreePort();
+		readonly Run run;
+		readonly List<Bot> bots = new List<Bot>();
+
+		public OnlineTests()
+		{
+			server.Start(port);
+			DataCenter.Reset();
+			run = new Run("--scene", "UIGame", "--device", "dev-a");
+			WebSocketInstance.url = "ws://127.0.0.1:" + port + "/";
+			wsProtocalManager.Instance.SendRequest(Command.Type.Login);
+			Until(() => server.users.ContainsKey("dev-a") && DataCenter.Save().Money == Server.StartGold, 2000);
+			server.users["dev-a"].name = "Ann";
+		}
+
+		public void Dispose()
+		{
+			foreach (Bot bot in bots) bot.Dispose();
+			WebSocketInstance.Instance.Close(false);
+			wsProtocalManager.Instance.isGameStart = false;
+			server.Stop();
+		}
+
+		/// <summary>Another player: a bare socket that logs in, names itself and keeps what it is sent.</summary>
+		class Bot : IDisposable
+		{
+			readonly WebSocket ws;
+			public readonly string uuid;
+			public readonly ConcurrentQueue<Frame> got = new ConcurrentQueue<Frame>();
+
+			public Bot(int port, string uuid, string name)
+			{
+				this.uuid = uuid;
+				ws = new WebSocket("ws://127.0.0.1:" + port + "/");
+				ws.OnMessage += (s, e) => { Frame f; if (Frame.TryParse(e.RawData, out f)) got.Enqueue(f); };
+				ws.Connect();
+				Send(Command.Type.Login, new proLogin());
+				Send(Command.Type.SetUserName, new proSetUserName { userName = name });
+			}
+
+			public void Send<T>(Command.Type cmd, T message) { ws.Send(Frame.Build((short)cmd, 0, uuid, Frame.Serialize(message))); }
+			public T Last<T>(Command.Type cmd) { return Frame.Deserialize<T>(got.Last(f => f.command == (short)cmd).body); }
+			public bool Got(Command.Type cmd) { return got.Any(f => f.command == (short)cmd); }
+			public void Dispose() { ws.Close(); }
+		}
+
+		Bot NewBot(string uuid, string name)
+		{
+			var bot = new Bot(port, uuid, name);
+			bots.Add(bot);
+			Until(() => server.users.ContainsKey(uuid) && server.users[uuid].name == name);
+			return bot;
+		}
+
+		/// <summary>Runs frames until the condition holds (the server answers on its own threads).</summary>
+		static void Until(Func<bool> condition, int frames = 600)
+		{
+			for (int i = 0; i < frames && !condition(); i++)
+			{
+				Engine.RunFrames(1);
+				Thread.Sleep(3);
+			}
+			Assert.True(condition(), string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Concat(UnityEngine.Debug.log.Skip(Math.Max(0, UnityEngine.Debug.log.Count - 12)))));
+		}
+
+		static string Text(string path) { GameObject go = Run.Find(path); return go != null ? go.GetComponent<Text>().text : null; }
+		static bool IsOpen(string panel) { return UIEventManger.Instance[panel].GetComponent<UIPanelControl>().IsOpen(); }
+
+		/// <summary>Ann (this game) and Bob (a bot) search; the countdown starts the match in the battle scene.</summary>
+		Bot IntoMatch()
+		{
+			run.Do("click Canvas/Main_Menu/ButtonPlay");
+			Until(() => IsOpen("StartGame_Menu") && Text("Canvas/StartGame_Menu/List/Player1") == "Ann");
+			Bot bob = NewBot("dev-b", "Bob");
+			bob.Send(Command.Type.Search, new proSearch());
+			Until(() => run.Do("scene") == OnlineScenes_BattleScene && GameLogic.Instance != null && GameLogic.Instance.player != null, 1500);
+			Assert.Equal(new[] { "dev-a", "dev-b" }, GameLogic.Instance.allPlayer.Keys.OrderBy(k => k));
+			return bob;
+		}
+
+		const string OnlineScenes_BattleScene = "Survival";
+
+		static Character Remote(string uid) { return GameLogic.Instance.allPlayer[uid]; }
+
+		[Fact]
+		public void J12_PlaySearchesTheLobbyListsCountsDownAndStarts()
+		{
+			run.Do("click Canvas/Main_Menu/ButtonPlay");
+			Until(() => IsOpen("StartGame_Menu") && Text("Canvas/StartGame_Menu/List/Player1") == "Ann");
+			Assert.False(IsOpen("Main_Menu"));
+			Assert.Equal("1 / 2", Text("Canvas/StartGame_Menu/PlayerCount"));
+			Bot bob = NewBot("dev-b", "Bob");
+			bob.Send(Command.Type.Search, new proSearch());
+			Until(() => Text("Canvas/StartGame_Menu/List/Player2") == "Bob" && Text("Canvas/StartGame_Menu/Time") != "" && bob.Got(Command.Type.ListPlayers));
+			Assert.Equal("Ann", bob.Last<proListPlayers>(Command.Type.ListPlayers).allPlayers[0].userName);
+			Until(() => run.Do("scene") == OnlineScenes_BattleScene, 1500);
+			Assert.Equal(Defined.GameMode.Survival, DataCenter.State().gameMode);
+			LobbyPlayerData ann = DataCenter.State().lobbyAllPlayer["dev-a"];
+			Assert.Equal(new Vector3(6, 0, 0), ann.position);
+			Assert.Equal(Server.HpMax, ann.hp);
+		}
+
+		[Fact]
+		public void J12_TheLobbysBackButtonLeaves()
+		{
+			Bot bob = NewBot("dev-b", "Bob");
+			server.minPlayers = 3;
+			bob.Send(Command.Type.Search, new proSearch());
+			Until(() => server.room.Count == 1);
+			run.Do("click Canvas/Main_Menu/ButtonPlay");
+			Until(() => Text("Canvas/StartGame_Menu/List/Player2") == "Ann");
+			run.Do("click Canvas/StartGame_Menu/ButtonBack");
+			Until(() => IsOpen("Main_Menu") && !IsOpen("StartGame_Menu"));
+			Assert.Empty(DataCenter.State().lobbyAllPlayer);
+			Until(() => bob.Got(Command.Type.Leave));
+			Assert.Equal("dev-a", bob.Last<proLeave>(Command.Type.Leave).Uid);
+			Assert.Single(server.room);
+		}
+
+		[Fact]
+		public void Room_CountdownStopsWhenTooFewAreLeft()
+		{
+			server.countdownSeconds = 1000;
+			Bot bob = NewBot("dev-b", "Bob"), cid = NewBot("dev-c", "Cid");
+			bob.Send(Command.Type.Search, new proSearch());
+			cid.Send(Command.Type.Search, new proSearch());
+			Until(() => bob.Got(Command.Type.JoinRoom) && bob.Got(Command.Type.CountdownGameStart));
+			Assert.Equal("Cid", bob.Last<proJoin>(Command.Type.JoinRoom).userName);
+			Assert.True(server.countdown > 0);
+			cid.Send(Command.Type.Leave, new proLeave());
+			Until(() => server.room.Count == 1);
+			Assert.Equal(-1, server.countdown);
+			Assert.Null(server.match);
+		}
+
+		[Fact]
+		public void J13_TheServerDrivesTheMatchToTheEnd()
+		{
+			server.supplySeconds = 4;
+			Bot bob = IntoMatch();
+			server.supplySeconds = 1000;
+			Player me = GameLogic.Instance.player;
+			Until(() => bob.Got(Command.Type.TellServerToBattleStart) && !me.isGod);
+			// Bob's place moves Bob here; the zone and the supplies come on the server's clock.
+			bob.Send(Command.Type.Property, new proProperty { X = 3, Z = 4 });
+			Until(() => Remote("dev-b").serverPosition == new Vector3(3, 0, 4));
+			Until(() => DataCenter.State().survivalSafeRange == Server.SafeRange && DataCenter.State().survivalNextSafeRange == 24f);
+			Until(() => GameLogic.Instance.supplyWave > 0);
+			// Bob's hits lower my hp from the server's state, then kill me: defeat, rank 2.
+			bob.Send(Command.Type.Hit, new proHit { targetId = "dev-a", Dmg = 30 });
+			Until(() => me.hp == 70);
+			bob.Send(Command.Type.Hit, new proHit { targetId = "dev-a", Dmg = 100 });
+			Until(() => GameLogic.Instance.uiDefeatPanel.activeSelf);
+			Assert.Equal(2, DataCenter.State().battleStatistic.rank);
+			Assert.Equal(1, bob.Last<proGetBattleStatis>(Command.Type.GetBattleStatis).Rank);
+			Assert.Equal(1, server.users["dev-b"].wins);
+			run.Do("click UI/DefeatPanel/ButtonBack");
+			Until(() => run.Do("scene") == "UIGame", 1500);
+		}
+
+		[Fact]
+		public void Match_TheLastAliveWins()
+		{
+			Bot bob = IntoMatch();
+			bob.Send(Command.Type.UpdateHp, new proUpdateHp { Value = -Server.HpMax });
+			Until(() => GameLogic.Instance.uiWinPanel.activeSelf);
+			Assert.Equal(1, DataCenter.State().battleStatistic.rank);
+			Assert.True(DataCenter.State().battleStatistic.isWin);
+			Assert.Equal(2, bob.Last<proGetBattleStatis>(Command.Type.GetBattleStatis).Rank);
+			Assert.Equal(1, bob.Last<proPlayerDead>(Command.Type.PlayerDead).Alive);
+		}
+
+		[Fact]
+		public void J14_ActionsAreRelayedAndDriveThePlayerTheyName()
+		{
+			Bot bob = IntoMatch();
+			// My own move goes through the server too.
+			wsProtocalManager.Instance.SendRequest(Command.Type.GameMove, true, new Vector3(1, 0, 0));
+			Until(() => GameLogic.Instance.player.isMove);
+			Until(() => bob.Got(Command.Type.GameMove));
+			Assert.Equal("dev-a", bob.Last<proGameAction>(Command.Type.GameMove).Uid);
+			// Bob's actions drive Bob's player here.
+			Character b = Remote("dev-b");
+			bob.Send(Command.Type.GameIsShoot, new proGameAction { isOn = true, Z = 1, isLock = true });
+			Until(() => b.isShoot && b.FaceDirection == new Vector3(0, 0, 1) && b.isLockFaceDirection);
+			bob.Send(Command.Type.GameIsShoot, new proGameAction { isOn = false });
+			Until(() => !b.isShoot);
+			bob.Send(Command.Type.GameIsMelee, new proGameAction { isOn = true, X = -1 });
+			Until(() => b.isMelee && b.FaceDirection == new Vector3(-1, 0, 0));
+			b.hp = 50;
+			bob.Send(Command.Type.GameAddHp, new proGameValue { Value = 20 });
+			Until(() => b.hp == 70);
+		}
+
+		[Fact]
+		public void J15_RobotsLogInSearchAndAreRemoved()
+		{
+			var servers = (Dictionary<string, SyrolorGame.Server>)typeof(ServerManager).GetField("m_servers", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+			servers["Login"] = new SyrolorGame.Server { name = "Login", url = "ws://127.0.0.1:" + port + "/" };
+			server.minPlayers = 100;
+			run.Do("click Canvas/ButtonRobots", "click Canvas/RobotManager/ButtonSpawn");
+			Until(() => server.room.Count >= 3);
+			run.Do("click Canvas/RobotManager/ButtonSpawn");
+			int robots = int.Parse(Text("Canvas/RobotManager/Number"));
+			Assert.True(robots >= 3);
+			Assert.All(server.room, c => Assert.Equal(c.uuid, c.user.name));
+			run.Do("click Canvas/RobotManager/ButtonRemove");
+			Until(() => server.room.Count == 0);
+		}
+	}
+}
