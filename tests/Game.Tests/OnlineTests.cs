@@ -29,15 +29,16 @@ namespace Game.Tests
 			run = new Run("--scene", "UIGame", "--device", "dev-a");
 			WebSocketInstance.url = "ws://127.0.0.1:" + port + "/";
 			wsProtocalManager.Instance.SendRequest(Command.Type.Login);
-			Until(() => server.users.ContainsKey("dev-a") && DataCenter.Save().Money == Server.StartGold, 2000);
+			Until(() => server.users.ContainsKey("dev-a") && DataCenter.Save().Money == Server.StartGold);
 			server.users["dev-a"].name = "Ann";
 		}
 
 		public void Dispose()
 		{
+			// GameLogic's OnDestroy reaches wsProtocalManager: gone first, while that is still there.
+			if (GameLogic.Instance != null) UnityEngine.Object.DestroyImmediate(GameLogic.Instance.gameObject);
 			foreach (Bot bot in bots) bot.Dispose();
 			WebSocketInstance.Instance.Close(false);
-			wsProtocalManager.Instance.isGameStart = false;
 			server.Stop();
 		}
 
