@@ -19,8 +19,12 @@ namespace Host
 
         public static void Register()
         {
-            MenuScenes.extra.Add(BuildLobby);
-            MenuScenes.extra.Add(BuildRobots);
+            // Once, though the host may be started again in one process (the tests).
+            if (!MenuScenes.extra.Contains(BuildLobby))
+            {
+                MenuScenes.extra.Add(BuildLobby);
+                MenuScenes.extra.Add(BuildRobots);
+            }
             Engine.RegisterScene(BattleScene, BuildBattle);
         }
 

@@ -172,7 +172,7 @@ public partial class Defined {
     public enum LockTargetType {
         Rect,       //矩形范围
         Sector,     //扇形范围
-        None        //no target locked
+        None = Rect //nothing locked: the value a character's lockTargetType keeps until one is set
     };
 
     /// <summary>

@@ -50,7 +50,7 @@ namespace GameServer
 			Relay<proGameValue>(Command.Type.GameAddHp, (p, m) => p.hp = Math.Min(p.hpMax, p.hp + m.Value));
 			Relay<proGameValue>(Command.Type.GameAddMp, null);
 			Relay<proGameDeadInfo>(Command.Type.GameDeadInfo, (p, m) => match.Die(p, match.Find(m.killerId)));
-			Relay<proBase>(Command.Type.GameResurge, (p, m) => p.hp = p.hpMax);
+			Relay<proBase>(Command.Type.GameResurge, (p, m) => match.Resurge(p));
 		}
 
 		/// <summary>A request of a player of the match; from anyone else it is dropped.</summary>
@@ -60,12 +60,13 @@ namespace GameServer
 			if (p != null && !p.left) action(p);
 		}
 
-		/// <summary>An action of a living player goes to every player of the match with the actor's uid.</summary>
+		/// <summary>An action of a living player (a revival: of a dead one) goes to every player of the match
+		/// with the actor's uid.</summary>
 		void Relay<T>(Command.Type cmd, Action<Match.Player, T> apply)
 		{
 			On(cmd, (c, f) => InMatch(c, p =>
 			{
-				if (!p.alive) return;
+				if (p.alive == (cmd == Command.Type.GameResurge) || match.over) return;
 				T message = Frame.Deserialize<T>(f.body);
 				typeof(T).GetField("Uid").SetValue(message, p.uid);
 				SendAll(match.Present, cmd, message);
@@ -249,6 +250,15 @@ namespace GameServer
 				if (!p.alive || over) return;
 				p.def = Math.Max(0, Math.Min(p.defMax, p.def + value));
 				m_server.SendAll(Present, Command.Type.UpdateDef, new proUpdateHp { Value = value, Uid = p.uid, Hp = p.hp, Def = p.def });
+			}
+
+			/// <summary>A dead player back with full hp, no longer placed.</summary>
+			public void Resurge(Player p)
+			{
+				p.alive = true;
+				p.hp = p.hpMax;
+				p.rank = 0;
+				alive++;
 			}
 
 			/// <summary>The dead take the last place still free (ranks by the order of death); when one is left

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine's physics (colliders, rigidbodies, layer masks, overlap and ray queries,
-// trigger enter/stay/exit), its Camera maths, and renderers, lights and audio as plain holders of what is set.
+// Stand-in for the Unity engine's physics (colliders, rigidbodies that fall under gravity and rest on solid
+// colliders, layer masks, overlap and ray queries, trigger enter/stay/exit), its Camera maths, and renderers,
+// lights and audio as plain holders of what is set.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -35,8 +35,8 @@ namespace Game.Tests
 
 		public void Dispose()
 		{
-			// GameLogic's OnDestroy reaches wsProtocalManager: gone first, while that is still there.
-			if (GameLogic.Instance != null) UnityEngine.Object.DestroyImmediate(GameLogic.Instance.gameObject);
+			// The battle's objects reach the singletons when destroyed (GameLogic, the panels): newest first.
+			foreach (GameObject root in Engine.Roots.Reverse()) UnityEngine.Object.DestroyImmediate(root);
 			foreach (Bot bot in bots) bot.Dispose();
 			WebSocketInstance.Instance.Close(false);
 			server.Stop();
@@ -81,7 +81,7 @@ namespace Game.Tests
 				Engine.RunFrames(1);
 				Thread.Sleep(3);
 			}
-			Assert.True(condition(), string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Concat(UnityEngine.Debug.log.Skip(Math.Max(0, UnityEngine.Debug.log.Count - 12)))));
+			Assert.True(condition(), string.Join("\n", Engine.Exceptions));
 		}
 
 		static string Text(string path) { GameObject go = Run.Find(path); return go != null ? go.GetComponent<Text>().text : null; }
@@ -94,12 +94,10 @@ namespace Game.Tests
 			Until(() => IsOpen("StartGame_Menu") && Text("Canvas/StartGame_Menu/List/Player1") == "Ann");
 			Bot bob = NewBot("dev-b", "Bob");
 			bob.Send(Command.Type.Search, new proSearch());
-			Until(() => run.Do("scene") == OnlineScenes_BattleScene && GameLogic.Instance != null && GameLogic.Instance.player != null, 1500);
+			Until(() => run.Do("scene") == Host.OnlineScenes.BattleScene && GameLogic.Instance != null && GameLogic.Instance.player != null, 1500);
 			Assert.Equal(new[] { "dev-a", "dev-b" }, GameLogic.Instance.allPlayer.Keys.OrderBy(k => k));
 			return bob;
 		}
-
-		const string OnlineScenes_BattleScene = "Survival";
 
 		static Character Remote(string uid) { return GameLogic.Instance.allPlayer[uid]; }
 
@@ -114,7 +112,7 @@ namespace Game.Tests
 			bob.Send(Command.Type.Search, new proSearch());
 			Until(() => Text("Canvas/StartGame_Menu/List/Player2") == "Bob" && Text("Canvas/StartGame_Menu/Time") != "" && bob.Got(Command.Type.ListPlayers));
 			Assert.Equal("Ann", bob.Last<proListPlayers>(Command.Type.ListPlayers).allPlayers[0].userName);
-			Until(() => run.Do("scene") == OnlineScenes_BattleScene, 1500);
+			Until(() => run.Do("scene") == Host.OnlineScenes.BattleScene, 1500);
 			Assert.Equal(Defined.GameMode.Survival, DataCenter.State().gameMode);
 			LobbyPlayerData ann = DataCenter.State().lobbyAllPlayer["dev-a"];
 			Assert.Equal(new Vector3(6, 0, 0), ann.position);
@@ -189,6 +187,16 @@ namespace Game.Tests
 			Assert.True(DataCenter.State().battleStatistic.isWin);
 			Assert.Equal(2, bob.Last<proGetBattleStatis>(Command.Type.GetBattleStatis).Rank);
 			Assert.Equal(1, bob.Last<proPlayerDead>(Command.Type.PlayerDead).Alive);
+		}
+
+		[Fact]
+		public void TmpSoak()
+		{
+			server.supplySeconds = 8; server.bombingSeconds = 6; server.spreadSeconds = 5; server.firstSpreadSeconds = 2;
+			Bot bob = IntoMatch();
+			bob.Send(Command.Type.BoxBreak, new proBoxBreak { X = 2, Z = 2 });
+			for (int i = 0; i < 1200; i++) { Engine.RunFrames(1); Thread.Sleep(2); if (i % 100 == 0) bob.Send(Command.Type.Property, new proProperty { X = i / 100, Z = 1 }); }
+			Assert.Fail(string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Concat(UnityEngine.Debug.log.Where(l => l.Contains("rror")).Distinct().Take(10))) + " safe " + DataCenter.State().survivalSafeRange + " wave " + GameLogic.Instance.supplyWave + " items " + server.match.spreadIn + " hp " + GameLogic.Instance.player.hp + " alive " + server.match.alive);
 		}
 
 		[Fact]
