@@ -190,7 +190,10 @@ namespace Host
             config.needFlagInBase = mode == Defined.GameMode.Flag;
         }
 
-        static void BuildBattle(Defined.GameMode mode)
+        /// <summary>What other parts of the host add to a battle scene (mode, the UI canvas), after its own objects.</summary>
+        public static event Action<Defined.GameMode, Transform> extra;
+
+        public static void BuildBattle(Defined.GameMode mode)
         {
             SetConfig(mode);
 
@@ -309,6 +312,7 @@ namespace Host
                 UIFlagModeManager flag = UI("FlagPanel", ui).AddComponent<UIFlagModeManager>();
                 Fill(flag);
             }
+            extra?.Invoke(mode, ui);
         }
 
         /// <summary>The three sticks (move, melee, shoot) bound to CharacterInput2Joystick.</summary>

@@ -19,6 +19,8 @@ namespace Host
         {
             string[] a = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             if (a.Length == 0 || a[0].StartsWith("#")) return null;
+            // The scene's Start runs before the first thing a player does.
+            if (Time.frameCount == 0) Engine.RunFrames(1);
             string output = Execute(a);
             return output;
         }

@@ -67,7 +67,7 @@ namespace Host
         /// <summary>The offline Survival scene (BattleScenes' builder), and the end panels' rank and button.</summary>
         static void BuildBattle()
         {
-            typeof(BattleScenes).GetMethod("BuildBattle", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { Defined.GameMode.Survival });
+            BattleScenes.BuildBattle(Defined.GameMode.Survival);
             // The battle log's line template holds its text in a child "text" (UIGameLogManager looks it
             // up), and the log its scrollbar.
             Transform log = GameObject.Find("UI").transform.Find("GameLog");
