@@ -175,6 +175,7 @@ namespace Host
             }
             Button("Offline", canvas, "Offline").onClick.AddListener(events.DoOfflineMode);
             Button("Back", canvas, "Back").onClick.AddListener(events.btBack);
+            LanScenes.selectHero?.Invoke(canvas);
         }
 
         // ---------------------------------------------------------------- battle

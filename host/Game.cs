@@ -31,8 +31,13 @@ namespace Host
             Engine.StartScene(m_options.scene);
         }
 
+        static bool s_registered;
+
+        /// <summary>Once a process: the registry keeps the builders, and the hooks are added once.</summary>
         public static void RegisterAll()
         {
+            if (s_registered) return;
+            s_registered = true;
             foreach (Type t in typeof(Game).Assembly.GetTypes().OrderBy(t => t.Name))
             {
                 MethodInfo register = t.GetMethod("Register", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null);

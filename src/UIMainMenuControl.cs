@@ -71,11 +71,14 @@ public class UIMainMenuControl : UIPanelControl
 
 	void OnShop(GameObject sender)
 	{
+		UIEventManger.Instance["Shop_Menu"].GetComponent<UIPanelControl>().Open();
 		wsProtocalManager.Instance.SendRequest(Command.Type.GetIAPInfos);
 	}
 
 	void OnPlay(GameObject sender)
 	{
+		// A new search starts from an empty lobby (the last match's players are still listed).
+		DataCenter.State().RemoveAllLobbyPlayer();
 		wsProtocalManager.Instance.SendRequest(Command.Type.Search);
 	}
 }

@@ -974,7 +974,28 @@ namespace TALTATOR {
 
         public void DoButtonHandler(string buttonName)
         {
-            return;
+            // The skill buttons: Survival has the role's one skill; the other modes cast from the
+            // hero's kit, "UniqueSkill" or "Skill<index>", aimed as the skill's target type says.
+            Player player = GameLogic.Instance.player;
+            if (DataCenter.State().customConfig.gameMode == GameMode.Survival)
+            {
+                player.UseSkill();
+                return;
+            }
+            HeroSkillManager skills = player.heroSkillManager;
+            bool wasUnique = skills.isUniqueSKill;
+            skills.isUniqueSKill = buttonName == "UniqueSkill";
+            int index = skills.isUniqueSKill ? skills.currentSkillIndex : int.Parse(buttonName.Substring("Skill".Length));
+            if (!skills.CheckCondition(index))
+            {
+                skills.isUniqueSKill = wasUnique;
+                return;
+            }
+            skills.currentSkillIndex = index;
+            DataConf.Conf_SkillData skillData = skills.GetCurrentSkillData();
+            skillShowIndicate(skillData.targetType, skillData.range);
+            skillHideIndicate(skillData.targetType);
+            skills.UseSkill(index);
         }
 
         public void DoButtonEndHandler(string buttonName)

@@ -901,8 +901,8 @@ namespace TALTATOR
             // TakeFlagToBase.
             player2.MoveSpeed = player2.MoveSpeed - confData.moveSpeed * 0.3f;
 
-            // The uid must be present in lobbyAllPlayer, or this lookup throws.
-            string playerName = DataCenter.State().lobbyAllPlayer[uid].userName;
+            // Online the uid must be present in lobbyAllPlayer; the offline uids are not, so offline the hero's name is shown.
+            string playerName = Util.s_offlineMode ? player2.name : DataCenter.State().lobbyAllPlayer[uid].userName;
             if (player2.groupType == player.groupType)
             {
                 UIShowMessageBox.Instance.ShowMessage(playerName + " grab the flag.", Color.green);
@@ -980,7 +980,7 @@ namespace TALTATOR
                 }
             }
 
-            string playerName = DataCenter.State().lobbyAllPlayer[uid].userName;
+            string playerName = Util.s_offlineMode ? player.name : DataCenter.State().lobbyAllPlayer[uid].userName;
             if (player.groupType == this.player.groupType)
             {
                 UIShowMessageBox.Instance.ShowMessage(playerName + " put flag in our base", Color.green);
@@ -1018,7 +1018,7 @@ namespace TALTATOR
             DataConf.Conf_RoleData confData = DataCenter.Conf().GetConfHeroData(player.roleIndex);
             player.MoveSpeed = player.MoveSpeed + confData.moveSpeed * 0.3f;
 
-            string playerName = DataCenter.State().lobbyAllPlayer[uid].userName;
+            string playerName = Util.s_offlineMode ? player.name : DataCenter.State().lobbyAllPlayer[uid].userName;
             if (player.groupType == this.player.groupType)
             {
                 UIShowMessageBox.Instance.ShowMessage("we got the flag by " + playerName, Color.green);

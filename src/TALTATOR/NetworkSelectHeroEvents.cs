@@ -45,6 +45,9 @@ public class NetworkSelectHeroEvents : MonoBehaviour {
     }
 
     public void DoEnter() {
+        OMH2NetworkManager.Instance.playerPrefab = palyerPrefabs[NetworkSave.Instance.selectHeroIndex];
+        OMH2NetworkManager.Instance.onlineScene = NetworkSave.Instance.selecetSceneName;
+        OMH2NetworkManager.Instance.StartHost();
     }
 
     public void DoOfflineMode()

@@ -77,7 +77,7 @@ namespace TALTATOR
                 Image img = go.GetComponent<Image>();
                 img.sprite = icon;
                 // The progress bar shows this buff's remaining time from then on.
-                UIBuffIconProgress progressBar = go.GetComponentInChildren<UIBuffIconProgress>();
+                UIBuffIconProgress progressBar = go.GetComponentInChildren<UIBuffIconProgress>(true);
                 progressBar.Buff = buff;
                 go.SetActive(true);
                 // The buff type is the dictionary key, so it must be unique here, which the

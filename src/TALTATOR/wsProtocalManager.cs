@@ -514,7 +514,7 @@ namespace TALTATOR
                 Debug.Log("ReceiptVerifySuccess: verifyIAP ");
                 JsonData msg = new JsonData();
                 msg["orderId"] = extraData;
-                WebSocketInstance.Instance.Send("verifyIAP", msg);
+                wsProtocalManager.Instance.SendRequest(Command.Type.VerifyIAP, msg["orderId"]);
             }
             else if (iapStatus != IAPMono.IAPStatus.IsBuying)
             {

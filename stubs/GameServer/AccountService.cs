@@ -23,7 +23,7 @@ namespace GameServer
 
 		partial void OnHttp(HttpListenerContext context, ref bool handled)
 		{
-			handled = account.TryAnswer(context);
+			handled = account.TryAnswer(context) || iap.TryAnswer(context, this);
 		}
 	}
 

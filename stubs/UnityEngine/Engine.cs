@@ -41,7 +41,9 @@ namespace UnityEngine
         /// <summary>Forgets every object and queued work, as a new process would start.</summary>
         public static void Reset()
         {
-            foreach (GameObject root in s_roots.ToArray()) DestroyNow(root);
+            // What an OnDestroy makes while the world goes is destroyed too (a few rounds at most).
+            for (int round = 0; round < 4 && s_roots.Count > 0; round++)
+                foreach (GameObject root in s_roots.ToArray()) DestroyNow(root);
             s_roots.Clear(); s_pendingStart.Clear(); s_destroyQueue.Clear(); s_destroyLater.Clear();
             s_coroutines.Clear(); s_invokes.Clear(); s_prefabs.Clear(); Exceptions.Clear();
             s_pendingScene = null; s_pendingOp = null; s_activeScene = "";

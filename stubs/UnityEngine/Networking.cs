@@ -139,6 +139,7 @@ namespace UnityEngine.Networking
         internal NetworkConnection m_clientAuthorityOwner;
         internal short m_playerControllerId = -1;
         internal bool m_isLocalPlayer;
+        internal bool m_sceneObject;
         public bool serverOnly, localPlayerAuthority;
 
         public NetworkInstanceId netId { get { return m_netId; } }
@@ -252,8 +253,19 @@ namespace UnityEngine.Networking
         public static bool SpawnObjects()
         {
             if (!active) return false;
-            foreach (NetworkIdentity id in Object.FindObjectsOfType<NetworkIdentity>()) Spawn(id.gameObject);
+            foreach (NetworkIdentity id in Object.FindObjectsOfType<NetworkIdentity>()) { id.m_sceneObject = true; Spawn(id.gameObject); }
             return true;
+        }
+
+        /// <summary>A stopped client's objects go with it: the spawned ones are destroyed, the scene's switched off.</summary>
+        internal static void DestroyClientObjects()
+        {
+            foreach (NetworkIdentity id in s_objects.Values.ToArray())
+            {
+                if (id == null) continue;
+                if (id.m_sceneObject) id.gameObject.SetActive(false);
+                else Object.Destroy(id.gameObject);
+            }
         }
 
         public static void Spawn(GameObject obj)
@@ -413,6 +425,7 @@ namespace UnityEngine.Networking
         {
             OnStopClient();
             if (client != null) { client.Disconnect(); client = null; }
+            NetworkServer.DestroyClientObjects();
             isNetworkActive = NetworkServer.active;
         }
 

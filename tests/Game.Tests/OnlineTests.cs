@@ -14,7 +14,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>The lobby, the online Survival match, the remote players and the bots (J12..J15), against
-	/// the server stand-in in-process (its clock ticking every 20 ms) with a second player as a bare socket.</summary>
+	/// the server stand-in in-process (its clock ticking every 50 ms) with a second player as a bare socket.</summary>
 	public class OnlineTests : IDisposable
 	{
 		readonly Server server = new Server { tickMs = 50, countdownSeconds = 2, minPlayers = 2, protectSeconds = 2, firstSpreadSeconds = 3, spreadSeconds = 1000, supplySeconds = 1000, bombingSeconds = 1000 };
@@ -26,6 +26,14 @@ namespace Game.Tests
 		{
 			server.Start(port);
 			DataCenter.Reset();
+			// An object that reaches a singleton when destroyed, destroyed after it (as a new run does with
+			// the last run's objects), leaves a new one outside the world: the last run's objects go newest
+			// first, and such a singleton goes too.
+			Clear();
+			foreach (GameObject single in new[] { wsProtocalManager.Instance.gameObject, WebSocketInstance.Instance.gameObject, UIEventManger.Instance.gameObject })
+			{
+				if (!Engine.Roots.Contains(single)) UnityEngine.Object.DestroyImmediate(single);
+			}
 			run = new Run("--scene", "UIGame", "--device", "dev-a");
 			WebSocketInstance.url = "ws://127.0.0.1:" + port + "/";
 			wsProtocalManager.Instance.SendRequest(Command.Type.Login);
@@ -35,11 +43,15 @@ namespace Game.Tests
 
 		public void Dispose()
 		{
-			// The battle's objects reach the singletons when destroyed (GameLogic, the panels): newest first.
-			foreach (GameObject root in Engine.Roots.Reverse()) UnityEngine.Object.DestroyImmediate(root);
+			Clear();
 			foreach (Bot bot in bots) bot.Dispose();
 			WebSocketInstance.Instance.Close(false);
 			server.Stop();
+		}
+
+		static void Clear()
+		{
+			foreach (GameObject root in Engine.Roots.Reverse()) UnityEngine.Object.DestroyImmediate(root);
 		}
 
 		/// <summary>Another player: a bare socket that logs in, names itself and keeps what it is sent.</summary>
@@ -190,13 +202,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TmpSoak()
+		public void Match_RanksByTheOrderOfDeath()
 		{
-			server.supplySeconds = 8; server.bombingSeconds = 6; server.spreadSeconds = 5; server.firstSpreadSeconds = 2;
-			Bot bob = IntoMatch();
-			bob.Send(Command.Type.BoxBreak, new proBoxBreak { X = 2, Z = 2 });
-			for (int i = 0; i < 1200; i++) { Engine.RunFrames(1); Thread.Sleep(2); if (i % 100 == 0) bob.Send(Command.Type.Property, new proProperty { X = i / 100, Z = 1 }); }
-			Assert.Fail(string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Concat(UnityEngine.Debug.log.Where(l => l.Contains("rror")).Distinct().Take(10))) + " safe " + DataCenter.State().survivalSafeRange + " wave " + GameLogic.Instance.supplyWave + " items " + server.match.spreadIn + " hp " + GameLogic.Instance.player.hp + " alive " + server.match.alive);
+			server.minPlayers = 3;
+			Bot[] three = { NewBot("dev-b", "Bob"), NewBot("dev-c", "Cid"), NewBot("dev-d", "Dan") };
+			foreach (Bot bot in three) bot.Send(Command.Type.Search, new proSearch());
+			Until(() => three.All(b => b.Got(Command.Type.Start)));
+			three[1].Send(Command.Type.UpdateHp, new proUpdateHp { Value = -Server.HpMax });
+			Until(() => server.match.alive == 2);
+			three[0].Send(Command.Type.GameDeadInfo, new proGameDeadInfo { killerId = "dev-d" });
+			Until(() => three.All(b => b.Got(Command.Type.GetBattleStatis)));
+			Assert.Equal(new[] { 2, 3, 1 }, three.Select(b => b.Last<proGetBattleStatis>(Command.Type.GetBattleStatis).Rank));
+			Assert.Equal(1, three[2].Last<proGetBattleStatis>(Command.Type.GetBattleStatis).Kill);
+			Assert.Equal("dev-d", three[0].Last<proBase>(Command.Type.GameWinner).Uid);
 		}
 
 		[Fact]

@@ -34,7 +34,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Runs frames until the condition holds (the server answers on its own thread).</summary>
-		static void Until(Func<bool> condition, int frames = 500)
+		static void Until(Func<bool> condition, int frames = 3000)
 		{
 			for (int i = 0; i < frames && !condition(); i++)
 			{

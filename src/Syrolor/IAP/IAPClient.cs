@@ -13,6 +13,7 @@ namespace Syrolor.IAP
             string url = "http://" + IAPConfig.IP + ":" + IAPConfig.Port + "/";
             READYTOBUY_URL = url + "iapservice/ReadytoBuy";
             VERIFY_URL = url + "iapservice/Verify";
+            CHECKSTATE_URL = url + "iapservice/CheckState";
         }
 
         public static JsonData ReadytoBuy(JsonData reqdata)
@@ -26,7 +27,7 @@ namespace Syrolor.IAP
         }
         public static JsonData CheckState(string data)
         {
-            return null;
+            return GetData(JsonMapper.ToObject(IAPSecurity.UnZip(data)), CHECKSTATE_URL);
         }
 
         static JsonData GetData(JsonData reqdata, string url)
@@ -70,5 +71,6 @@ namespace Syrolor.IAP
 
         static string READYTOBUY_URL = string.Empty;
         static string VERIFY_URL = string.Empty;
+        static string CHECKSTATE_URL = string.Empty;
     }
 }

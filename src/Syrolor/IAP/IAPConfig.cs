@@ -7,8 +7,8 @@ namespace Syrolor.IAP
     [Serializable]
     public class IAPConfig
     {
-        public static string IP = "iap-server.example";
-        public static string Port = "8090";
+        public static string IP = IAPServer.Url.Host;
+        public static string Port = IAPServer.Url.Port.ToString();
 
         public static List<string> ProductIdList;
         public static string PublicKey = string.Empty;

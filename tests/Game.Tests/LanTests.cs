@@ -1,0 +1,136 @@
+using System.Linq;
+using TALTATOR;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The LAN game (J25): the select screen's enter button starts the UNet host into TestOccupy, and
+	/// the rules the occupy match rests on: commands and RPCs, synced values reaching the HUD, the
+	/// zone's team counts, the props' refresh and the stopped client.
+	/// </summary>
+	public class LanTests
+	{
+		/// <summary>Picks a hero, red and TestOccupy on the select screen, then enters as the LAN host.</summary>
+		static Run Lan(int hero = 2)
+		{
+			var run = new Run("--scene", "TestSelectHero");
+			lock (Debug.log) Debug.log.Clear();
+			run.Do("click " + hero, "click Red", "click TestOccupy", "click Enter", "wait 1");
+			return run;
+		}
+
+		static Player Player { get { return GameLogic.Instance.player; } }
+		static SyncGameData Sync { get { return Run.Get<SyncGameData>("SyncGameData"); } }
+		static Component Controller { get { return Run.Find("OccupyPoint").GetComponents<MonoBehaviour>().First(c => c.GetType().Name == "OccupyPointController"); } }
+		static int Count(string team) { return (int)Controller.GetType().GetField(team).GetValue(Controller); }
+		static void MoveTo(Vector3 position) { Player.GetTransform().position = Player.serverPosition = position; }
+
+		[Fact]
+		public void J25_EnterStartsTheHostIntoTheOccupyMatchWithThePlayerSpawned()
+		{
+			var run = Lan();
+			string[] callbacks = Debug.log.Where(l => l.StartsWith("----")).ToArray();
+			Assert.Equal(new[] { "OnStartServer", "OnStartHost", "OnStartClient", "ServerChangeScene", "OnServerConnect", "OnClientConnect",
+				"OnServerSceneChanged", "OnClientSceneChanged", "OnServerReady", "OnServerAddPlayer 2" }.Select(c => "----" + c + "---"), callbacks);
+			Assert.Equal("TestOccupy", run.Do("scene"));
+			// The UNet player is the chosen hero's prefab, the host's local player; the match's player is that hero on red.
+			GameObject spawned = NetworkServer.connections.Single().playerControllers.Single().gameObject;
+			Assert.Equal("Youngman(Clone)", spawned.name);
+			Assert.True(spawned.GetComponent<NetworkIdentity>().isLocalPlayer);
+			Assert.IsType<PlayerYoungman>(Player);
+			Assert.Equal(Defined.GroupType.Team1, Player.groupType);
+			Assert.True(Sync.isServer);
+			Assert.Contains("OccupyPanel", run.Do("screen UI"));
+			Assert.EndsWith("localClient\n1</color>", Run.Get<Text>("UI/NetworkEnter/textConnectList").text);
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void CommandsSetTheSyncedValuesThatReachTheOccupyHud()
+		{
+			var run = Lan();
+			Sync.SyncTeam1Score = 42;
+			Sync.SyncTeam2Score = 7;
+			Sync.SyncOccupyBelong = (int)Defined.GroupType.Team1;
+			Sync.SyncCursorProgress = 1f;
+			run.Do("frames 2");
+			Assert.Equal("42", Run.Get<Text>("UI/OccupyPanel/textTeam1").text);
+			Assert.Equal("7", Run.Get<Text>("UI/OccupyPanel/textTeam2").text);
+			// Owned by the player's team: the zone turns green; the bar eases toward the full side.
+			Assert.Equal(new Color(0.1f, 0.8f, 0.1f, 0.2f), Run.Get<SpriteRenderer>("OccupyPoint/area").color);
+			float first = Run.Get<Scrollbar>("UI/OccupyPanel/scrollbar").value;
+			run.Do("wait 1");
+			Assert.InRange(first, 0.01f, 0.99f);
+			Assert.True(Run.Get<Scrollbar>("UI/OccupyPanel/scrollbar").value > 0.99f);
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void TheZoneCountsEachTeamsPlayersWhileTheyAreInside()
+		{
+			var run = Lan();
+			Assert.Equal(0, Count("team1PlayerCount"));
+			MoveTo(Run.Find("OccupyPoint").transform.position);
+			run.Do("frames 2");
+			Assert.Equal(1, Count("team1PlayerCount"));
+			Assert.Equal(0, Count("team2PlayerCount"));
+			MoveTo(new Vector3(-3, 0, 0));
+			run.Do("frames 2");
+			Assert.Equal(0, Count("team1PlayerCount"));
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void EverySixtySecondsTheCommandAndRpcRefreshTheTakenProps()
+		{
+			var run = Lan();
+			GameObject prop = Run.Find("Props/Prop0");
+			Assert.True(prop.GetComponent<Prop>().Active);
+			MoveTo(prop.transform.position);
+			run.Do("frames 2");
+			Assert.False(prop.GetComponent<Prop>().Active);
+			MoveTo(new Vector3(-3, 0, 0));
+			run.Do("wait 57");
+			Assert.False(prop.GetComponent<Prop>().Active);
+			run.Do("wait 2");
+			Assert.True(prop.GetComponent<Prop>().Active);
+			Assert.True(prop.transform.GetChild(0).gameObject.activeSelf);
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void TheServerHeroButtonSwitchesTheHostsPlayerPrefabInTurn()
+		{
+			var run = Lan();
+			run.Do("click ServerHero");
+			Assert.Equal("1", Run.Get<Text>("severHeroText").text);
+			Assert.Same(OMH2NetworkManager.Instance.spawnPrefabs[1], OMH2NetworkManager.Instance.playerPrefab);
+			Assert.Equal(1, DataCenter.State().selectHeroIndex);
+			run.Do("click ServerHero", "click ServerHero", "click ServerHero");
+			Assert.Equal("0", Run.Get<Text>("severHeroText").text);
+			Assert.Same(OMH2NetworkManager.Instance.spawnPrefabs[0], OMH2NetworkManager.Instance.playerPrefab);
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void StoppingTheClientEndsTheMatchAndLaterCommandsAreRefused()
+		{
+			var run = Lan();
+			GameObject spawned = NetworkServer.connections.Single().playerControllers.Single().gameObject;
+			SyncGameData sync = Sync;
+			OMH2NetworkManager.Instance.StopClient();
+			run.Do("frames 2");
+			Assert.Equal(GameLogic.State.GameOver, GameLogic.Instance.GameState);
+			Assert.Null(GameLogic.Instance.player);
+			Assert.True(spawned == null);
+			sync.SyncTeam1Score = 5;
+			Assert.Contains("Error: Command function CmdSetTeam1Score called on server.", Debug.log);
+			Assert.Equal("0", Run.Get<Text>("UI/OccupyPanel/textTeam1").text);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+}
