@@ -21,7 +21,6 @@ namespace Host
         public static void Register()
         {
             selectHero = BuildSelectHero;
-            BattleScenes.extra -= BuildOccupy;
             BattleScenes.extra += BuildOccupy;
             Engine.RegisterPrefab("Models/Props/Prop", go => go.AddComponent<Spine.Unity.SkeletonAnimation>().skeletonDataAsset = new Spine.Unity.SkeletonDataAsset { name = "Prop" });
         }

@@ -18,12 +18,8 @@ namespace Host
 
         public static void Register()
         {
-            // Once, though the host may be started again in one process (the tests).
-            if (!MenuScenes.extra.Contains(BuildLobby))
-            {
-                MenuScenes.extra.Add(BuildLobby);
-                MenuScenes.extra.Add(BuildRobots);
-            }
+            MenuScenes.extra.Add(BuildLobby);
+            MenuScenes.extra.Add(BuildRobots);
             Engine.RegisterScene(BattleScene, BuildBattle);
         }
 

@@ -64,7 +64,7 @@ namespace Game.Tests
 			Debug.log.Clear();
 			string pre = $"{Player.currentSelectItem} {Run.Find("itemButton0").GetInstanceID()} {GameLogic.Instance.uiSurvivalPanel.transform.Find("itemButton0").gameObject.GetInstanceID()} {Run.Find("itemButton0").activeInHierarchy}";
 			run.Do("click itemButton" + slot, "wait 2");
-			Assert.True(Player.hp > 50, $"DBG {slot} {Player.hp} {Player.currentItem[0]?.Id} {Player.currentItem[1]?.Id} {Player.GetBuffManager().HasBuff(Defined.BuffType.Heal)} {Player.Alive()} {GameLogic.Instance.GameItemManager.GetItem(-900)?.GetGameObject.activeSelf} {Player.currentSelectItem} {pre}");
+			Assert.True(Player.hp > 50, $"DBG {slot} {Player.hp} {Player.currentItem[0]?.Id} {Player.currentItem[1]?.Id} {Player.GetBuffManager().HasBuff(Defined.BuffType.Heal)} {Player.Alive()} {GameLogic.Instance.GameItemManager.GetItem(-900)?.GetGameObject.activeSelf} {Player.currentSelectItem} {pre} {string.Join("\n", Engine.Exceptions)}");
 			Assert.Null(Player.currentItem[slot]);
 
 			// Dragging an item out of its slot drops it on the ground again.
