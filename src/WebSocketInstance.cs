@@ -73,7 +73,11 @@ public class WebSocketInstance : MonoBehaviour
         m_socket.OnClose += OnClose;
         m_socket.Connect();
         State = m_socket.ReadyState == WebSocketState.Open ? WS_STATE.connected : WS_STATE.closed;
-        if (State != WS_STATE.connected)
+        if (State == WS_STATE.connected)
+        {
+            Util.s_offlineMode = false;
+        }
+        else
         {
             Debug.Log("WebSocketInstance: can't connect to " + url);
             m_lost = true;

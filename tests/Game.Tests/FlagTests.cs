@@ -174,8 +174,8 @@ namespace Game.Tests
 			var run = Battle("TestSurvival");
 			run.Do("click OfflineMenuBack", "frames 1");
 			Assert.Equal("TestSurvival", run.Do("scene"));
-			Util.s_offlineMode = false;
 			run = new Run("--scene", "TestRandom", "--no-network");
+			Util.s_offlineMode = false;
 			run.Do("frames 2");
 			Assert.Null(Run.Find("ConfigPanel"));
 			Assert.Equal("mode: Random", Text("GameMode"));

@@ -18,6 +18,7 @@ namespace Game.Tests
             Debug.echo = false;
             // A new run starts as a new process would: no data, no language tables loaded.
             TALTATOR.DataCenter.Reset();
+            TALTATOR.Util.s_offlineMode = true;
             typeof(LocalizationT).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             game = new Host.Game(Options.Parse(args));
             game.Start();

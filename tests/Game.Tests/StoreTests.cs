@@ -43,7 +43,10 @@ namespace Game.Tests
 			run = new Run("--scene", "UIGame", "--device", Device);
 			if (store != null) AndroidJavaClass.Register("com.syrolorgame.iap.AndroidIAP", Host.MenuScenes.billing = store);
 			WebSocketInstance.url = "ws://127.0.0.1:" + server.Port + "/";
+			lock (Debug.log) Debug.log.Clear();
 			wsProtocalManager.Instance.SendRequest(Command.Type.Login);
+			for (int i = 0; i < 300 && DataCenter.State().productIdMoneyList.Count != 3; i++) { Engine.RunFrames(1); Thread.Sleep(5); }
+			System.IO.File.WriteAllLines("/tmp/store-helper/log.txt", Debug.log.Concat(Engine.Exceptions.Select(e => e.ToString())).Append("count " + DataCenter.State().productIdMoneyList.Count + " state " + WebSocketInstance.Instance.State + " robot " + (RobotManager.Instance != null) + " start " + wsProtocalManager.Instance.isGameStart));
 			Until(() => DataCenter.State().productIdMoneyList.Count == 3);
 			run.Do("frames 2");
 		}

@@ -10,7 +10,6 @@ namespace Game.Tests
 	/// in TestSurvival, and the rules they rest on: swap and ammo merge, slot choice, buff stacking
 	/// and expiry, volume enter and exit.
 	/// </summary>
-	public class Spy : MonoBehaviour { public static string trace; void OnEnable() { trace = System.Environment.StackTrace; } }
 	public class SurvivalTests : System.IDisposable
 	{
 		public void Dispose() { Util.s_offlineMode = false; }
@@ -61,10 +60,8 @@ namespace Game.Tests
 			run.Do("frames 2");
 			int slot = Player.currentItem[0] != null && Player.currentItem[0].Id == -900 ? 0 : 1;
 			Player.hp = 50;
-			Debug.log.Clear();
-			string pre = $"{Player.currentSelectItem} {Run.Find("itemButton0").GetInstanceID()} {GameLogic.Instance.uiSurvivalPanel.transform.Find("itemButton0").gameObject.GetInstanceID()} {Run.Find("itemButton0").activeInHierarchy}";
 			run.Do("click itemButton" + slot, "wait 2");
-			Assert.True(Player.hp > 50, $"DBG {slot} {Player.hp} {Player.currentItem[0]?.Id} {Player.currentItem[1]?.Id} {Player.GetBuffManager().HasBuff(Defined.BuffType.Heal)} {Player.Alive()} {GameLogic.Instance.GameItemManager.GetItem(-900)?.GetGameObject.activeSelf} {Player.currentSelectItem} {pre} {string.Join("\n", Engine.Exceptions)}");
+			Assert.True(Player.hp > 50);
 			Assert.Null(Player.currentItem[slot]);
 
 			// Dragging an item out of its slot drops it on the ground again.
@@ -178,8 +175,14 @@ namespace Game.Tests
 			string clock = Text("timeText");
 			run.Do("wait 2");
 			Assert.NotEqual(clock, Text("timeText"));
-			// The minimap marks the player and the heal point.
-			Assert.True(Run.Find("Minimap").GetComponentsInChildren<MinimapIndicate>().Length >= 2);
+			// The minimap marks the heal point, and the dummy decoy once it is used.
+			Assert.Single(Run.Find("Minimap").GetComponentsInChildren<MinimapIndicate>());
+			Away(run);
+			Drop(Defined.ItemType.Dummy, -920);
+			run.Do("frames 2", "click itemButton0", "wait 0.5");
+			Assert.Equal(2, Run.Find("Minimap").GetComponentsInChildren<MinimapIndicate>().Length);
+			Assert.NotNull(Run.Find("dummy"));
+			Player.GetTransform().position = Vector3.zero;
 
 			// The last shot of a clip: the log says so and the player's bubble complains.
 			run.Do("stick MoveJoystick -1 0", "wait 0.9", "stick MoveJoystick 0 0", "wait 0.2");
