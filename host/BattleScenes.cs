@@ -377,6 +377,7 @@ namespace Host
             GameObject emoji = Obj("Emoji", go.transform);
             emoji.AddComponent<Spine.Unity.SkeletonAnimation>().skeletonDataAsset = new Spine.Unity.SkeletonDataAsset { name = "emoji" };
             Obj("Look", go.transform).AddComponent<GameObject2DLookAtCamera>();
+            SurvivalScenes.HeroEffects(go);
         }
 
         static void BuildHpBar(GameObject go)

@@ -54,7 +54,8 @@ namespace Host
                 });
             }
 
-            // The zone between the spawns: its sprite (tinted by the owner) and its trigger volume.
+            // The zone between the spawns: its sprite (tinted by the owner) and its trigger volume, which is
+            // switched off offline.
             GameObject zone = Obj("OccupyPoint");
             Component controller = AddGame(zone, "OccupyPointController");
             GameObject panel = UI("OccupyPanel", ui);
@@ -65,8 +66,8 @@ namespace Host
             Text overTime = Label("overTime", panel.transform, "OverTime");
             overTime.gameObject.SetActive(false);
             Set(controller, "overTime", overTime);
+            zone.AddComponent<SpriteRenderer>();
             GameObject area = Obj("area", zone.transform);
-            area.AddComponent<SpriteRenderer>();
             Add<BoxCollider>(area, b => { b.isTrigger = true; b.size = new Vector3(4, 4, 4); b.center = new Vector3(0, 2, 0); });
             OccupyPoint point = area.AddComponent<OccupyPoint>();
             zone.transform.position = new Vector3(0, 0, 6);

@@ -36,6 +36,9 @@ namespace Host
             Transform panel = ui.Find("SurvivalPanel");
             UISurvivalModeManager survival = panel.GetComponent<UISurvivalModeManager>();
 
+            // The ammo text flashes red when the clip runs dry.
+            Add<TextColorEffect>(panel.Find("clipText").gameObject, e => { e.m_originalColor = Color.white; e.m_destColor = Color.red; e.m_time = 1; e.m_period = 0.25f; });
+
             // The pickup prompts: a press takes the weapon or puts the item in slot 1 or 2.
             Pickup(panel, "meleePickup", UIControlEvent.UIEventType.MeleePickup);
             Pickup(panel, "shootPickup", UIControlEvent.UIEventType.ShootPickup);
@@ -89,6 +92,14 @@ namespace Host
             Volume("Poison", new Vector3(-6, 0, -10), TriggerEvent.EventType.Hurt, 5, 1);
             Volume("Sand", new Vector3(-12, 0, -10), TriggerEvent.EventType.SlowDown, 0.5f, 0);
             Volume("Water", new Vector3(-18, 0, -10), TriggerEvent.EventType.Decontamination, 0, 0);
+        }
+
+        /// <summary>A hero's bound effects: the white light the dummy decoy takes over (an EffectBase).</summary>
+        public static void HeroEffects(GameObject hero)
+        {
+            GameObject light = Obj("LightWhite", Obj("Effects", hero.transform).transform);
+            light.AddComponent<EffectControl>();
+            light.AddComponent<EffectBase>();
         }
 
         static void Pickup(Transform panel, string name, UIControlEvent.UIEventType type)

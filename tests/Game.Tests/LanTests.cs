@@ -61,7 +61,7 @@ namespace Game.Tests
 			Assert.Equal("42", Run.Get<Text>("UI/OccupyPanel/textTeam1").text);
 			Assert.Equal("7", Run.Get<Text>("UI/OccupyPanel/textTeam2").text);
 			// Owned by the player's team: the zone turns green; the bar eases toward the full side.
-			Assert.Equal(new Color(0.1f, 0.8f, 0.1f, 0.2f), Run.Get<SpriteRenderer>("OccupyPoint/area").color);
+			Assert.Equal(new Color(0.1f, 0.8f, 0.1f, 0.2f), Run.Get<SpriteRenderer>("OccupyPoint").color);
 			float first = Run.Get<Scrollbar>("UI/OccupyPanel/scrollbar").value;
 			run.Do("wait 1");
 			Assert.InRange(first, 0.01f, 0.99f);

@@ -26,6 +26,13 @@ namespace Game.Tests
 			int port = ServerTests.FreePort();
 			server.Start(port);
 			IAPConfig.Port = port.ToString();
+			NewStore();
+		}
+
+		/// <summary>The device's store starts afresh (the host registers one plugin a process): unpaid, no receipts.</summary>
+		static void NewStore()
+		{
+			AndroidJavaClass.Register("com.syrolorgame.iap.AndroidIAP", Host.MenuScenes.billing = new AndroidIAP(Host.MenuScenes.catalogue));
 		}
 
 		public void Dispose()
@@ -34,19 +41,16 @@ namespace Game.Tests
 			IAPConfig.Port = IAPServer.Url.Port.ToString();
 			WebSocketInstance.Instance.Close(false);
 			server.Stop();
+			NewStore();
 			Assert.Empty(Engine.Exceptions);
 		}
 
-		/// <summary>Starts at the main menu and logs in; store: the billing plugin of the device when it is kept from a run before.</summary>
-		void Login(AndroidIAP store = null)
+		/// <summary>Starts at the main menu and logs in.</summary>
+		void Login()
 		{
 			run = new Run("--scene", "UIGame", "--device", Device);
-			if (store != null) AndroidJavaClass.Register("com.syrolorgame.iap.AndroidIAP", Host.MenuScenes.billing = store);
 			WebSocketInstance.url = "ws://127.0.0.1:" + server.Port + "/";
-			lock (Debug.log) Debug.log.Clear();
 			wsProtocalManager.Instance.SendRequest(Command.Type.Login);
-			for (int i = 0; i < 300 && DataCenter.State().productIdMoneyList.Count != 3; i++) { Engine.RunFrames(1); Thread.Sleep(5); }
-			System.IO.File.WriteAllLines("/tmp/store-helper/log.txt", Debug.log.Concat(Engine.Exceptions.Select(e => e.ToString())).Append("count " + DataCenter.State().productIdMoneyList.Count + " state " + WebSocketInstance.Instance.State + " robot " + (RobotManager.Instance != null) + " start " + wsProtocalManager.Instance.isGameStart));
 			Until(() => DataCenter.State().productIdMoneyList.Count == 3);
 			run.Do("frames 2");
 		}
@@ -106,7 +110,7 @@ namespace Game.Tests
 			Buy("gold_1000");
 			// The game closes while the store pays; the device's store keeps the receipt.
 			Assert.NotNull(store.getReceiptPayload());
-			Login(store);
+			Login();
 			Until(() => DataCenter.Save().Money == Server.StartGold + 1000);
 			Assert.Equal(IapService.OrderState.Delivered, server.iap.orders.Values.Single().state);
 		}

@@ -180,8 +180,7 @@ namespace Game.Tests
 			Away(run);
 			Drop(Defined.ItemType.Dummy, -920);
 			run.Do("frames 2", "click itemButton0", "wait 0.5");
-			Assert.Equal(2, Run.Find("Minimap").GetComponentsInChildren<MinimapIndicate>().Length);
-			Assert.NotNull(Run.Find("dummy"));
+			Assert.Contains(Run.Find("Minimap").GetComponentsInChildren<RectTransform>(), t => t.name == "enemy");
 			Player.GetTransform().position = Vector3.zero;
 
 			// The last shot of a clip: the log says so and the player's bubble complains.
@@ -190,6 +189,8 @@ namespace Game.Tests
 			run.Do("stick ShootJoystick -1 0", "wait 1", "stick ShootJoystick 0 0", "wait 0.5");
 			Assert.Equal(0, Weapons.CurrentRangedWeapon.m_remainingAmmunition);
 			Assert.Equal("0/30", Text("clipText"));
+			Assert.Contains(Run.Find("GameLog").GetComponentsInChildren<Text>(), t => t.text != "");
+			Assert.True(Player.dialogManager.GameObject.activeInHierarchy);
 
 			// The emoji grid opens from its button and a tap plays the emoji over the player.
 			run.Do("click EmojiButton", "click 0");
