@@ -1,10 +1,11 @@
 namespace TALTATOR
 {
 	using UnityEngine;
+	using Syrolor.IAP;
 
 	/// <summary>
-	/// Sends a verified purchase's order id; the reply sets the wallet the order paid into and
-	/// closes the connecting overlay.
+	/// Sends a verified purchase's order id; the reply sets the wallet the order paid into, finishes
+	/// the order in the store (its receipt is deleted) and closes the connecting overlay.
 	/// </summary>
 	public class wsProtoclVerifyIAP : wsProtoclBase
 	{
@@ -24,6 +25,7 @@ namespace TALTATOR
 			proVerifyIAP reponese = GetObject<proVerifyIAP>(data);
 			DataCenter.Save().Money = reponese.Gold;
 			DataCenter.Save().Crystal = reponese.Chicken;
+			IAPMono.Instance.CompleteOrder(IAPSecurity.UnZip(reponese.orderId));
 			UIGamePublicControl.Instance.ConcentClose();
 			return true;
 		}
