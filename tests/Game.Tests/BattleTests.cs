@@ -9,11 +9,8 @@ namespace Game.Tests
 	/// The offline match (J16..J19) from the hero select screen, and the rules the fight rests on:
 	/// the FSM's queued changes, knockback, damage with shield and defence, range and sector queries.
 	/// </summary>
-	public class BattleTests : System.IDisposable
+	public class BattleTests
 	{
-		// The select screen's offline button switches the whole game offline; a new run starts online.
-		public void Dispose() { Util.s_offlineMode = false; }
-
 		/// <summary>Picks a hero, a team and a scene on the select screen, then plays offline.</summary>
 		static Run Battle(int hero, string scene)
 		{

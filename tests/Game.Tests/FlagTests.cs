@@ -13,7 +13,6 @@ namespace Game.Tests
 	{
 		public void Dispose()
 		{
-			Util.s_offlineMode = false;
 			Defined.CAMERA_OFFSET_DIS = 25;
 			Defined.CAMERA_OFFSET_ANGLE = 43;
 			Defined.CAMERA_FOV = 25;

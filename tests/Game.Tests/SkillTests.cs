@@ -11,10 +11,8 @@ namespace Game.Tests
 	/// the condition (silence, cooldown, energy), the phases' order, the targets by area and side.
 	/// Heroes.xml: 3 YoungWoman casts HealSimple and HuDun (shield buff), 4 Mechanician LuoLei (area damage).
 	/// </summary>
-	public class SkillTests : System.IDisposable
+	public class SkillTests
 	{
-		public void Dispose() { Util.s_offlineMode = false; }
-
 		static Run Battle(int hero, string scene)
 		{
 			var run = new Run("--scene", "TestSelectHero");
