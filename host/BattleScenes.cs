@@ -405,7 +405,7 @@ namespace Host
             if (name == "item_box")
             {
                 model.AddComponent<Spine.Unity.SkeletonAnimation>().skeletonDataAsset = new Spine.Unity.SkeletonDataAsset { name = name };
-                Add<BoxCollider>(go, b => b.size = Vector3.one);
+                Add<BoxCollider>(go, b => { b.size = new Vector3(1, 2, 1); b.center = new Vector3(0, 1, 0); }); go.AddComponent<AudioSource>(); go.AddComponent<EffectAudioBehaviour>();
                 return;
             }
             // Walking onto it is seen by its trigger.

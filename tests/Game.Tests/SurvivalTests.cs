@@ -71,6 +71,20 @@ namespace Game.Tests
 			run.Do("down itemButton" + slot, "drag itemButton" + slot + " 300 0", "exit itemButton" + slot, "up itemButton" + slot);
 			Assert.Null(Player.currentItem[slot]);
 			Assert.True(shoes.GetGameObject.activeSelf);
+
+			// A box south of the spawn breaks under a shot (its clip plays, then it goes).
+			Player.GetTransform().position = new Vector3(-3, 0, -10);
+			Assert.Contains(Object.FindObjectsOfType<OMH2BindObject>(), b => b.GetObject() is Box && b.transform.position.z == -10);
+			run.Do("stick ShootJoystick 1 0", "wait 0.3", "stick ShootJoystick 0 0", "wait 2");
+			Assert.DoesNotContain(Object.FindObjectsOfType<OMH2BindObject>(), b => b.GetObject() is Box && b.transform.position.z == -10);
+
+			// The heal point charges while the player stands in it (3 s), then is used up.
+			Player.GetTransform().position = new Vector3(0, 0, -30);
+			run.Do("wait 1.5");
+			Assert.InRange(Run.Get<Slider>("healPointSlider").value, 0.4f, 0.6f);
+			run.Do("wait 2");
+			Assert.Null(GameLogic.Instance.GameItemManager.GetItem(-802));
+			Assert.Null(Run.Find("healPointSlider"));
 			Assert.Empty(Engine.Exceptions);
 		}
 
@@ -186,7 +200,7 @@ namespace Game.Tests
 			// The last shot of a clip: the ammo shows it and the player's bubble complains.
 			run.Do("stick MoveJoystick -1 0", "wait 0.9", "stick MoveJoystick 0 0", "wait 0.2");
 			Weapons.CurrentRangedWeapon.m_remainingAmmunition = 1;
-			run.Do("stick ShootJoystick -1 0", "wait 1", "stick ShootJoystick 0 0", "wait 0.5");
+			run.Do("stick ShootJoystick 0 1", "wait 1", "stick ShootJoystick 0 0", "wait 0.5");
 			Assert.Equal(0, Weapons.CurrentRangedWeapon.m_remainingAmmunition);
 			Assert.Equal("0/30", Text("clipText"));
 			Assert.True(Player.dialogManager.GameObject.activeInHierarchy);
@@ -200,7 +214,7 @@ namespace Game.Tests
 			Assert.False(DataCenter.Save().PlaySound);
 			run.Do("click Sound");
 			Assert.True(DataCenter.Save().PlaySound);
-			Assert.True(Engine.Exceptions.Count == 0, "DBG " + string.Join(",", System.Linq.Enumerable.Select(Object.FindObjectsOfType<OMH2BindObject>(), b => b.name + " " + b.transform.position + " " + (b.GetObject() == null ? "null" : b.GetObject().GetType().Name))));
+			Assert.Empty(Engine.Exceptions);
 		}
 	}
 }
