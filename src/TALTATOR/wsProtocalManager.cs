@@ -514,7 +514,7 @@ namespace TALTATOR
                 Debug.Log("ReceiptVerifySuccess: verifyIAP ");
                 JsonData msg = new JsonData();
                 msg["orderId"] = extraData;
-                wsProtocalManager.Instance.SendRequest(Command.Type.VerifyIAP, msg["orderId"]);
+                WebSocketInstance.Instance.Send("verifyIAP", msg);
             }
             else if (iapStatus != IAPMono.IAPStatus.IsBuying)
             {

@@ -133,6 +133,13 @@ namespace GameServer
 					if (!result.EndOfMessage) continue;
 					Frame frame;
 					if (result.MessageType == WebSocketMessageType.Binary && Frame.TryParse(message.ToArray(), out frame)) Handle(client, frame);
+					// The store's text message {"cmd": "verifyIAP", "msg": {"orderId": ...}} is the VerifyIAP request.
+					if (result.MessageType == WebSocketMessageType.Text)
+					{
+						LitJson.JsonData text = LitJson.JsonMapper.ToObject(Encoding.UTF8.GetString(message.ToArray()));
+						if ((string)text["cmd"] == "verifyIAP")
+							Handle(client, new Frame { command = (short)Command.Type.VerifyIAP, uuid = client.uuid, body = Frame.Serialize(new proVerifyIAP { orderId = (string)text["msg"]["orderId"] }) });
+					}
 					message.SetLength(0);
 				}
 			}
