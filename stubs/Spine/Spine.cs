@@ -1,6 +1,6 @@
 // Stand-in for the Spine runtime (spine-csharp: namespace Spine): skeleton data, skeleton, bones,
 // slots, skins, attachments, animations, events and the AnimationState with its track entries.
-// Written from the game's calls. The data is the placeholder table SkeletonData.txt (embedded):
+// Written from the game's calls. The data is the placeholder table Resources/Spine/SkeletonData.txt:
 // clip names, durations and event keys. Nothing is drawn; track time advances and events fire.
 using System;
 using System.Collections.Generic;
@@ -83,8 +83,7 @@ namespace Spine
 
 			static Table()
 			{
-				using (Stream s = typeof(SkeletonData).Assembly.GetManifestResourceStream("Spine.SkeletonData.txt"))
-				using (var reader = new StreamReader(s)) {
+				using (var reader = new StringReader(UnityEngine.Resources.Load<UnityEngine.TextAsset>("Spine/SkeletonData").text)) {
 					string line;
 					while ((line = reader.ReadLine()) != null) {
 						string[] f = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
