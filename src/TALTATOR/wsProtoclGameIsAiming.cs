@@ -5,48 +5,19 @@ namespace TALTATOR
 	/// <summary>
 	/// Sends the start or end of aiming; the relay turns the player it names to the aim.
 	/// </summary>
-	public class wsProtoclGameIsAiming : wsProtoclBase
+	public class wsProtoclGameIsAiming : wsProtoclGameAction
 	{
-		public wsProtoclGameIsAiming(){
+		public wsProtoclGameIsAiming() : base(Command.Type.GameIsAiming){
 		}
 
-		public override byte[] GetRequest(params object[] args)
+		protected override void Apply(Character character, proGameAction action, Vector3 dir)
 		{
-			proGameAction data = new proGameAction();
-			// Arguments: on or off, the direction, whether the face is locked to it.
-			data.isOn = (bool)args[0];
-			Vector3 dir = (Vector3)args[1];
-			data.X = dir.x;
-			data.Y = dir.y;
-			data.Z = dir.z;
-			data.isLock = (bool)args[2];
-			byte[] ret = GetByteArray<proGameAction>(data, (int)Command.Type.GameIsAiming);
-			return ret;
-		}
-	
-		public override bool SetRespone(byte[] data)
-		{
-			if(GameLogic.Instance == null)
+			character.isAiming = action.isOn;
+			if(action.isOn && dir != Vector3.zero)
 			{
-				return true;
+				character.FaceDirection = dir;
+				character.isLockFaceDirection = action.isLock;
 			}
-
-			proGameAction reponese = GetObject<proGameAction>(data);
-			string uid = reponese.Uid;
-			// Actions of players not in the match are ignored.
-			if(GameLogic.Instance.allPlayer.ContainsKey(uid))
-			{
-				Character character = GameLogic.Instance.allPlayer[uid];
-				Vector3 dir = new Vector3(reponese.X, reponese.Y, reponese.Z);
-				character.isAiming = reponese.isOn;
-				if(reponese.isOn && dir != Vector3.zero)
-				{
-					character.FaceDirection = dir;
-					character.isLockFaceDirection = reponese.isLock;
-				}
-			}
-			return true;
 		}
-
 	}
 }

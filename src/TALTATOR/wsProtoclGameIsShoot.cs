@@ -5,54 +5,25 @@ namespace TALTATOR
 	/// <summary>
 	/// Sends the start or end of shooting; the relay makes the player it names shoot that way or stop.
 	/// </summary>
-	public class wsProtoclGameIsShoot : wsProtoclBase
+	public class wsProtoclGameIsShoot : wsProtoclGameAction
 	{
-		public wsProtoclGameIsShoot(){
+		public wsProtoclGameIsShoot() : base(Command.Type.GameIsShoot){
 		}
 
-		public override byte[] GetRequest(params object[] args)
+		protected override void Apply(Character character, proGameAction action, Vector3 dir)
 		{
-			proGameAction data = new proGameAction();
-			// Arguments: on or off, the direction, whether the face is locked to it.
-			data.isOn = (bool)args[0];
-			Vector3 dir = (Vector3)args[1];
-			data.X = dir.x;
-			data.Y = dir.y;
-			data.Z = dir.z;
-			data.isLock = (bool)args[2];
-			byte[] ret = GetByteArray<proGameAction>(data, (int)Command.Type.GameIsShoot);
-			return ret;
-		}
-	
-		public override bool SetRespone(byte[] data)
-		{
-			if(GameLogic.Instance == null)
+			if(action.isOn)
 			{
-				return true;
+				character.isLockFaceDirection = action.isLock;
+				character.isShoot = true;
+				character.FaceDirection = dir;
+				character.m_weaponManager.CurrentUseWeapon = character.m_weaponManager.CurrentRangedWeapon;
 			}
-
-			proGameAction reponese = GetObject<proGameAction>(data);
-			string uid = reponese.Uid;
-			// Actions of players not in the match are ignored.
-			if(GameLogic.Instance.allPlayer.ContainsKey(uid))
+			else
 			{
-				Character character = GameLogic.Instance.allPlayer[uid];
-				Vector3 dir = new Vector3(reponese.X, reponese.Y, reponese.Z);
-				if(reponese.isOn)
-				{
-					character.isLockFaceDirection = reponese.isLock;
-					character.isShoot = true;
-					character.FaceDirection = dir;
-					character.m_weaponManager.CurrentUseWeapon = character.m_weaponManager.CurrentRangedWeapon;
-				}
-				else
-				{
-					character.isShoot = false;
-					character.isLockFaceDirection = false;
-				}
+				character.isShoot = false;
+				character.isLockFaceDirection = false;
 			}
-			return true;
 		}
-
 	}
 }
