@@ -178,23 +178,12 @@ namespace TALTATOR
 
         public GameObject PlayEffectFromBuffer(int index, Vector3 position, Vector3 direction, Vector3 scale, float time = 0, Transform bindObject = null, bool playAudio = true)
         {
-            OMH2HalfStaticObject effectObject = index == -1 ? null : GetEffectFromBuffer(index);
-            if (effectObject == null)
+            GameObject effect = PlayEffectFromBuffer(index, position, direction, time, bindObject, playAudio);
+            if (effect != null)
             {
-                return null;
+                effect.transform.localScale = scale;
             }
-            if (bindObject != null)
-            {
-                effectObject.GetTransform().SetParent(bindObject);
-                effectObject.GetTransform().position = position;
-            }
-            else
-            {
-                effectObject.GetTransform().position = position;
-                effectObject.GetTransform().forward = direction;
-            }
-            effectObject.GetTransform().localScale = scale;
-            return Play(effectObject, time);
+            return effect;
         }
 
         // time -1 turns the effect's timer off, a positive time sets its lifetime, 0 uses the
