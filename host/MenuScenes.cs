@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Billing;
 using UnityEngine;
 using UnityEngine.UI;
@@ -107,8 +106,8 @@ namespace Host
             var localButton = Label("Text", button.transform).gameObject.AddComponent<LocalizationControl>();
             localButton.key = "ui_common_0001";
             var dialogManager = dialog.AddComponent<TALTATOR.UIDialogManager>();
-            SetField(dialogManager, "m_localTextCtr", localText);
-            SetField(dialogManager, "m_localBtnCtr", localButton);
+            BattleScenes.Set(dialogManager, "m_localTextCtr", localText);
+            BattleScenes.Set(dialogManager, "m_localBtnCtr", localButton);
             button.AddComponent<Button>().onClick.AddListener(dialogManager.DoButton);
 
             foreach (Action<Transform> build in extra) build(canvas);
@@ -122,12 +121,6 @@ namespace Host
             group.alpha = open ? 1 : 0;
             group.interactable = open;
             group.blocksRaycasts = open;
-        }
-
-        /// <summary>An inspector field the game keeps private ([SerializeField]).</summary>
-        static void SetField(object target, string name, object value)
-        {
-            target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
         }
     }
 }

@@ -58,16 +58,7 @@ namespace Host
         {
             // The buff icons (UIBuffIcons: item, itemDebuff) that the hero's buffs come and go on;
             // SurvivalScenes builds them in Survival.
-            if (mode != Defined.GameMode.Survival)
-            {
-                GameObject icons = UI("BuffIcons", ui);
-                foreach (string name in new[] { "item", "itemDebuff" })
-                {
-                    GameObject icon = UI(name, icons.transform, typeof(Image));
-                    UI("progress", icon.transform, typeof(Slider), typeof(UIBuffIconProgress));
-                }
-                Add<UIBuffIcons>(icons, b => { b.iconSize = new Vector2(35, 35); b.spacingX = 5; });
-            }
+            if (mode != Defined.GameMode.Survival) SurvivalScenes.BuffIcons(ui);
 
             Transform easyTouch = ui.Find("EasyTouch");
             CharacterInput2Joystick input = easyTouch.GetComponent<CharacterInput2Joystick>();

@@ -56,14 +56,7 @@ namespace Host
                 Set(use, "index", i);
             }
 
-            // The buff icons: the buff and debuff templates, each with its countdown bar.
-            GameObject icons = UI("BuffIcons", ui);
-            foreach (string name in new[] { "item", "itemDebuff" })
-            {
-                GameObject icon = UI(name, icons.transform, typeof(Image));
-                UI("progress", icon.transform, typeof(Slider), typeof(UIBuffIconProgress));
-            }
-            Add<UIBuffIcons>(icons, b => { b.iconSize = new Vector2(35, 35); b.spacingX = 5; });
+            BuffIcons(ui);
 
             // The emoji button and grid: one item per row of Emojis.xml, named by its index.
             Transform emojis = panel.Find("emojiContentObject");
@@ -92,6 +85,18 @@ namespace Host
             Volume("Poison", new Vector3(-6, 0, -10), TriggerEvent.EventType.Hurt, 5, 1);
             Volume("Sand", new Vector3(-12, 0, -10), TriggerEvent.EventType.SlowDown, 0.5f, 0);
             Volume("Water", new Vector3(-18, 0, -10), TriggerEvent.EventType.Decontamination, 0, 0);
+        }
+
+        /// <summary>The buff icons (UIBuffIcons): the buff and debuff templates, each with its countdown bar.</summary>
+        public static void BuffIcons(Transform ui)
+        {
+            GameObject icons = UI("BuffIcons", ui);
+            foreach (string name in new[] { "item", "itemDebuff" })
+            {
+                GameObject icon = UI(name, icons.transform, typeof(Image));
+                UI("progress", icon.transform, typeof(Slider), typeof(UIBuffIconProgress));
+            }
+            Add<UIBuffIcons>(icons, b => { b.iconSize = new Vector2(35, 35); b.spacingX = 5; });
         }
 
         /// <summary>A hero's bound effects: the white light the dummy decoy takes over (an EffectBase).</summary>

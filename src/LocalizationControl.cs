@@ -2,12 +2,17 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Puts the localized text of a key on the Text of its object. Setting key alone only stores it;
-/// SetText shows it.
+/// Puts the localized text of a key on the Text of its object: the key it wakes with, then the one
+/// SetText is given.
 /// </summary>
 public class LocalizationControl : MonoBehaviour
 {
 	public string key;
+
+	void Awake()
+	{
+		SetText();
+	}
 
 	/// <summary>Shows the stored key.</summary>
 	public void SetText()

@@ -10,8 +10,8 @@ using TALTATOR;
 /// is sent (or on Connect). Frames from the server (int32 body length, int16 command, int16 error
 /// code, the uuid's bytes, the protobuf body) are queued on the socket's thread and handed on the
 /// main thread, in Update, to wsProtocalManager: DoRespone(command,
-/// body), or errorCode when the error code is not 0. A connection that drops shows wsProtocalManager's
-/// dialog.
+/// body), or errorCode when the error code is not 0. A connection that was open and drops shows
+/// wsProtocalManager's dialog.
 /// </summary>
 public class WebSocketInstance : MonoBehaviour
 {
@@ -73,14 +73,11 @@ public class WebSocketInstance : MonoBehaviour
         m_socket.OnClose += OnClose;
         m_socket.Connect();
         State = m_socket.ReadyState == WebSocketState.Open ? WS_STATE.connected : WS_STATE.closed;
-        if (State == WS_STATE.connected)
+        if (State != WS_STATE.connected)
         {
-            Util.s_offlineMode = false;
-        }
-        else
-        {
+            // A connection that never opened is not a lost one: the connecting mask closes.
             Debug.Log("WebSocketInstance: can't connect to " + url);
-            m_lost = true;
+            wsProtocalManager.Instance.DisableConnection();
         }
         return State == WS_STATE.connected;
     }
@@ -135,7 +132,7 @@ public class WebSocketInstance : MonoBehaviour
 
     private void OnClose(object sender, CloseEventArgs e)
     {
-        if (sender != m_socket)
+        if (sender != m_socket || State != WS_STATE.connected)
         {
             return;
         }

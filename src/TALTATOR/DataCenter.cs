@@ -29,13 +29,6 @@ namespace TALTATOR
 			}
 			return m_save;
 		}
-
-		/// <summary>Forgets State and Save, as a new run of the game starts with none.</summary>
-		public static void Reset()
-		{
-			m_state = null;
-			m_save = null;
-		}
 	}
 
 	/// <summary>What this run knows of the server, the lobby and the match.</summary>

@@ -29,7 +29,7 @@ namespace TALTATOR
 	                float skillCD = GameLogic.Instance.player.skillCD;
 	                // Rounds up so the last partial second still shows 1; for example 2.3 shows 3
 	                // and 0.4 shows 1.
-	                int valueCD = Mathf.CeilToInt(skillCD);
+	                int valueCD = (int)(skillCD + 1);
 
 	                if (skillCD <= 0)
 	                {
@@ -43,7 +43,7 @@ namespace TALTATOR
 	            else
 	            {
 	                float skillCD = GameLogic.Instance.player.heroSkillManager.GetSkillTimer(skillIndex);
-	                int valueCD = Mathf.CeilToInt(skillCD);
+	                int valueCD = (int)(skillCD + 1);
 
 	                if (skillCD <= 0)
 	                {

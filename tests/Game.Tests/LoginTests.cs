@@ -32,6 +32,47 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void StartShowsTheNoticeOfAServerStartedWithOne()
+        {
+            var server = new GameServer.Server { notice = "Back at noon" };
+            server.Start(ServerTests.FreePort());
+            try
+            {
+                var run = new Run("--version", "1.0");
+                Run.PointServersAt(server.Port);
+                Run.Until(() => Run.Find("UIGamePublic/Notice").activeSelf);
+                Assert.Equal("Back at noon", Run.Get<Text>("UIGamePublic/Notice/Content").text);
+                run.Do("wait 2");
+                Assert.Equal(0, Alpha("UILoginMenu"));
+            }
+            finally { server.Stop(); }
+        }
+
+        [Fact]
+        public void LoginWithTheServerDownLeavesTheMenuThenLogsInOnceItRuns()
+        {
+            int port = ServerTests.FreePort();
+            var run = new Run("--device", "dev-late");
+            Run.PointServersAt(port);
+            run.Do("wait 5", "click ButtonLogin", "wait 1");
+            Assert.False(Run.Find("UIGamePublic/Connecting").activeSelf);
+            Assert.Equal(1, Alpha("UILoginMenu"));
+            Assert.Empty(Engine.Exceptions);
+            var server = new GameServer.Server();
+            server.Start(port);
+            try
+            {
+                run.Do("click ButtonLogin");
+                Run.Until(() => run.Do("scene") == "UIGame");
+            }
+            finally
+            {
+                WebSocketInstance.Instance.Close(false);
+                server.Stop();
+            }
+        }
+
+        [Fact]
         public void LoadingScreenRunsItsSliderToHundredAndLoadsTheNextScene()
         {
             Engine.RegisterScene("NextForTest", () => new GameObject("Marker"));

@@ -25,7 +25,6 @@ namespace Game.Tests
 		public OnlineTests()
 		{
 			server.Start(port);
-			DataCenter.Reset();
 			// An object that reaches a singleton when destroyed, destroyed after it (as a new run does with
 			// the last run's objects), leaves a new one outside the world: the last run's objects go newest
 			// first, and such a singleton goes too.
@@ -34,10 +33,7 @@ namespace Game.Tests
 			{
 				if (!Engine.Roots.Contains(single)) UnityEngine.Object.DestroyImmediate(single);
 			}
-			run = new Run("--scene", "UIGame", "--device", "dev-a");
-			WebSocketInstance.url = "ws://127.0.0.1:" + port + "/";
-			wsProtocalManager.Instance.SendRequest(Command.Type.Login);
-			Until(() => server.users.ContainsKey("dev-a") && DataCenter.Save().Money == Server.StartGold);
+			run = Run.Login(port, "dev-a");
 			server.users["dev-a"].name = "Ann";
 		}
 
@@ -242,8 +238,6 @@ namespace Game.Tests
 		[Fact]
 		public void J15_RobotsLogInSearchAndAreRemoved()
 		{
-			var servers = (Dictionary<string, SyrolorGame.Server>)typeof(ServerManager).GetField("m_servers", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-			servers["Login"] = new SyrolorGame.Server { name = "Login", url = "ws://127.0.0.1:" + port + "/" };
 			server.minPlayers = 100;
 			run.Do("click Canvas/ButtonRobots", "click Canvas/RobotManager/ButtonSpawn");
 			Until(() => server.room.Count >= 3);

@@ -5,6 +5,7 @@ using TALTATOR;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Run;
 
 namespace Game.Tests
 {
@@ -16,32 +17,14 @@ namespace Game.Tests
 
 		public ServerJobTests()
 		{
-			int port = ServerTests.FreePort();
-			server.Start(port);
-			DataCenter.Reset();
-			run = new Run("--scene", "UIGame", "--device", "dev-main");
-			WebSocketInstance.url = "ws://127.0.0.1:" + port + "/";
-			// The login menu's button (J4).
-			wsProtocalManager.Instance.SendRequest(Command.Type.Login);
-			Until(() => DataCenter.State().productIdMoneyList.Count == 3);
-			run.Do("frames 2");
+			server.Start(ServerTests.FreePort());
+			run = Run.Login(server.Port, "dev-main");
 		}
 
 		public void Dispose()
 		{
 			WebSocketInstance.Instance.Close(false);
 			server.Stop();
-		}
-
-		/// <summary>Runs frames until the condition holds (the server answers on its own thread).</summary>
-		static void Until(Func<bool> condition, int frames = 3000)
-		{
-			for (int i = 0; i < frames && !condition(); i++)
-			{
-				Engine.RunFrames(1);
-				Thread.Sleep(5);
-			}
-			Assert.True(condition());
 		}
 
 		static string Text(string path) { return Run.Get<Text>(path).text; }
@@ -152,14 +135,15 @@ namespace Game.Tests
 			}
 			Assert.Equal("Your account has logged in on another device.", Text("UIGamePublic/Notice/Content"));
 			Assert.NotEqual(WebSocketInstance.WS_STATE.connected, WebSocketInstance.Instance.State);
-			// Log in again, then the server stops: the dialog; its button goes back to the main menu.
-			DataCenter.Save().Money = 0;
-			wsProtocalManager.Instance.SendRequest(Command.Type.Login);
-			Until(() => DataCenter.Save().Money == Server.StartGold);
+			// Its button goes back to the login screen; log in again, then the server stops: the dialog; its
+			// button goes back to the main menu.
+			run.Do("click UIGamePublic/Notice/ButtonOk", "wait 1", "click ButtonLogin");
+			Until(() => run.Do("scene") == "UIGame" && WebSocketInstance.Instance.State == WebSocketInstance.WS_STATE.connected);
 			run.Do("frames 2");
 			server.Stop();
 			Until(() => Run.Find("Canvas/UIDialog") != null && Run.Find("Canvas/UIDialog").activeSelf);
 			Assert.Equal("Lost connection to the server.", Text("Canvas/UIDialog/Text"));
+			Assert.Equal("OK", Text("Canvas/UIDialog/ButtonOk/Text"));
 			run.Do("click Canvas/UIDialog/ButtonOk", "frames 2");
 			Assert.Equal("UIGame", run.Do("scene"));
 			Assert.True(IsOpen("Main_Menu"));

@@ -43,7 +43,7 @@ namespace Game.Tests
 			var run = Battle(4, "TestRandom");
 			Assert.Equal("", CdText("Skill0"));
 			run.Do("click Skill0");
-			Assert.Equal("8", CdText("Skill0"));
+			Assert.Equal("9", CdText("Skill0"));
 			Assert.Equal(new[] { "SkillCharge", "SkillReady", "SkillRelease", "SkillEnd", "Idle" }, Phases(run));
 			// 60 damage: the 50 shield takes the first part, hp the rest.
 			Assert.Equal(Mate("1110").hpMax - 10, Mate("1110").hp);
@@ -87,7 +87,7 @@ namespace Game.Tests
 			Assert.Equal("", CdText("Skill"));
 			run.Do("click Skill");
 			Assert.Equal(60f, Player.skillCD);
-			Assert.Equal("60", CdText("Skill"));
+			Assert.Equal("61", CdText("Skill"));
 			Assert.Equal("Idle", Player.GetCurrentAIState().name);
 			Assert.Empty(Engine.Exceptions);
 		}

@@ -11,6 +11,7 @@ using TapjoyUnity;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Run;
 
 namespace Game.Tests
 {
@@ -45,25 +46,8 @@ namespace Game.Tests
 			Assert.Empty(Engine.Exceptions);
 		}
 
-		/// <summary>Starts at the main menu and logs in.</summary>
-		void Login()
-		{
-			run = new Run("--scene", "UIGame", "--device", Device);
-			WebSocketInstance.url = "ws://127.0.0.1:" + server.Port + "/";
-			wsProtocalManager.Instance.SendRequest(Command.Type.Login);
-			Until(() => DataCenter.State().productIdMoneyList.Count == 3);
-			run.Do("frames 2");
-		}
-
-		static void Until(Func<bool> condition, int frames = 500)
-		{
-			for (int i = 0; i < frames && !condition(); i++)
-			{
-				Engine.RunFrames(1);
-				Thread.Sleep(5);
-			}
-			Assert.True(condition());
-		}
+		/// <summary>Starts at the login screen and logs in.</summary>
+		void Login() { run = Run.Login(server.Port, Device); }
 
 		static string Text(string path) { return Run.Get<Text>(path).text; }
 		static bool Connecting { get { return Run.Find("UIGamePublic/Connecting").activeSelf; } }
