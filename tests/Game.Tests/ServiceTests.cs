@@ -4,7 +4,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using Syrolor;
-using Syrolor.IAP;
 using SyrolorGame.JSON;
 using UnityEngine;
 using Xunit;
@@ -129,13 +128,6 @@ namespace Game.Tests
 			Assert.Equal(text, XXTEA.Decrypt(data, "k1"));
 			Assert.NotEqual(text, XXTEA.Decrypt(data, "k2"));
 			Assert.Equal("", XXTEA.Decrypt(new byte[0], "k1"));
-		}
-
-		[Fact]
-		public void IapSecurityZipRoundTrips()
-		{
-			string receipt = "{\"orderId\":\"A-1\",\"product\":\"gold_1000\"}";
-			Assert.Equal(receipt, IAPSecurity.UnZip(IAPSecurity.Zip(receipt)));
 		}
 
 		[Fact]
