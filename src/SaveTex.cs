@@ -73,7 +73,7 @@ public class SaveTex : MonoBehaviour {
             {
                 using (BinaryWriter writer = new BinaryWriter(fs))
                 {
-                    writer.Write((byte[])bytes, Screen.width, bytes.Length / 4);
+                    writer.Write((byte[])bytes);
                 }
             }
 

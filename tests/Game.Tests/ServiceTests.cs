@@ -109,14 +109,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J33_F10CapturesAndF11SavesAndTheFrameRateIsSet()
+		public void J33_F10CapturesAndF11SavesThePngsAndTheFrameRateIsSet()
 		{
 			Assert.Equal(30, Application.targetFrameRate);
 			string file = "x:\\TestMovie\\xxx0.png";
 			File.Delete(file);
-			run.Do("key F10", "key F11");
+			run.Do("key F10", "key F10", "key F11");
 			Assert.Contains("Saved", Debug.log);
-			Assert.True(new FileInfo(file).Length > 0);
+			// The two captures of the blank screen, one after the other, each a PNG.
+			byte[] bytes = File.ReadAllBytes(file);
+			Assert.Equal(new byte[] { 137, 80, 78, 71 }, bytes[..4]);
+			Assert.Equal(bytes[..(bytes.Length / 2)], bytes[(bytes.Length / 2)..]);
 			File.Delete(file);
 		}
 
