@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Syrolor;
 using SyrolorGame.JSON;
 using UnityEngine;
@@ -18,21 +19,29 @@ namespace Game.Tests
 
 		public ServiceTests()
 		{
-			// A new run starts as a new process would: no account or WeChat manager yet.
-			foreach (Type t in new[] { typeof(SyrolorAccountManager), typeof(WeChatManager) })
+			// A new run starts as a new process would: no account or WeChat manager, no TAConfig read yet.
+			foreach (Type t in new[] { typeof(SyrolorAccountManager), typeof(WeChatManager), typeof(TAConfig) })
 				t.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			run = new Run("--scene", "ShareTest");
 		}
 
-		public void Dispose() { if (server != null) server.Stop(); }
+		static readonly string settings = Resources.Root + "/Configs/Server.json";
+		string settingsText;
 
-		/// <summary>The server stand-in's account service on a free loopback port, and the game's setting pointed at it.</summary>
+		public void Dispose()
+		{
+			if (server != null) server.Stop();
+			if (settingsText != null) File.WriteAllText(settings, settingsText);
+		}
+
+		/// <summary>The server stand-in's account service on a free loopback port, and the game's Server.json pointed at it.</summary>
 		GameServer.AccountService StartAccounts()
 		{
 			int port = ServerTests.FreePort();
+			settingsText = File.ReadAllText(settings);
+			File.WriteAllText(settings, Regex.Replace(settingsText, "127.0.0.1:[0-9]+/account", "127.0.0.1:" + port + "/account"));
 			server = new GameServer.Server();
 			server.Start(port);
-			TAConfig.Instance.server_account_url = "http://127.0.0.1:" + port + GameServer.AccountService.Path;
 			return server.account;
 		}
 
