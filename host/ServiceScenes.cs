@@ -17,26 +17,48 @@ namespace Host
         }
 
         /// <summary>
-        /// `account PLATFORM [ID]`: SyrolorAccountManager's login as a caller of the library does it (Init, then
-        /// Login), through the sign-in stand-ins and the account service at TAConfig's server_account_url;
-        /// runs frames until the login callback and prints its JSON (tid and validToken, or the error).
+        /// SyrolorAccountManager's calls as a caller of the library makes them, through the sign-in stand-ins
+        /// and the account service at TAConfig's server_account_url: `account PLATFORM [ID]` logs in (Init, then
+        /// Login), `account bind PLATFORM [ID]` binds that platform to the tid, `account check [TOKEN]` checks
+        /// the tid with that token (the login's by default), `account short` asks for the tid's short id. Runs
+        /// frames until a callback answers and prints what it gave, after its name (OnLogin, OnBind, OnCheckTID,
+        /// OnShortTID).
         /// </summary>
         static string Account(string[] args)
         {
-            if (args.Length < 2) return "usage: account guest|facebook|qq|wechat|gamecenter|googleplus|email [ID]";
-            var platform = (SyrolorAccountManager.PLATFORM)System.Enum.Parse(typeof(SyrolorAccountManager.PLATFORM), args[1], true);
+            if (args.Length < 2) return "usage: account guest|facebook|qq|wechat|gamecenter|googleplus|email [ID] | bind PLATFORM [ID] | check [TOKEN] | short";
             SyrolorAccountManager accounts = SyrolorAccountManager.GetInstance();
-            string login = null;
+            string answer = null;
             SyrolorAccountManager.OnInitCallback onInit = data => { };
-            SyrolorAccountManager.OnLoginCallback onLogin = json => login = json;
+            SyrolorAccountManager.OnLoginCallback onLogin = json => answer = "OnLogin " + json;
+            SyrolorAccountManager.OnBindCallback onBind = json => answer = "OnBind " + json;
+            SyrolorAccountManager.OnCheckTIDCallback onCheck = valid => answer = "OnCheckTID " + valid;
+            SyrolorAccountManager.OnShortTIDCallback onShort = json => answer = "OnShortTID " + json;
             accounts.OnInit += onInit;
             accounts.OnLogin += onLogin;
-            accounts.Init(platform);
-            accounts.Login(platform, args.Length > 2 ? args[2] : "");
-            for (int i = 0; i < 100 && login == null; i++) Engine.RunFrames(1);
+            accounts.OnBind += onBind;
+            accounts.OnCheckTID += onCheck;
+            accounts.OnShortTID += onShort;
+            if (args[1] == "bind") accounts.Bind(Platform(args[2]), args.Length > 3 ? args[3] : "");
+            else if (args[1] == "check") accounts.CheckTID(accounts.TID, args.Length > 2 ? args[2] : accounts.TOKEN);
+            else if (args[1] == "short") accounts.GetShortTID(accounts.TID);
+            else
+            {
+                accounts.Init(Platform(args[1]));
+                accounts.Login(Platform(args[1]), args.Length > 2 ? args[2] : "");
+            }
+            for (int i = 0; i < 100 && answer == null; i++) Engine.RunFrames(1);
             accounts.OnInit -= onInit;
             accounts.OnLogin -= onLogin;
-            return login ?? "no answer";
+            accounts.OnBind -= onBind;
+            accounts.OnCheckTID -= onCheck;
+            accounts.OnShortTID -= onShort;
+            return answer ?? "no answer";
+        }
+
+        static SyrolorAccountManager.PLATFORM Platform(string name)
+        {
+            return (SyrolorAccountManager.PLATFORM)System.Enum.Parse(typeof(SyrolorAccountManager.PLATFORM), name, true);
         }
 
         static void BuildShareTest()

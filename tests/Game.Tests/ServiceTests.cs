@@ -66,34 +66,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J31_GuestLoginGetsATidAndItsShortIdAndToken()
+		public void J31_AccountCallsAnswerThroughTheExampleCaller()
 		{
 			StartAccounts();
-			SyrolorAccountManager accounts = SyrolorAccountManager.GetInstance();
-			string login = null, shortId = null, init = null;
-			bool? valid = null;
-			accounts.OnInit += s => init = s;
-			accounts.OnLogin += s => login = s;
-			accounts.OnShortTID += s => shortId = s;
-			accounts.OnCheckTID += v => valid = v;
-
-			accounts.Init(SyrolorAccountManager.PLATFORM.GUEST);
-			accounts.Login(SyrolorAccountManager.PLATFORM.GUEST, "device-j31");
-			JSONObject json = JSONObject.Parse(Wait(() => login));
-			Assert.Equal("", json.GetString("error"));
-			Assert.Equal(accounts.TID, json.GetString("tid"));
-			Assert.Equal(32, accounts.TID.Length);
-
-			accounts.GetShortTID(accounts.TID);
-			Assert.True(JSONObject.Parse(Wait(() => shortId)).GetString("intId").Length > 0);
-			accounts.CheckTID(accounts.TID, accounts.TOKEN);
-			Wait(() => valid?.ToString());
-			Assert.True(valid);
-
-			login = null;
-			accounts.Init(SyrolorAccountManager.PLATFORM.FACEBOOK);
-			accounts.Login(SyrolorAccountManager.PLATFORM.FACEBOOK);
-			Assert.Equal("login error", JSONObject.Parse(login).GetString("error"));
+			JSONObject login = JSONObject.Parse(run.Do("account guest")["OnLogin ".Length..]);
+			Assert.Equal("", login.GetString("error"));
+			Assert.Equal(32, login.GetString("tid").Length);
+			Assert.Equal("OnLogin {\"error\":\"login error\",\"tid\":\"\",\"validToken\":\"\"}", run.Do("account bind facebook"));
+			Assert.Equal("OnCheckTID True", run.Do("account check"));
+			Assert.Matches("^[0-9]+$", JSONObject.Parse(run.Do("account short")["OnShortTID ".Length..]).GetString("intId"));
+			Assert.Equal("OnCheckTID False", run.Do("account check wrong"));
 		}
 
 		[Fact]
