@@ -64,7 +64,9 @@ namespace Host
             {
                 Transform t = c.transform;
                 c.list = UI("List", t).transform;
-                c.itemTemplate = Label("Item", c.list).gameObject;
+                Text line = Label("Item", c.list);
+                c.itemTemplate = line.gameObject;
+                Add<UISkinItem>(c.itemTemplate, item => item.text = line);
                 EventButton("Buy", c.itemTemplate.transform, "Buy");
                 EventButton("Use", c.itemTemplate.transform, "Use");
                 c.itemTemplate.SetActive(false);

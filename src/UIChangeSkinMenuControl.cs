@@ -1,12 +1,14 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using TALTATOR;
 
 /// <summary>
 /// The skin menu: one line per avatar (name, price, owned, worn) made from a template line with Buy
 /// and Use buttons (BuyAvatar, SelectAvatar to the game server), the wallet, the popup of a skin just
-/// got, and the back button to the panel it was opened from.
+/// got, and the back button to the panel it was opened from. Each line gets its SkinData and the worn
+/// index through ISetSkinData.
 /// </summary>
 public class UIChangeSkinMenuControl : UIPanelControl
 {
@@ -21,7 +23,7 @@ public class UIChangeSkinMenuControl : UIPanelControl
 	}
 
 	public Transform list;
-	/// <summary>An inactive line: a Text and the buttons "Buy" and "Use".</summary>
+	/// <summary>An inactive line: a UISkinItem and the buttons "Buy" and "Use".</summary>
 	public GameObject itemTemplate;
 	public Text gold;
 	public Text chicken;
@@ -68,17 +70,12 @@ public class UIChangeSkinMenuControl : UIPanelControl
 			m_items[i].SetActive(i < m_skins.Length);
 			if (i < m_skins.Length)
 			{
-				m_items[i].GetComponent<Text>().text = SkinText(m_skins[i], i == save.CurAvatar);
+				SkinData skin = m_skins[i];
+				ExecuteEvents.Execute<ISetSkinData>(m_items[i], null, (handler, eventData) => handler.SetData(skin, save.CurAvatar));
 			}
 		}
 		gold.text = save.Money.ToString();
 		chicken.text = save.Crystal.ToString();
-	}
-
-	static string SkinText(SkinData skin, bool worn)
-	{
-		string price = skin.costGold > 0 ? skin.costGold + " gold" : skin.costChicken > 0 ? skin.costChicken + " chicken" : "free";
-		return skin.type + " " + price + (skin.isHave ? " owned" : "") + (worn ? " worn" : "");
 	}
 
 	/// <summary>Back to the start: the popup closed.</summary>
