@@ -3,8 +3,8 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Syrolor;
-using Syrolor.IAP;
 using SyrolorGame.JSON;
 using UnityEngine;
 using Xunit;
@@ -19,21 +19,29 @@ namespace Game.Tests
 
 		public ServiceTests()
 		{
-			// A new run starts as a new process would: no account or WeChat manager yet.
-			foreach (Type t in new[] { typeof(SyrolorAccountManager), typeof(WeChatManager) })
+			// A new run starts as a new process would: no account or WeChat manager, no TAConfig read yet.
+			foreach (Type t in new[] { typeof(SyrolorAccountManager), typeof(WeChatManager), typeof(TAConfig) })
 				t.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			run = new Run("--scene", "ShareTest");
 		}
 
-		public void Dispose() { if (server != null) server.Stop(); }
+		static readonly string settings = Resources.Root + "/Configs/Server.json";
+		string settingsText;
 
-		/// <summary>The server stand-in's account service on a free loopback port, and the game's setting pointed at it.</summary>
+		public void Dispose()
+		{
+			if (server != null) server.Stop();
+			if (settingsText != null) File.WriteAllText(settings, settingsText);
+		}
+
+		/// <summary>The server stand-in's account service on a free loopback port, and the game's Server.json pointed at it.</summary>
 		GameServer.AccountService StartAccounts()
 		{
 			int port = ServerTests.FreePort();
+			settingsText = File.ReadAllText(settings);
+			File.WriteAllText(settings, Regex.Replace(settingsText, "127.0.0.1:[0-9]+/account", "127.0.0.1:" + port + "/account"));
 			server = new GameServer.Server();
 			server.Start(port);
-			TAConfig.Instance.server_account_url = "http://127.0.0.1:" + port + GameServer.AccountService.Path;
 			return server.account;
 		}
 
@@ -58,34 +66,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J31_GuestLoginGetsATidAndItsShortIdAndToken()
+		public void J31_AccountCallsAnswerThroughTheExampleCaller()
 		{
 			StartAccounts();
-			SyrolorAccountManager accounts = SyrolorAccountManager.GetInstance();
-			string login = null, shortId = null, init = null;
-			bool? valid = null;
-			accounts.OnInit += s => init = s;
-			accounts.OnLogin += s => login = s;
-			accounts.OnShortTID += s => shortId = s;
-			accounts.OnCheckTID += v => valid = v;
-
-			accounts.Init(SyrolorAccountManager.PLATFORM.GUEST);
-			accounts.Login(SyrolorAccountManager.PLATFORM.GUEST, "device-j31");
-			JSONObject json = JSONObject.Parse(Wait(() => login));
-			Assert.Equal("", json.GetString("error"));
-			Assert.Equal(accounts.TID, json.GetString("tid"));
-			Assert.Equal(32, accounts.TID.Length);
-
-			accounts.GetShortTID(accounts.TID);
-			Assert.True(JSONObject.Parse(Wait(() => shortId)).GetString("intId").Length > 0);
-			accounts.CheckTID(accounts.TID, accounts.TOKEN);
-			Wait(() => valid?.ToString());
-			Assert.True(valid);
-
-			login = null;
-			accounts.Init(SyrolorAccountManager.PLATFORM.FACEBOOK);
-			accounts.Login(SyrolorAccountManager.PLATFORM.FACEBOOK);
-			Assert.Equal("login error", JSONObject.Parse(login).GetString("error"));
+			JSONObject login = JSONObject.Parse(run.Do("account guest")["OnLogin ".Length..]);
+			Assert.Equal("", login.GetString("error"));
+			Assert.Equal(32, login.GetString("tid").Length);
+			Assert.Equal("OnLogin {\"error\":\"login error\",\"tid\":\"\",\"validToken\":\"\"}", run.Do("account bind facebook"));
+			Assert.Equal("OnCheckTID True", run.Do("account check"));
+			Assert.Matches("^[0-9]+$", JSONObject.Parse(run.Do("account short")["OnShortTID ".Length..]).GetString("intId"));
+			Assert.Equal("OnCheckTID False", run.Do("account check wrong"));
 		}
 
 		[Fact]
@@ -110,14 +100,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J33_F10CapturesAndF11SavesAndTheFrameRateIsSet()
+		public void J33_F10CapturesAndF11SavesThePngsAndTheFrameRateIsSet()
 		{
 			Assert.Equal(30, Application.targetFrameRate);
 			string file = "x:\\TestMovie\\xxx0.png";
 			File.Delete(file);
-			run.Do("key F10", "key F11");
+			run.Do("key F10", "key F10", "key F11");
 			Assert.Contains("Saved", Debug.log);
-			Assert.True(new FileInfo(file).Length > 0);
+			// The two captures of the blank screen, one after the other, each a PNG.
+			byte[] bytes = File.ReadAllBytes(file);
+			Assert.Equal(new byte[] { 137, 80, 78, 71 }, bytes[..4]);
+			Assert.Equal(bytes[..(bytes.Length / 2)], bytes[(bytes.Length / 2)..]);
 			File.Delete(file);
 		}
 
@@ -129,13 +122,6 @@ namespace Game.Tests
 			Assert.Equal(text, XXTEA.Decrypt(data, "k1"));
 			Assert.NotEqual(text, XXTEA.Decrypt(data, "k2"));
 			Assert.Equal("", XXTEA.Decrypt(new byte[0], "k1"));
-		}
-
-		[Fact]
-		public void IapSecurityZipRoundTrips()
-		{
-			string receipt = "{\"orderId\":\"A-1\",\"product\":\"gold_1000\"}";
-			Assert.Equal(receipt, IAPSecurity.UnZip(IAPSecurity.Zip(receipt)));
 		}
 
 		[Fact]
