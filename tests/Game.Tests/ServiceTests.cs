@@ -3,7 +3,6 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Text.RegularExpressions;
 using Syrolor;
 using SyrolorGame.JSON;
 using UnityEngine;
@@ -25,21 +24,16 @@ namespace Game.Tests
 			run = new Run("--scene", "ShareTest");
 		}
 
-		static readonly string settings = Resources.Root + "/Configs/Server.json";
-		string settingsText;
-
 		public void Dispose()
 		{
 			if (server != null) server.Stop();
-			if (settingsText != null) File.WriteAllText(settings, settingsText);
 		}
 
 		/// <summary>The server stand-in's account service on a free loopback port, and the game's Server.json pointed at it.</summary>
 		GameServer.AccountService StartAccounts()
 		{
 			int port = ServerTests.FreePort();
-			settingsText = File.ReadAllText(settings);
-			File.WriteAllText(settings, Regex.Replace(settingsText, "127.0.0.1:[0-9]+/account", "127.0.0.1:" + port + "/account"));
+			Run.PointServersAt(port);
 			server = new GameServer.Server();
 			server.Start(port);
 			return server.account;
