@@ -224,7 +224,7 @@ namespace Host
             cameraModel.transform.rotation = Quaternion.Euler(50, 0, 0);
             Obj("spreadArea", pack.transform);
 
-            if (mode != Defined.GameMode.Survival && mode != Defined.GameMode.Freedom)
+            if (mode != Defined.GameMode.Survival)
             {
                 Obj("PlayerSpawnPointRed").transform.position = new Vector3(-3, 0, 0);
                 Obj("PlayerSpawnPointBlue").transform.position = new Vector3(3, 0, 0);

@@ -139,9 +139,9 @@ namespace TALTATOR
         {
             m_instance = this;
 
-            // Freedom and Survival don't use these spawn points. Every other mode needs both
+            // Survival doesn't use these spawn points. Every other mode needs both
             // objects in the scene, or .transform throws.
-            if (DataCenter.State().customConfig.gameMode != Defined.GameMode.Freedom && DataCenter.State().customConfig.gameMode != Defined.GameMode.Survival)
+            if (DataCenter.State().customConfig.gameMode != Defined.GameMode.Survival)
             {
                 GameObject playerSpawnPointRed = GameObject.Find("PlayerSpawnPointRed");
                 s_playerSpawnPointRed = playerSpawnPointRed.transform;

@@ -53,6 +53,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J17_OfflineWithNoScenePickedPlaysTheDefaultFreedomMatch()
+		{
+			var run = new Run("--scene", "TestSelectHero");
+			run.Do("frames 1", "click 2", "click Offline", "wait 1");
+			Assert.Equal("TestFreedom", run.Do("scene"));
+			Assert.Equal(new[] { "000", "1110", "1111", "1112" }, GameLogic.Instance.allPlayer.Keys.OrderBy(k => k));
+			Assert.Equal(4, Run.Find("HpBars").GetComponentsInChildren<UIHpBar>().Length);
+			run.Do("axis Horizontal 1", "wait 0.5", "axis Horizontal 0", "wait 0.5");
+			Assert.True(Player.GetTransform().position.x > -1f);
+			Assert.Equal(Player.GetTransform().position.x, GameLogic.Instance.GetCameraWrap().transform.position.x, 1);
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
 		public void J17_RandomModeSpawnsTheAllyDrivenByAi()
 		{
 			Battle(1, "TestRandom");
