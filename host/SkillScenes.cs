@@ -1,5 +1,7 @@
+using System;
 using TALTATOR;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Host.Build;
 
@@ -10,7 +12,7 @@ namespace Host
     /// does not (effects, the hook and its chain, the skills' bullets, the lightning segment), and
     /// the skill buttons on the battle HUD, each with its SkillCDText: "Skill" (the role's skill)
     /// in Survival, else one "Skill&lt;index&gt;" per active skill of the chosen hero and "UniqueSkill",
-    /// and outside Survival the buff icons.
+    /// and outside Survival the buff icons and SkillCancel.
     /// </summary>
     public static class SkillScenes
     {
@@ -53,7 +55,7 @@ namespace Host
             BattleScenes.extra += BuildSkillButtons;
         }
 
-        /// <summary>The skill buttons beside the sticks; a press goes to CharacterInput2Joystick.DoButtonHandler.</summary>
+        /// <summary>The skill buttons beside the sticks: a press goes to CharacterInput2Joystick.DoButtonDown, the release to DoButtonHandler.</summary>
         static void BuildSkillButtons(Defined.GameMode mode, Transform ui)
         {
             // The buff icons (UIBuffIcons: item, itemDebuff) that the hero's buffs come and go on;
@@ -81,15 +83,29 @@ namespace Host
             {
                 SkillButton(input, easyTouch, "Skill" + i, i);
             }
-            Button("UniqueSkill", easyTouch, "Unique").onClick.AddListener(() => input.DoButtonHandler("UniqueSkill"));
+            Pointer(Button("UniqueSkill", easyTouch, "Unique").gameObject, input, "UniqueSkill");
+            Add<PointerCalls>(Button("SkillCancel", easyTouch, "Cancel").gameObject, p => p.down = () => input.DoButtonDown("SkillCancel"));
         }
 
         static void SkillButton(CharacterInput2Joystick input, Transform parent, string name, int index)
         {
             Button button = Button(name, parent, name);
-            button.onClick.AddListener(() => input.DoButtonHandler(name));
+            Pointer(button.gameObject, input, name);
             Text cd = Label("SkillCDText", button.transform);
             Add<SkillCDText>(cd.gameObject, t => t.skillIndex = index);
         }
+
+        static void Pointer(GameObject button, CharacterInput2Joystick input, string name)
+        {
+            Add<PointerCalls>(button, p => { p.down = () => input.DoButtonDown(name); p.up = () => input.DoButtonHandler(name); });
+        }
+    }
+
+    /// <summary>A button's pointer-down and pointer-up calls, as an EventTrigger set in the scene makes them.</summary>
+    public class PointerCalls : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+    {
+        public Action down, up;
+        public void OnPointerDown(PointerEventData eventData) { down?.Invoke(); }
+        public void OnPointerUp(PointerEventData eventData) { up?.Invoke(); }
     }
 }

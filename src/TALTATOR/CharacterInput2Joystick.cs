@@ -178,7 +178,7 @@ namespace TALTATOR {
                     }
                 }
             }
-            else
+            else if (m_skillStart == false)
             {
                 skillHideIndicate(TargetType.TargetArea);
                 skillHideIndicate(TargetType.DrectionRect);
@@ -970,19 +970,13 @@ namespace TALTATOR {
             {
                 m_skillCancel = true;
             }
-        }
-
-        public void DoButtonHandler(string buttonName)
-        {
-            // The skill buttons: Survival has the role's one skill; the other modes cast from the
-            // hero's kit, "UniqueSkill" or "Skill<index>", aimed as the skill's target type says.
-            Player player = GameLogic.Instance.player;
-            if (DataCenter.State().customConfig.gameMode == GameMode.Survival)
+            // A skill button's press outside Survival picks from the hero's kit, "UniqueSkill" or
+            // "Skill<index>", and shows the skill's indicator until the release.
+            if (buttonName == "SkillCancel" || DataCenter.State().customConfig.gameMode == GameMode.Survival)
             {
-                player.UseSkill();
                 return;
             }
-            HeroSkillManager skills = player.heroSkillManager;
+            HeroSkillManager skills = GameLogic.Instance.player.heroSkillManager;
             bool wasUnique = skills.isUniqueSKill;
             skills.isUniqueSKill = buttonName == "UniqueSkill";
             int index = skills.isUniqueSKill ? skills.currentSkillIndex : int.Parse(buttonName.Substring("Skill".Length));
@@ -994,8 +988,36 @@ namespace TALTATOR {
             skills.currentSkillIndex = index;
             DataConf.Conf_SkillData skillData = skills.GetCurrentSkillData();
             skillShowIndicate(skillData.targetType, skillData.range);
-            skillHideIndicate(skillData.targetType);
-            skills.UseSkill(index);
+            m_skillStart = true;
+            m_skillCancel = false;
+        }
+
+        public void DoButtonHandler(string buttonName)
+        {
+            // The skill buttons' release: Survival has the role's one skill; the other modes hide
+            // the pressed skill's indicator and cast it unless SkillCancel was pressed meanwhile.
+            Player player = GameLogic.Instance.player;
+            if (DataCenter.State().customConfig.gameMode == GameMode.Survival)
+            {
+                player.UseSkill();
+                return;
+            }
+            if (!m_skillStart)
+            {
+                return;
+            }
+            m_skillStart = false;
+            HeroSkillManager skills = player.heroSkillManager;
+            skillHideIndicate(skills.GetCurrentSkillData().targetType);
+            if (!m_skillCancel)
+            {
+                skills.UseSkill(skills.currentSkillIndex);
+            }
+            else
+            {
+                // Nothing is cast, so the flag is cleared as a cast's end clears it.
+                skills.isUniqueSKill = false;
+            }
         }
 
         public void DoButtonEndHandler(string buttonName)

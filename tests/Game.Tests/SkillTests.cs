@@ -60,6 +60,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J22_PressShowsTheIndicatorReleaseCastsAndSkillCancelCastsNothing()
+		{
+			var run = Battle(4, "TestRandom");
+			run.Do("down Skill0");
+			GameObject cover = Player.GetTransform().Find("indicateCover").gameObject;
+			Assert.True(cover.activeSelf);
+			run.Do("up Skill0");
+			Assert.False(cover.activeSelf);
+			Assert.Equal("SkillCharge", Player.GetCurrentAIState().name);
+			Phases(run);
+			Player.heroSkillManager.ResetActiveSkillCD();
+			run.Do("down Skill0", "down SkillCancel", "up Skill0", "frames 1");
+			Assert.False(cover.activeSelf);
+			Assert.Equal("Idle", Player.GetCurrentAIState().name);
+			Assert.Equal(0f, Player.heroSkillManager.GetSkillTimer(0));
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
 		public void J22_HealSkillRaisesTheWeakestAllyAndTheShieldSkillBuffsIt()
 		{
 			var run = Battle(3, "TestRandom");
