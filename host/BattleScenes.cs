@@ -74,10 +74,11 @@ namespace Host
                 string name = weapon;
                 Engine.RegisterPrefab("battle/items/" + name, go => BuildItem(go, name));
             }
-            // The weapons' shot sounds.
+            // The weapons' shot sounds, each with its clip.
             foreach (string sound in ConfigNames("Weapons", "Weapon", "fireSound").Distinct())
             {
-                Engine.RegisterPrefab("SoundEvent/" + sound, go => { go.AddComponent<AudioSource>(); go.AddComponent<TAudioEffectRandom>(); });
+                string name = sound;
+                Engine.RegisterPrefab("SoundEvent/" + name, go => { go.AddComponent<AudioSource>(); Add<TAudioEffectRandom>(go, a => a.clips = new[] { new AudioClip { name = name } }); });
             }
             foreach (string flag in new[] { "FlagBlue", "FlagRed" })
             {

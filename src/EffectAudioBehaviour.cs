@@ -8,7 +8,8 @@ public class EffectAudioBehaviour : MonoBehaviour
 	public void PlaySFX()
 	{
 		AudioSource source = GetComponent<AudioSource>();
-		if (source != null)
+		// The settings' sound switch mutes it.
+		if (source != null && TALTATOR.DataCenter.Save().PlaySound)
 		{
 			if (clip != null)
 			{

@@ -16,6 +16,11 @@ namespace TALTATOR
 
         public void Trigger()
         {
+            // The settings' sound switch mutes every sound event.
+            if (!DataCenter.Save().PlaySound)
+            {
+                return;
+            }
             triggerCount++;
             isPlaying = true;
             AudioSource source = GetComponent<AudioSource>();

@@ -216,5 +216,20 @@ namespace Game.Tests
 			Assert.True(DataCenter.Save().PlaySound);
 			Assert.Empty(Engine.Exceptions);
 		}
+
+		[Fact]
+		public void J23_SoundToggleOffMutesTheMeleeSwing()
+		{
+			var run = new Run("--scene", "TestSelectHero");
+			// Youngman walks onto the sword north of the spawn; its swing plays the weapon's sound.
+			run.Do("click 2", "click Red", "click TestSurvival", "click Offline", "wait 1", "stick MoveJoystick 0 1", "wait 0.75", "stick MoveJoystick 0 0");
+			Assert.Equal(Defined.ItemType.Sword, Weapons.CurrentMeleeWeapon.type);
+			AudioSource[] sounds = Run.Find("SoundRoot").GetComponentsInChildren<AudioSource>();
+			run.Do("click SetButton", "click Sound", "stick MeleeJoystick 1 0", "wait 0.5", "stick MeleeJoystick 0 0", "wait 0.5");
+			Assert.DoesNotContain(sounds, s => s.isPlaying);
+			run.Do("click Sound", "stick MeleeJoystick 1 0", "wait 0.5", "stick MeleeJoystick 0 0");
+			Assert.Contains(sounds, s => s.isPlaying);
+			Assert.Empty(Engine.Exceptions);
+		}
 	}
 }
