@@ -346,7 +346,7 @@ namespace Host
 
         /// <summary>
         /// A hero: the root's capsule, rigidbody and CharacterMotion; the "model" child with the
-        /// hero's skeleton and the points the code looks up; the survival extras (cheat, Emoji).
+        /// hero's skeleton and the points the code looks up; the survival extras (cheat, Emoji, which hides itself).
         /// </summary>
         static void BuildHero(GameObject go, string name)
         {
@@ -377,6 +377,8 @@ namespace Host
             Obj("cheat", go.transform);
             GameObject emoji = Obj("Emoji", go.transform);
             emoji.AddComponent<Spine.Unity.SkeletonAnimation>().skeletonDataAsset = new Spine.Unity.SkeletonDataAsset { name = "emoji" };
+            // An emoji shows for 3 s, then hides so the next one can play.
+            Add<TimeToDestroyOnEnable>(emoji, t => { t.time = 3f; t.destroy = false; });
             Obj("Look", go.transform).AddComponent<GameObject2DLookAtCamera>();
             SurvivalScenes.HeroEffects(go);
         }

@@ -205,9 +205,15 @@ namespace Game.Tests
 			Assert.Equal("0/30", Text("clipText"));
 			Assert.True(Player.dialogManager.GameObject.activeInHierarchy);
 
-			// The emoji grid opens from its button and a tap plays the emoji over the player.
+			// The emoji grid opens from its button and a tap plays the emoji over the player; it ends
+			// on its own, so a later one plays too.
+			GameObject emoji = Player.GetTransform().Find("Emoji").gameObject;
 			run.Do("click EmojiButton", "click 0");
-			Assert.True(Player.GetTransform().Find("Emoji").gameObject.activeSelf);
+			Assert.True(emoji.activeSelf);
+			run.Do("wait 3.5");
+			Assert.False(emoji.activeSelf);
+			run.Do("click 1");
+			Assert.True(emoji.activeSelf);
 
 			// The settings menu's sound toggle turns the saved sound switch off.
 			run.Do("click SetButton", "click Sound");
