@@ -74,10 +74,11 @@ namespace Host
                 string name = weapon;
                 Engine.RegisterPrefab("battle/items/" + name, go => BuildItem(go, name));
             }
-            // The weapons' shot sounds.
+            // The weapons' shot sounds, each with its clip.
             foreach (string sound in ConfigNames("Weapons", "Weapon", "fireSound").Distinct())
             {
-                Engine.RegisterPrefab("SoundEvent/" + sound, go => { go.AddComponent<AudioSource>(); go.AddComponent<TAudioEffectRandom>(); });
+                string name = sound;
+                Engine.RegisterPrefab("SoundEvent/" + name, go => { go.AddComponent<AudioSource>(); Add<TAudioEffectRandom>(go, a => a.clips = new[] { new AudioClip { name = name } }); });
             }
             foreach (string flag in new[] { "FlagBlue", "FlagRed" })
             {
@@ -224,7 +225,7 @@ namespace Host
             cameraModel.transform.rotation = Quaternion.Euler(50, 0, 0);
             Obj("spreadArea", pack.transform);
 
-            if (mode != Defined.GameMode.Survival && mode != Defined.GameMode.Freedom)
+            if (mode != Defined.GameMode.Survival)
             {
                 Obj("PlayerSpawnPointRed").transform.position = new Vector3(-3, 0, 0);
                 Obj("PlayerSpawnPointBlue").transform.position = new Vector3(3, 0, 0);
@@ -345,7 +346,7 @@ namespace Host
 
         /// <summary>
         /// A hero: the root's capsule, rigidbody and CharacterMotion; the "model" child with the
-        /// hero's skeleton and the points the code looks up; the survival extras (cheat, Emoji).
+        /// hero's skeleton and the points the code looks up; the survival extras (cheat, Emoji, which hides itself).
         /// </summary>
         static void BuildHero(GameObject go, string name)
         {
@@ -376,6 +377,8 @@ namespace Host
             Obj("cheat", go.transform);
             GameObject emoji = Obj("Emoji", go.transform);
             emoji.AddComponent<Spine.Unity.SkeletonAnimation>().skeletonDataAsset = new Spine.Unity.SkeletonDataAsset { name = "emoji" };
+            // An emoji shows for 3 s, then hides so the next one can play.
+            Add<TimeToDestroyOnEnable>(emoji, t => { t.time = 3f; t.destroy = false; });
             Obj("Look", go.transform).AddComponent<GameObject2DLookAtCamera>();
             SurvivalScenes.HeroEffects(go);
         }

@@ -205,15 +205,36 @@ namespace Game.Tests
 			Assert.Equal("0/30", Text("clipText"));
 			Assert.True(Player.dialogManager.GameObject.activeInHierarchy);
 
-			// The emoji grid opens from its button and a tap plays the emoji over the player.
+			// The emoji grid opens from its button and a tap plays the emoji over the player; it ends
+			// on its own, so a later one plays too.
+			GameObject emoji = Player.GetTransform().Find("Emoji").gameObject;
 			run.Do("click EmojiButton", "click 0");
-			Assert.True(Player.GetTransform().Find("Emoji").gameObject.activeSelf);
+			Assert.True(emoji.activeSelf);
+			run.Do("wait 3.5");
+			Assert.False(emoji.activeSelf);
+			run.Do("click 1");
+			Assert.True(emoji.activeSelf);
 
 			// The settings menu's sound toggle turns the saved sound switch off.
 			run.Do("click SetButton", "click Sound");
 			Assert.False(DataCenter.Save().PlaySound);
 			run.Do("click Sound");
 			Assert.True(DataCenter.Save().PlaySound);
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void J23_SoundToggleOffMutesTheMeleeSwing()
+		{
+			var run = new Run("--scene", "TestSelectHero");
+			// Youngman walks onto the sword north of the spawn; its swing plays the weapon's sound.
+			run.Do("click 2", "click Red", "click TestSurvival", "click Offline", "wait 1", "stick MoveJoystick 0 1", "wait 0.75", "stick MoveJoystick 0 0");
+			Assert.Equal(Defined.ItemType.Sword, Weapons.CurrentMeleeWeapon.type);
+			AudioSource[] sounds = Run.Find("SoundRoot").GetComponentsInChildren<AudioSource>();
+			run.Do("click SetButton", "click Sound", "stick MeleeJoystick 1 0", "wait 0.5", "stick MeleeJoystick 0 0", "wait 0.5");
+			Assert.DoesNotContain(sounds, s => s.isPlaying);
+			run.Do("click Sound", "stick MeleeJoystick 1 0", "wait 0.5", "stick MeleeJoystick 0 0");
+			Assert.Contains(sounds, s => s.isPlaying);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
