@@ -27,6 +27,15 @@ namespace Host
             Engine.RegisterScene("TestFlag", () => BuildBattle(Defined.GameMode.Flag));
             Engine.RegisterScene("TestFreedom", () => BuildBattle(Defined.GameMode.Freedom));
 
+            // The project's layer collision matrix: the bullets' layers meet no item or volume, and
+            // the fast shots' (dealt when fired, then only seen) meet no hero.
+            foreach (int layer in new[] { GameLayer.Prop, GameLayer.Trigger })
+            {
+                Physics.IgnoreLayerCollision(GameLayer.BulletCollideDummy, layer);
+                Physics.IgnoreLayerCollision(GameLayer.BulletCollideReal, layer);
+            }
+            Physics.IgnoreLayerCollision(GameLayer.BulletCollideDummy, GameLayer.Player);
+            Physics.IgnoreLayerCollision(GameLayer.BulletCollideDummy, GameLayer.Enemy);
             foreach (string hero in Heroes)
             {
                 string name = hero;
@@ -242,6 +251,7 @@ namespace Host
                 {
                     GameObject a = Obj(area);
                     a.transform.position = new Vector3(area == "BaseAreaRed" ? -10 : 10, 0, 0);
+                    a.layer = GameLayer.Trigger;
                     Add<BoxCollider>(a, b => { b.isTrigger = true; b.size = new Vector3(4, 4, 4); });
                     a.AddComponent<TriggerEvent>();
                 }
@@ -411,7 +421,8 @@ namespace Host
                 Add<BoxCollider>(go, b => { b.size = new Vector3(1, 2, 1); b.center = new Vector3(0, 1, 0); }); go.AddComponent<AudioSource>(); go.AddComponent<EffectAudioBehaviour>();
                 return;
             }
-            // Walking onto it is seen by its trigger.
+            // Walking onto it is seen by its trigger, on the items' layer.
+            go.layer = GameLayer.Prop;
             Add<SphereCollider>(go, c => { c.isTrigger = true; c.radius = 0.8f; });
             AddGame(go, "GameItemTrigger");
             if (name == "item_healpoint") Obj("light", go.transform);

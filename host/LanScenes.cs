@@ -68,6 +68,7 @@ namespace Host
             Set(controller, "overTime", overTime);
             zone.AddComponent<SpriteRenderer>();
             GameObject area = Obj("area", zone.transform);
+            area.layer = GameLayer.Trigger;
             Add<BoxCollider>(area, b => { b.isTrigger = true; b.size = new Vector3(4, 4, 4); b.center = new Vector3(0, 2, 0); });
             OccupyPoint point = area.AddComponent<OccupyPoint>();
             zone.transform.position = new Vector3(0, 0, 6);
@@ -82,6 +83,7 @@ namespace Host
             for (int i = 0; i < 5; i++)
             {
                 GameObject p = Obj("Prop" + i, props.transform);
+                p.layer = GameLayer.Prop;
                 p.transform.position = new Vector3(-4 + i * 2, 0, -8);
                 Add<SphereCollider>(p, c => { c.isTrigger = true; c.radius = 0.6f; });
                 p.AddComponent<Prop>().type = (Defined.PropType)i;

@@ -129,6 +129,7 @@ namespace Host
         static void Volume(string name, Vector3 position, TriggerEvent.EventType type, float value, float interval)
         {
             GameObject go = Obj(name);
+            go.layer = GameLayer.Trigger;
             go.transform.position = position;
             Add<BoxCollider>(go, b => { b.isTrigger = true; b.size = new Vector3(4, 2, 4); b.center = new Vector3(0, 1, 0); });
             Add<TriggerEvent>(go, t => { t.eventType = type; t.value = value; t.interval = interval; });

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's physics (colliders, rigidbodies that fall under gravity and rest on solid
-// colliders, layer masks, overlap and ray queries, trigger enter/stay/exit), its Camera maths, and renderers,
-// lights and audio as plain holders of what is set.
+// colliders, layer masks, the layer collision matrix, overlap and ray queries, trigger enter/stay/exit), its
+// Camera maths, and renderers, lights and audio as plain holders of what is set.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -171,7 +171,14 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~4;
         public const int AllLayers = -1;
         static readonly HashSet<(Component, Component)> s_touching = new HashSet<(Component, Component)>();
+        /// <summary>The layer collision matrix (a project setting): per layer, the layers its colliders meet.</summary>
+        static readonly int[] s_layerCollisions = Enumerable.Repeat(AllLayers, 32).ToArray();
 
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore) { s_layerCollisions[layer1] &= ~(1 << layer2); s_layerCollisions[layer2] &= ~(1 << layer1); }
+            else { s_layerCollisions[layer1] |= 1 << layer2; s_layerCollisions[layer2] |= 1 << layer1; }
+        }
 
         static IEnumerable<Collider> Colliders(int mask)
         {
@@ -292,7 +299,10 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Trigger messages for overlapping pairs where one is a trigger and one has a rigidbody.</summary>
+        /// <summary>
+        /// Trigger messages for overlapping pairs where one is a trigger and one has a rigidbody, and
+        /// whose layers meet in the layer collision matrix.
+        /// </summary>
         internal static void Step()
         {
             Simulate();
@@ -304,6 +314,7 @@ namespace UnityEngine
                     Collider a = all[i], b = all[j];
                     if (!(a.isTrigger || b.isTrigger) || (a.attachedRigidbody == null && b.attachedRigidbody == null)) continue;
                     if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
+                    if ((s_layerCollisions[a.gameObject.layer] & (1 << b.gameObject.layer)) == 0) continue;
                     if (Overlap(a, b)) now.Add((a, b));
                 }
             var all2 = new List<Collider2D>();

@@ -89,6 +89,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J19_RifleBurstHurtsOnlyTheAimedMateAndPassesItemsAndPoison()
+		{
+			var run = Survival();
+			// With the rifle, a burst east at the mates (x = 0, 2, 4): only the nearest shows damage.
+			run.Do("stick MoveJoystick -1 0", "wait 0.9", "stick MoveJoystick 0 0", "wait 0.2");
+			run.Do("stick ShootJoystick 1 0", "wait 0.5", "stick ShootJoystick 0 0");
+			EffectNumber[] numbers = Object.FindObjectsOfType<EffectNumber>();
+			Assert.NotEmpty(numbers);
+			Assert.All(numbers, n => Assert.Equal(0f, n.transform.position.x, 2));
+			// Bursts across the weapons lying west and across the poison are only seen.
+			run.Do("stick ShootJoystick -1 0", "wait 1", "stick ShootJoystick 0 0");
+			Player.GetTransform().position = new Vector3(-6, 0, -4);
+			run.Do("stick ShootJoystick 0 -1", "wait 1", "stick ShootJoystick 0 0", "wait 1");
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
 		public void SameRangedWeaponMergesAmmoAndLeavesTheRest()
 		{
 			var run = Survival();
