@@ -96,13 +96,20 @@ namespace UnityEngine.EventSystems
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 
-    /// <summary>Sends pointer events to the handlers of an object, as the event system does for a touch.</summary>
+    /// <summary>
+    /// Sends pointer events to the handlers of an object, as the event system does for a touch; a
+    /// handler's exception is logged and the others still run.
+    /// </summary>
     public static class ExecuteEvents
     {
         public static void Execute<T>(GameObject target, PointerEventData data, Action<T, PointerEventData> call) where T : IEventSystemHandler
         {
             foreach (Component c in target.GetComponents<Component>())
-                if (c is T h && (!(c is Behaviour b) || b.isActiveAndEnabled)) call(h, data);
+                if (c is T h && (!(c is Behaviour b) || b.isActiveAndEnabled))
+                {
+                    try { call(h, data); }
+                    catch (Exception e) { Engine.LogException(e); }
+                }
         }
     }
 }

@@ -118,6 +118,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J28_CheckStateBeforeAPurchaseIsLoggedAndTheDemoGoesOn()
+		{
+			run = new Run("--scene", "DemoStore");
+			run.Do("click Canvas/CheckState");
+			// The handler's exception is logged, as Unity's event system does, and the game runs on.
+			Assert.IsType<ArgumentNullException>(Assert.Single(Engine.Exceptions));
+			Engine.Exceptions.Clear();
+			run.Do("click Canvas/LoadProduct", "frames 2");
+			Assert.EndsWith("US$4.99", Run.Get<Text>("Canvas/Log").text);
+		}
+
+		[Fact]
 		public void J29_ACompletedVideoPaysGoldAndStartsTheCooldown()
 		{
 			Login();
