@@ -2,7 +2,8 @@
 // a single-process stand-in where the host's server and its clients run in this process and share the
 // same objects. StartHost runs the manager's callbacks in order, spawns the scene's NetworkIdentities and
 // the player prefab; commands and RPCs go through the game's own NetworkWriter bytes and delegates; synced
-// values are serialized and read back each frame. Only the members the game calls.
+// values are serialized and read back each frame; the HUD stops the host on UNet's X key. Only the members
+// the game calls.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -153,7 +154,7 @@ namespace UnityEngine.Networking
 
         internal NetworkBehaviour[] Behaviours { get { return GetComponents<NetworkBehaviour>(); } }
 
-        void OnDestroy() { NetworkServer.s_objects.Remove(m_netId); }
+        void OnDestroy() { NetworkServer.s_objects.Remove(m_netId); NetworkClient.s_objects.Remove(this); }
     }
 
     public class NetworkBehaviour : MonoBehaviour
@@ -257,17 +258,6 @@ namespace UnityEngine.Networking
             return true;
         }
 
-        /// <summary>A stopped client's objects go with it: the spawned ones are destroyed, the scene's switched off.</summary>
-        internal static void DestroyClientObjects()
-        {
-            foreach (NetworkIdentity id in s_objects.Values.ToArray())
-            {
-                if (id == null) continue;
-                if (id.m_sceneObject) id.gameObject.SetActive(false);
-                else Object.Destroy(id.gameObject);
-            }
-        }
-
         public static void Spawn(GameObject obj)
         {
             NetworkIdentity id = obj.GetComponent<NetworkIdentity>();
@@ -275,6 +265,7 @@ namespace UnityEngine.Networking
             if (!id.m_netId.IsEmpty()) return;
             id.m_netId = new NetworkInstanceId(s_nextNetId++);
             s_objects[id.m_netId] = id;
+            if (NetworkClient.active) NetworkClient.s_objects.Add(id);
             foreach (NetworkBehaviour b in id.Behaviours) { b.OnStartServer(); if (NetworkClient.active) b.OnStartClient(); }
         }
 
@@ -339,6 +330,8 @@ namespace UnityEngine.Networking
     public class NetworkClient
     {
         static readonly List<NetworkClient> s_clients = new List<NetworkClient>();
+        /// <summary>The objects the client has (UNet's ClientScene.objects), apart from the server's table.</summary>
+        internal static readonly List<NetworkIdentity> s_objects = new List<NetworkIdentity>();
         NetworkConnection m_connection;
 
         public static List<NetworkClient> allClients { get { return s_clients; } }
@@ -355,7 +348,19 @@ namespace UnityEngine.Networking
             return client;
         }
         public void Disconnect() { s_clients.Remove(this); }
-        public static void ShutdownAll() { s_clients.Clear(); }
+        public static void ShutdownAll() { s_clients.Clear(); s_objects.Clear(); }
+
+        /// <summary>A stopped client's objects go with it: the spawned ones are destroyed, the scene's switched off.</summary>
+        internal static void DestroyClientObjects()
+        {
+            foreach (NetworkIdentity id in s_objects.ToArray())
+            {
+                if (id == null) continue;
+                if (id.m_sceneObject) id.gameObject.SetActive(false);
+                else Object.Destroy(id.gameObject);
+            }
+            s_objects.Clear();
+        }
     }
 
     /// <summary>
@@ -425,7 +430,7 @@ namespace UnityEngine.Networking
         {
             OnStopClient();
             if (client != null) { client.Disconnect(); client = null; }
-            NetworkServer.DestroyClientObjects();
+            NetworkClient.DestroyClientObjects();
             isNetworkActive = NetworkServer.active;
         }
 
@@ -523,6 +528,14 @@ namespace UnityEngine.Networking
         public int offsetX, offsetY;
 
         void Awake() { manager = GetComponent<NetworkManager>(); }
+
+        /// <summary>UNet's HUD keys while the server runs: X stops the host (or the server alone with no client).</summary>
+        void Update()
+        {
+            if (!showGUI || !NetworkServer.active || !Input.GetKeyDown(KeyCode.X)) return;
+            if (manager.client != null && manager.client.isConnected) manager.StopHost();
+            else manager.StopServer();
+        }
     }
 }
 

@@ -10,7 +10,7 @@ namespace Game.Tests
 	/// <summary>
 	/// The LAN game (J25): the select screen's enter button starts the UNet host into TestOccupy, and
 	/// the rules the occupy match rests on: commands and RPCs, synced values reaching the HUD, the
-	/// zone's team counts, the props' refresh and the stopped client.
+	/// zone's team counts, the props' refresh and the HUD's stop key.
 	/// </summary>
 	public class LanTests
 	{
@@ -117,19 +117,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void StoppingTheClientEndsTheMatchAndLaterCommandsAreRefused()
+		public void J25_TheHudsStopKeyStopsTheHostAndEndsTheMatch()
 		{
 			var run = Lan();
-			GameObject spawned = NetworkServer.connections.Single().playerControllers.Single().gameObject;
-			SyncGameData sync = Sync;
-			OMH2NetworkManager.Instance.StopClient();
-			run.Do("frames 2");
+			lock (Debug.log) Debug.log.Clear();
+			run.Do("key X", "wait 1");
+			Assert.Equal(new[] { "OnStopHost", "OnStopServer", "OnStopClient" }.Select(c => "----" + c + "---"), Debug.log.Where(l => l.StartsWith("----")));
 			Assert.Equal(GameLogic.State.GameOver, GameLogic.Instance.GameState);
-			Assert.Null(GameLogic.Instance.player);
-			Assert.True(spawned == null);
-			sync.SyncTeam1Score = 5;
-			Assert.Contains("Error: Command function CmdSetTeam1Score called on server.", Debug.log);
-			Assert.Equal("0", Run.Get<Text>("UI/OccupyPanel/textTeam1").text);
+			// No client is left, and the client's objects are gone: the synced data and the UNet player.
+			Assert.EndsWith(">0</color>", Run.Get<Text>("UI/NetworkEnter/textConnectList").text);
+			string screen = run.Do("screen");
+			Assert.DoesNotContain("SyncGameData", screen);
+			Assert.DoesNotContain("Youngman(Clone)", screen);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
