@@ -40,20 +40,6 @@ namespace Host
         {
             if (mode != Defined.GameMode.Occupy) return;
 
-            // The LAN room: the host's own player with the hero and team chosen on the select screen,
-            // as the room list the match spawns its players from (no lobby server on a LAN).
-            if (NetworkServer.active)
-            {
-                int hero = DataCenter.State().selectHeroIndex;
-                DataConf.Conf_RoleData role = DataCenter.Conf().GetConfHeroData(hero);
-                DataCenter.State().AddLobbyPlayer(new LobbyPlayerData
-                {
-                    uid = DataCenter.Save().GetUUID(), userName = role.name, selectHeroIndex = hero,
-                    hpMax = role.hp, hp = role.hp, defMax = (int)role.defMax,
-                    groupType = NetworkSave.Instance.selectGroup == 0 ? Defined.GroupType.Team1 : Defined.GroupType.Team2,
-                });
-            }
-
             // The zone between the spawns: its sprite (tinted by the owner) and its trigger volume, which is
             // switched off offline.
             GameObject zone = Obj("OccupyPoint");

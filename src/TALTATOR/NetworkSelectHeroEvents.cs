@@ -45,6 +45,16 @@ public class NetworkSelectHeroEvents : MonoBehaviour {
     }
 
     public void DoEnter() {
+        // A LAN room has no lobby server: the host's own player joins it with the chosen hero and team.
+        DataConf.Conf_RoleData roleData = TALTATOR.DataCenter.Conf().GetConfHeroData(NetworkSave.Instance.selectHeroIndex);
+        LobbyPlayerData playerData = new LobbyPlayerData();
+        playerData.uid = TALTATOR.DataCenter.Save().GetUUID();
+        playerData.userName = roleData.name;
+        playerData.selectHeroIndex = NetworkSave.Instance.selectHeroIndex;
+        playerData.hp = playerData.hpMax = roleData.hp;
+        playerData.defMax = (int)roleData.defMax;
+        playerData.groupType = NetworkSave.Instance.selectGroup == 0 ? Defined.GroupType.Team1 : Defined.GroupType.Team2;
+        TALTATOR.DataCenter.State().AddLobbyPlayer(playerData);
         OMH2NetworkManager.Instance.playerPrefab = palyerPrefabs[NetworkSave.Instance.selectHeroIndex];
         OMH2NetworkManager.Instance.onlineScene = NetworkSave.Instance.selecetSceneName;
         OMH2NetworkManager.Instance.StartHost();

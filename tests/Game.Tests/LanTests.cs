@@ -14,12 +14,12 @@ namespace Game.Tests
 	/// </summary>
 	public class LanTests
 	{
-		/// <summary>Picks a hero, red and TestOccupy on the select screen, then enters as the LAN host.</summary>
-		static Run Lan(int hero = 2)
+		/// <summary>Picks a hero, a team and TestOccupy on the select screen, then enters as the LAN host.</summary>
+		static Run Lan(string team = "Red")
 		{
 			var run = new Run("--scene", "TestSelectHero");
 			lock (Debug.log) Debug.log.Clear();
-			run.Do("click " + hero, "click Red", "click TestOccupy", "click Enter", "wait 1");
+			run.Do("click 2", "click " + team, "click TestOccupy", "click Enter", "wait 1");
 			return run;
 		}
 
@@ -32,17 +32,18 @@ namespace Game.Tests
 		[Fact]
 		public void J25_EnterStartsTheHostIntoTheOccupyMatchWithThePlayerSpawned()
 		{
-			var run = Lan();
+			var run = Lan("Blue");
 			string[] callbacks = Debug.log.Where(l => l.StartsWith("----")).ToArray();
 			Assert.Equal(new[] { "OnStartServer", "OnStartHost", "OnStartClient", "ServerChangeScene", "OnServerConnect", "OnClientConnect",
 				"OnServerSceneChanged", "OnClientSceneChanged", "OnServerReady", "OnServerAddPlayer 2" }.Select(c => "----" + c + "---"), callbacks);
 			Assert.Equal("TestOccupy", run.Do("scene"));
-			// The UNet player is the chosen hero's prefab, the host's local player; the match's player is that hero on red.
+			// The UNet player is the chosen hero's prefab, the host's local player; the match's player is that hero on blue.
 			GameObject spawned = NetworkServer.connections.Single().playerControllers.Single().gameObject;
 			Assert.Equal("Youngman(Clone)", spawned.name);
 			Assert.True(spawned.GetComponent<NetworkIdentity>().isLocalPlayer);
 			Assert.IsType<PlayerYoungman>(Player);
-			Assert.Equal(Defined.GroupType.Team1, Player.groupType);
+			Assert.Equal(Defined.GroupType.Team2, Player.groupType);
+			Assert.Equal(Run.Find("PlayerSpawnPointBlue").transform.position, Player.GetTransform().position);
 			Assert.True(Sync.isServer);
 			Assert.Contains("OccupyPanel", run.Do("screen UI"));
 			Assert.EndsWith("localClient\n1</color>", Run.Get<Text>("UI/NetworkEnter/textConnectList").text);
