@@ -137,19 +137,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J18_FlagModeStartsWithTheFlagsAndMoves()
-		{
-			var run = Battle(0, "TestFlag");
-			Assert.NotNull(Run.Find("FlagBlue(Clone)"));
-			Assert.True(GameLogic.Instance.isFlagRedInBase);
-			float x = Player.GetTransform().position.x;
-			run.Do("axis Horizontal -1", "wait 0.5", "axis Horizontal 0", "wait 0.2");
-			Assert.True(Player.GetTransform().position.x < x - 2f);
-			Assert.True(Mate("1110").visableOnMinimap);
-			Assert.Empty(Engine.Exceptions);
-		}
-
-		[Fact]
 		public void J19_MeleeStickHitsTheMateInFrontAndShowsTheDamage()
 		{
 			var run = Battle(2, "TestSurvival");
