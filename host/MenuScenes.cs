@@ -100,6 +100,14 @@ namespace Host
             GameObject latency = Label("ShowLatency", canvas).gameObject;
             latency.AddComponent(typeof(UIPanelControl).Assembly.GetType("TALTATOR.ShowLatency"));
 
+            Dialog(canvas);
+
+            foreach (Action<Transform> build in extra) build(canvas);
+        }
+
+        /// <summary>The lost-connection dialog (UIDialog): the main menu's, and the online battle scene's.</summary>
+        public static void Dialog(Transform canvas)
+        {
             GameObject dialog = UI("UIDialog", canvas);
             var localText = Label("Text", dialog.transform).gameObject.AddComponent<LocalizationControl>();
             localText.key = "ui_dialog_0001";
@@ -110,8 +118,6 @@ namespace Host
             SetField(dialogManager, "m_localTextCtr", localText);
             SetField(dialogManager, "m_localBtnCtr", localButton);
             button.AddComponent<Button>().onClick.AddListener(dialogManager.DoButton);
-
-            foreach (Action<Transform> build in extra) build(canvas);
         }
 
         /// <summary>Fills the panel's fields; open panels show (alpha 1), the others start hidden.</summary>

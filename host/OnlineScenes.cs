@@ -10,7 +10,8 @@ namespace Host
     /// <summary>
     /// The online match: the lobby (StartGame_Menu) and the load-test bots (RobotManager, its label and
     /// buttons) in UIGame; the battle scene the game server names (Survival: the battle scene of the
-    /// offline Survival, built by BattleScenes, with the end panels' rank and their button that leaves).
+    /// offline Survival, built by BattleScenes, with the end panels' rank and their button that leaves, and
+    /// the main menu's lost-connection dialog).
     /// </summary>
     public static class OnlineScenes
     {
@@ -59,7 +60,7 @@ namespace Host
             Build.Button(name, parent, label).onClick.AddListener(action);
         }
 
-        /// <summary>The offline Survival scene (BattleScenes' builder), and the end panels' rank and button.</summary>
+        /// <summary>The offline Survival scene (BattleScenes' builder), the end panels' rank and button, the dialog.</summary>
         static void BuildBattle()
         {
             BattleScenes.BuildBattle(Defined.GameMode.Survival);
@@ -76,6 +77,7 @@ namespace Host
                 end.result = Label("Result", panel.transform);
                 Button(panel.transform, "ButtonBack", "Back", end.DoLeaveGame);
             }
+            MenuScenes.Dialog(log.parent);
         }
     }
 }

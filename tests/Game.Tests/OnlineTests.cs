@@ -190,6 +190,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J11_LostConnectionInAMatchShowsTheDialog()
+		{
+			IntoMatch();
+			server.Stop();
+			// The dialog shows in the match; its button goes back to the main menu.
+			Until(() => Run.Find("UI/UIDialog").activeSelf && Text("UI/UIDialog/Text") == "Lost connection to the server.");
+			run.Do("click UI/UIDialog/ButtonOk");
+			Until(() => run.Do("scene") == "UIGame" && IsOpen("Main_Menu"));
+		}
+
+		[Fact]
 		public void Match_TheLastAliveWins()
 		{
 			Bot bob = IntoMatch();
