@@ -1,8 +1,10 @@
 // Stand-in for the game server's accounts: users by uuid with name, gold, chicken, avatars (prices from
 // the shipped Resources/Configs/Avatars.xml), daily limits, the daily award, the ad reward cooldown,
-// stats and the ranking; the store's catalogue; the heartbeat.
+// stats and the ranking; the store's catalogue; the heartbeat; the in-game broadcast distance (the heroes'
+// viewRange in Heroes.xml).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -43,8 +45,9 @@ namespace GameServer
 		/// <summary>The chicken the daily award gives, once a day.</summary>
 		public const int DailyAwardChicken = 5;
 		public const int AdAwardGold = 100, AdAwardCooldown = 300;
-		/// <summary>The in-game broadcast distance the login reply gives.</summary>
-		public const int BroadcastLimitDistance = 1;
+		/// <summary>The in-game broadcast distance the login reply gives: as far as a hero sees (the heroes'
+		/// viewRange in the shipped Resources/Configs/Heroes.xml).</summary>
+		public static readonly int BroadcastLimitDistance = (int)Config("Heroes.xml", "Hero").Max(e => float.Parse(e.GetAttribute("viewRange"), CultureInfo.InvariantCulture));
 
 		/// <summary>The store's catalogue: id, gold, price.</summary>
 		public readonly List<proIAPInfo> catalogue = new List<proIAPInfo>
@@ -58,14 +61,15 @@ namespace GameServer
 
 		static List<AvatarPrice> LoadAvatars()
 		{
-			var list = new List<AvatarPrice>();
+			return Config("Avatars.xml", "Avatar").Select(e => new AvatarPrice { costGold = int.Parse(e.GetAttribute("costGold")), costChicken = int.Parse(e.GetAttribute("costChicken")) }).ToList();
+		}
+
+		/// <summary>The elements of that tag in one of the game's shipped data files.</summary>
+		static IEnumerable<XmlElement> Config(string file, string tag)
+		{
 			var doc = new XmlDocument();
-			doc.Load(Path.Combine(AppContext.BaseDirectory, "Resources", "Configs", "Avatars.xml"));
-			foreach (XmlElement e in doc.GetElementsByTagName("Avatar"))
-			{
-				list.Add(new AvatarPrice { costGold = int.Parse(e.GetAttribute("costGold")), costChicken = int.Parse(e.GetAttribute("costChicken")) });
-			}
-			return list;
+			doc.Load(Path.Combine(AppContext.BaseDirectory, "Resources", "Configs", file));
+			return doc.GetElementsByTagName(tag).Cast<XmlElement>();
 		}
 
 		void RegisterAccount()

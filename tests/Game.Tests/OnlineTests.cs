@@ -232,19 +232,35 @@ namespace Game.Tests
 		public void J14_ActionsAreRelayedAndDriveThePlayerTheyName()
 		{
 			Bot bob = IntoMatch();
-			// My own move goes through the server too.
-			wsProtocalManager.Instance.SendRequest(Command.Type.GameMove, true, new Vector3(1, 0, 0));
-			Until(() => GameLogic.Instance.player.isMove);
-			Until(() => bob.Got(Command.Type.GameMove));
-			Assert.Equal("dev-a", bob.Last<proGameAction>(Command.Type.GameMove).Uid);
-			// Bob's actions drive Bob's player here.
+			Player me = GameLogic.Instance.player;
+			float myZ = me.GetTransform().position.z;
+			// My stick moves my hero through the server, and the other player is told.
+			run.Do("stick MoveJoystick 0 1", "wait 1", "stick MoveJoystick 0 0");
+			Until(() => bob.Got(Command.Type.GameMove) && !me.isMove);
+			Assert.True(me.GetTransform().position.z > myZ + 2);
+			proGameAction move = Frame.Deserialize<proGameAction>(bob.got.First(f => f.command == (short)Command.Type.GameMove).body);
+			Assert.Equal("dev-a", move.Uid);
+			Assert.True(move.isOn && move.Z > 0.9f);
+			// Bob's actions drive Bob's hero here, 12 units away (within sight): a smooth walk north...
 			Character b = Remote("dev-b");
-			bob.Send(Command.Type.GameIsShoot, new proGameAction { isOn = true, Z = 1, isLock = true });
-			Until(() => b.isShoot && b.FaceDirection == new Vector3(0, 0, 1) && b.isLockFaceDirection);
-			bob.Send(Command.Type.GameIsShoot, new proGameAction { isOn = false });
-			Until(() => !b.isShoot);
+			bob.Send(Command.Type.GameMove, new proGameAction { isOn = true, Z = 1 });
+			Until(() => b.isMove);
+			for (int i = 0; i < 5; i++)
+			{
+				float z = b.GetTransform().position.z;
+				run.Do("wait 0.5");
+				Assert.True(b.GetTransform().position.z > z + 2, "step " + i);
+			}
+			bob.Send(Command.Type.GameMove, new proGameAction { isOn = false, Z = 1 });
+			Until(() => !b.isMove);
+			// ...a melee that lasts 2 s, a shot and a heal.
 			bob.Send(Command.Type.GameIsMelee, new proGameAction { isOn = true, X = -1 });
 			Until(() => b.isMelee && b.FaceDirection == new Vector3(-1, 0, 0));
+			run.Do("wait 1.9");
+			Assert.Equal("Attack", b.GetCurrentAIState().name);
+			bob.Send(Command.Type.GameIsMelee, new proGameAction { isOn = false });
+			bob.Send(Command.Type.GameIsShoot, new proGameAction { isOn = true, Z = 1, isLock = true });
+			Until(() => b.isShoot && b.FaceDirection == new Vector3(0, 0, 1) && b.isLockFaceDirection);
 			b.hp = 50;
 			bob.Send(Command.Type.GameAddHp, new proGameValue { Value = 20 });
 			Until(() => b.hp == 70);
