@@ -1,9 +1,10 @@
 // Stand-in for the game server's Survival match: the players' places, hp and shield, the safe zone that
-// shrinks on a timer (Spread), supplies (Supply) and broken boxes' items (BoxBreak), bombing (Bombing, its
-// damage on BombingDamage), the zone's radiation and the poison's damage each second, hits (Hit), hp and
-// shield changes (UpdateHp/UpdateDef), deaths (PlayerDead) with ranks by the order of death, and the end
-// when one is left (GetBattleStatis to each, GameWinner); the players' actions (Game*) are relayed to
-// every player of the match with the actor's uid, as the clients move their players only on the relay.
+// shrinks on a timer (Spread), supplies with boxes and heal points (Supply) and broken boxes' items
+// (BoxBreak), bombing (Bombing, its damage on BombingDamage), the zone's radiation and the poison's damage
+// each second, hits (Hit), hp and shield changes (UpdateHp/UpdateDef), deaths (PlayerDead) with ranks by
+// the order of death, and the end when one is left (GetBattleStatis to each, GameWinner); the players'
+// actions (Game*) are relayed to every player of the match with the actor's uid, as the clients move their
+// players only on the relay.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -180,18 +181,20 @@ namespace GameServer
 				});
 			}
 
+			/// <summary>What a broken box leaves; the supplies also place boxes and heal points.</summary>
 			static readonly Defined.ItemType[] s_items =
 			{
 				Defined.ItemType.BloodBag, Defined.ItemType.Bandage, Defined.ItemType.Armor, Defined.ItemType.RepairKits,
 				Defined.ItemType.Sword, Defined.ItemType.Pistol, Defined.ItemType.AutomaticRifle, Defined.ItemType.Shotgun,
 			};
+			static readonly Defined.ItemType[] s_supplies = s_items.Concat(new[] { Defined.ItemType.Box, Defined.ItemType.HealPoint }).ToArray();
 
-			proItemInfo NewItem(float x, float z)
+			proItemInfo NewItem(Defined.ItemType[] kinds, float x, float z)
 			{
-				return new proItemInfo { Type = (int)s_items[m_random.Next(s_items.Length)], Id = m_nextItemId++, X = x, Z = z };
+				return new proItemInfo { Type = (int)kinds[m_random.Next(kinds.Length)], Id = m_nextItemId++, X = x, Z = z };
 			}
 
-			/// <summary>Three items inside the safe circle.</summary>
+			/// <summary>Three supplies (items, boxes, heal points) inside the safe circle.</summary>
 			void Supply()
 			{
 				supplyIn = m_server.supplySeconds;
@@ -199,7 +202,7 @@ namespace GameServer
 				for (int i = 0; i < 3; i++)
 				{
 					double angle = m_random.NextDouble() * 2 * Math.PI, r = m_random.NextDouble() * safeRange * 0.8;
-					supply.itemLists.Add(NewItem((float)Math.Round(centerX + r * Math.Cos(angle), 2), (float)Math.Round(centerZ + r * Math.Sin(angle), 2)));
+					supply.itemLists.Add(NewItem(s_supplies, (float)Math.Round(centerX + r * Math.Cos(angle), 2), (float)Math.Round(centerZ + r * Math.Sin(angle), 2)));
 				}
 				m_server.SendAll(Present, Command.Type.Supply, supply);
 			}
@@ -208,7 +211,7 @@ namespace GameServer
 			public void BoxBreak(proBoxBreak message)
 			{
 				int count = 1 + m_random.Next(2);
-				for (int i = 0; i < count; i++) message.itemLists.Add(NewItem(message.X + i, message.Z));
+				for (int i = 0; i < count; i++) message.itemLists.Add(NewItem(s_items, message.X + i, message.Z));
 				m_server.SendAll(Present, Command.Type.BoxBreak, message);
 			}
 

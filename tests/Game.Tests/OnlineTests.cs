@@ -200,6 +200,33 @@ namespace Game.Tests
 			Until(() => run.Do("scene") == "UIGame" && IsOpen("Main_Menu"));
 		}
 
+		static Vector3[] Boxes() { return UnityEngine.Object.FindObjectsOfType<OMH2BindObject>().Where(b => b.GetObject() is Box).Select(b => b.transform.position).ToArray(); }
+		static GameItem HealPoint() { return UnityEngine.Object.FindObjectsOfType<GameItemTrigger>().Select(t => t.gameItem).FirstOrDefault(i => i != null && i.type == Defined.ItemType.HealPoint && i.GetTransform.position.x < 9); }
+
+		[Fact]
+		public void J13_SuppliesBringBoxesToBreakAndHealPoints()
+		{
+			server.supplySeconds = 1;
+			Bot bob = IntoMatch();
+			Player me = GameLogic.Instance.player;
+			// Supplies until a box and a heal point lie on the upper ground (x < 9).
+			Until(() => Boxes().Any(b => b.x < 9) && HealPoint() != null && !me.isGod);
+			server.supplySeconds = 1000;
+			// A box broken by melee beside it leaves what the server drops there, and I pick it up.
+			Vector3 box = Boxes().First(b => b.x < 9);
+			me.GetTransform().position = box - new Vector3(1, 0, 0);
+			run.Do("stick MeleeJoystick 1 0");
+			Until(() => !Boxes().Contains(box) && bob.Got(Command.Type.BoxBreak));
+			run.Do("stick MeleeJoystick 0 0");
+			var drops = bob.Last<proBoxBreak>(Command.Type.BoxBreak).itemLists.Select(i => i.Id).ToList();
+			Until(() => new GameItem[] { me.currentItem[0], me.m_weaponManager.CurrentMeleeWeapon, me.m_weaponManager.CurrentRangedWeapon }.Any(i => i != null && drops.Contains(i.Id)));
+			// Standing in a heal point raises hp.
+			bob.Send(Command.Type.Hit, new proHit { targetId = "dev-a", Dmg = 30 });
+			Until(() => me.hp == 70);
+			me.GetTransform().position = HealPoint().GetTransform.position;
+			Until(() => me.hp == 100);
+		}
+
 		[Fact]
 		public void Match_TheLastAliveWins()
 		{
