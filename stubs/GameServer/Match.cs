@@ -278,8 +278,9 @@ namespace GameServer
 				if (alive <= 1) End();
 			}
 
-			/// <summary>The last one alive is first; each player's account gets the match (gold by place and
-			/// kills, the winner's chicken, within the daily limits) and each present player its statistics.</summary>
+			/// <summary>The last one alive is first and the winner (none when the last one left); each player's
+			/// account gets the match (gold by place and kills, the winner's chicken and win, within the daily
+			/// limits) and each present player its statistics.</summary>
 			void End()
 			{
 				over = true;
@@ -291,14 +292,14 @@ namespace GameServer
 					if (user == null) continue;
 					Server.NewDay(user);
 					int gold = Math.Min((players.Count - p.rank) * Server.RankGold + p.kills * Server.KillGold, Math.Max(0, Server.MaxDailyGetGold - user.dailyGetGold));
-					int chicken = p.rank == 1 ? Math.Min(Server.WinChicken, Math.Max(0, Server.MaxDailyGetChicken - user.dailyGetChicken)) : 0;
+					int chicken = p == winner ? Math.Min(Server.WinChicken, Math.Max(0, Server.MaxDailyGetChicken - user.dailyGetChicken)) : 0;
 					user.gold += gold;
 					user.dailyGetGold += gold;
 					user.chicken += chicken;
 					user.dailyGetChicken += chicken;
 					user.games++;
 					user.kills += p.kills;
-					if (p.rank == 1) user.wins++;
+					if (p == winner) user.wins++;
 					if (p.left) continue;
 					p.client.Send(Command.Type.GetBattleStatis, new proGetBattleStatis
 					{

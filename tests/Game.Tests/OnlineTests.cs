@@ -228,6 +228,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J13_LeavingAOnePlayerMatchWinsNothing()
+		{
+			server.minPlayers = 1;
+			run.Do("click Canvas/Main_Menu/ButtonPlay");
+			Until(() => run.Do("scene") == Host.OnlineScenes.BattleScene && GameLogic.Instance != null && GameLogic.Instance.player != null, 1500);
+			// The game quits at once (its connection goes with it) and starts again: no chicken, no win.
+			var again = new Run("--scene", "UIGameLogin", "--device", "dev-a");
+			Until(() => server.match == null);
+			again.Do("wait 5");
+			WebSocketInstance.url = "ws://127.0.0.1:" + port + "/";
+			again.Do("click ButtonLogin");
+			Until(() => again.Do("scene") == "UIGame" && DataCenter.Save().Money == Server.StartGold);
+			again.Do("click Canvas/Main_Menu/ButtonRank");
+			Until(() => Text("Canvas/Rank_Menu/MyStats") == "1 / 0 / 0");
+			Assert.Equal("0", Text("Canvas/Main_Menu/Chicken"));
+		}
+
+		[Fact]
 		public void Match_TheLastAliveWins()
 		{
 			Bot bob = IntoMatch();
