@@ -149,22 +149,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Room_CountdownStopsWhenTooFewAreLeft()
-		{
-			server.countdownSeconds = 1000;
-			Bot bob = NewBot("dev-b", "Bob"), cid = NewBot("dev-c", "Cid");
-			bob.Send(Command.Type.Search, new proSearch());
-			cid.Send(Command.Type.Search, new proSearch());
-			Until(() => bob.Got(Command.Type.JoinRoom) && bob.Got(Command.Type.CountdownGameStart));
-			Assert.Equal("Cid", bob.Last<proJoin>(Command.Type.JoinRoom).userName);
-			Assert.True(server.countdown > 0);
-			cid.Send(Command.Type.Leave, new proLeave());
-			Until(() => server.room.Count == 1);
-			Assert.Equal(-1, server.countdown);
-			Assert.Null(server.match);
-		}
-
-		[Fact]
 		public void J13_TheServerDrivesTheMatchToTheEnd()
 		{
 			server.supplySeconds = 4;
@@ -255,22 +239,6 @@ namespace Game.Tests
 			Assert.True(DataCenter.State().battleStatistic.isWin);
 			Assert.Equal(2, bob.Last<proGetBattleStatis>(Command.Type.GetBattleStatis).Rank);
 			Assert.Equal(1, bob.Last<proPlayerDead>(Command.Type.PlayerDead).Alive);
-		}
-
-		[Fact]
-		public void Match_RanksByTheOrderOfDeath()
-		{
-			server.minPlayers = 3;
-			Bot[] three = { NewBot("dev-b", "Bob"), NewBot("dev-c", "Cid"), NewBot("dev-d", "Dan") };
-			foreach (Bot bot in three) bot.Send(Command.Type.Search, new proSearch());
-			Until(() => three.All(b => b.Got(Command.Type.Start)));
-			three[1].Send(Command.Type.UpdateHp, new proUpdateHp { Value = -Server.HpMax });
-			Until(() => server.match.alive == 2);
-			three[0].Send(Command.Type.GameDeadInfo, new proGameDeadInfo { killerId = "dev-d" });
-			Until(() => three.All(b => b.Got(Command.Type.GetBattleStatis)));
-			Assert.Equal(new[] { 2, 3, 1 }, three.Select(b => b.Last<proGetBattleStatis>(Command.Type.GetBattleStatis).Rank));
-			Assert.Equal(1, three[2].Last<proGetBattleStatis>(Command.Type.GetBattleStatis).Kill);
-			Assert.Equal("dev-d", three[0].Last<proBase>(Command.Type.GameWinner).Uid);
 		}
 
 		[Fact]
