@@ -47,6 +47,8 @@ namespace Game.Tests
 			foreach (Bot bot in bots) bot.Dispose();
 			WebSocketInstance.Instance.Close(false);
 			server.Stop();
+			// A login through the login menu is remembered for the process; a later run starts anew.
+			UIMenuState.m_islogin = false;
 		}
 
 		static void Clear()
@@ -248,7 +250,9 @@ namespace Game.Tests
 			Player me = GameLogic.Instance.player;
 			float myZ = me.GetTransform().position.z;
 			// My stick moves my hero through the server, and the other player is told.
-			run.Do("stick MoveJoystick 0 1", "wait 1", "stick MoveJoystick 0 0");
+			run.Do("stick MoveJoystick 0 1");
+			Until(() => me.isMove);
+			run.Do("wait 1", "stick MoveJoystick 0 0");
 			Until(() => bob.Got(Command.Type.GameMove) && !me.isMove);
 			Assert.True(me.GetTransform().position.z > myZ + 2);
 			proGameAction move = Frame.Deserialize<proGameAction>(bob.got.First(f => f.command == (short)Command.Type.GameMove).body);
