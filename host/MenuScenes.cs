@@ -101,6 +101,14 @@ namespace Host
             GameObject latency = Label("ShowLatency", canvas).gameObject;
             latency.AddComponent(typeof(UIPanelControl).Assembly.GetType("TALTATOR.ShowLatency"));
 
+            Dialog(canvas);
+
+            foreach (Action<Transform> build in extra) build(canvas);
+        }
+
+        /// <summary>The lost-connection dialog (UIDialog): the main menu's, and the online battle scene's.</summary>
+        public static void Dialog(Transform canvas)
+        {
             GameObject dialog = UI("UIDialog", canvas);
             var localText = Label("Text", dialog.transform).gameObject.AddComponent<LocalizationControl>();
             localText.key = "ui_dialog_0001";
@@ -111,8 +119,6 @@ namespace Host
             BattleScenes.Set(dialogManager, "m_localTextCtr", localText);
             BattleScenes.Set(dialogManager, "m_localBtnCtr", localButton);
             button.AddComponent<Button>().onClick.AddListener(dialogManager.DoButton);
-
-            foreach (Action<Transform> build in extra) build(canvas);
         }
 
         /// <summary>Fills the panel's fields; open panels show (alpha 1), the others start hidden.</summary>

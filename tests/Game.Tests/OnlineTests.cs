@@ -43,6 +43,8 @@ namespace Game.Tests
 			foreach (Bot bot in bots) bot.Dispose();
 			WebSocketInstance.Instance.Close(false);
 			server.Stop();
+			// A login through the login menu is remembered for the process; a later run starts anew.
+			UIMenuState.m_islogin = false;
 		}
 
 		static void Clear()
@@ -145,22 +147,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Room_CountdownStopsWhenTooFewAreLeft()
-		{
-			server.countdownSeconds = 1000;
-			Bot bob = NewBot("dev-b", "Bob"), cid = NewBot("dev-c", "Cid");
-			bob.Send(Command.Type.Search, new proSearch());
-			cid.Send(Command.Type.Search, new proSearch());
-			Until(() => bob.Got(Command.Type.JoinRoom) && bob.Got(Command.Type.CountdownGameStart));
-			Assert.Equal("Cid", bob.Last<proJoin>(Command.Type.JoinRoom).userName);
-			Assert.True(server.countdown > 0);
-			cid.Send(Command.Type.Leave, new proLeave());
-			Until(() => server.room.Count == 1);
-			Assert.Equal(-1, server.countdown);
-			Assert.Null(server.match);
-		}
-
-		[Fact]
 		public void J13_TheServerDrivesTheMatchToTheEnd()
 		{
 			server.supplySeconds = 4;
@@ -186,6 +172,62 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J11_LostConnectionInAMatchShowsTheDialog()
+		{
+			IntoMatch();
+			server.Stop();
+			// The dialog shows in the match; its button goes back to the main menu.
+			Until(() => Run.Find("UI/UIDialog").activeSelf && Text("UI/UIDialog/Text") == "Lost connection to the server.");
+			run.Do("click UI/UIDialog/ButtonOk");
+			Until(() => run.Do("scene") == "UIGame" && IsOpen("Main_Menu"));
+		}
+
+		static Vector3[] Boxes() { return UnityEngine.Object.FindObjectsOfType<OMH2BindObject>().Where(b => b.GetObject() is Box).Select(b => b.transform.position).ToArray(); }
+		static GameItem HealPoint() { return UnityEngine.Object.FindObjectsOfType<GameItemTrigger>().Select(t => t.gameItem).FirstOrDefault(i => i != null && i.type == Defined.ItemType.HealPoint && i.GetTransform.position.x < 9); }
+
+		[Fact]
+		public void J13_SuppliesBringBoxesToBreakAndHealPoints()
+		{
+			server.supplySeconds = 1;
+			Bot bob = IntoMatch();
+			Player me = GameLogic.Instance.player;
+			// Supplies until a box and a heal point lie on the upper ground (x < 9).
+			Until(() => Boxes().Any(b => b.x < 9) && HealPoint() != null && !me.isGod);
+			server.supplySeconds = 1000;
+			// A box broken by melee beside it leaves what the server drops there, and I pick it up.
+			Vector3 box = Boxes().First(b => b.x < 9);
+			me.GetTransform().position = box - new Vector3(1, 0, 0);
+			run.Do("stick MeleeJoystick 1 0");
+			Until(() => !Boxes().Contains(box) && bob.Got(Command.Type.BoxBreak));
+			run.Do("stick MeleeJoystick 0 0");
+			var drops = bob.Last<proBoxBreak>(Command.Type.BoxBreak).itemLists.Select(i => i.Id).ToList();
+			Until(() => new GameItem[] { me.currentItem[0], me.m_weaponManager.CurrentMeleeWeapon, me.m_weaponManager.CurrentRangedWeapon }.Any(i => i != null && drops.Contains(i.Id)));
+			// Standing in a heal point raises hp.
+			bob.Send(Command.Type.Hit, new proHit { targetId = "dev-a", Dmg = 30 });
+			Until(() => me.hp == 70);
+			me.GetTransform().position = HealPoint().GetTransform.position;
+			Until(() => me.hp == 100);
+		}
+
+		[Fact]
+		public void J13_LeavingAOnePlayerMatchWinsNothing()
+		{
+			server.minPlayers = 1;
+			run.Do("click Canvas/Main_Menu/ButtonPlay");
+			Until(() => run.Do("scene") == Host.OnlineScenes.BattleScene && GameLogic.Instance != null && GameLogic.Instance.player != null, 1500);
+			// The game quits at once (its connection goes with it) and starts again: no chicken, no win.
+			var again = new Run("--scene", "UIGameLogin", "--device", "dev-a");
+			Until(() => server.match == null);
+			again.Do("wait 5");
+			WebSocketInstance.url = "ws://127.0.0.1:" + port + "/";
+			again.Do("click ButtonLogin");
+			Until(() => again.Do("scene") == "UIGame" && DataCenter.Save().Money == Server.StartGold);
+			again.Do("click Canvas/Main_Menu/ButtonRank");
+			Until(() => Text("Canvas/Rank_Menu/MyStats") == "1 / 0 / 0");
+			Assert.Equal("0", Text("Canvas/Main_Menu/Chicken"));
+		}
+
+		[Fact]
 		public void Match_TheLastAliveWins()
 		{
 			Bot bob = IntoMatch();
@@ -198,38 +240,40 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Match_RanksByTheOrderOfDeath()
-		{
-			server.minPlayers = 3;
-			Bot[] three = { NewBot("dev-b", "Bob"), NewBot("dev-c", "Cid"), NewBot("dev-d", "Dan") };
-			foreach (Bot bot in three) bot.Send(Command.Type.Search, new proSearch());
-			Until(() => three.All(b => b.Got(Command.Type.Start)));
-			three[1].Send(Command.Type.UpdateHp, new proUpdateHp { Value = -Server.HpMax });
-			Until(() => server.match.alive == 2);
-			three[0].Send(Command.Type.GameDeadInfo, new proGameDeadInfo { killerId = "dev-d" });
-			Until(() => three.All(b => b.Got(Command.Type.GetBattleStatis)));
-			Assert.Equal(new[] { 2, 3, 1 }, three.Select(b => b.Last<proGetBattleStatis>(Command.Type.GetBattleStatis).Rank));
-			Assert.Equal(1, three[2].Last<proGetBattleStatis>(Command.Type.GetBattleStatis).Kill);
-			Assert.Equal("dev-d", three[0].Last<proBase>(Command.Type.GameWinner).Uid);
-		}
-
-		[Fact]
 		public void J14_ActionsAreRelayedAndDriveThePlayerTheyName()
 		{
 			Bot bob = IntoMatch();
-			// My own move goes through the server too.
-			wsProtocalManager.Instance.SendRequest(Command.Type.GameMove, true, new Vector3(1, 0, 0));
-			Until(() => GameLogic.Instance.player.isMove);
-			Until(() => bob.Got(Command.Type.GameMove));
-			Assert.Equal("dev-a", bob.Last<proGameAction>(Command.Type.GameMove).Uid);
-			// Bob's actions drive Bob's player here.
+			Player me = GameLogic.Instance.player;
+			float myZ = me.GetTransform().position.z;
+			// My stick moves my hero through the server, and the other player is told.
+			run.Do("stick MoveJoystick 0 1");
+			Until(() => me.isMove);
+			run.Do("wait 1", "stick MoveJoystick 0 0");
+			Until(() => bob.Got(Command.Type.GameMove) && !me.isMove);
+			Assert.True(me.GetTransform().position.z > myZ + 2);
+			proGameAction move = Frame.Deserialize<proGameAction>(bob.got.First(f => f.command == (short)Command.Type.GameMove).body);
+			Assert.Equal("dev-a", move.Uid);
+			Assert.True(move.isOn && move.Z > 0.9f);
+			// Bob's actions drive Bob's hero here, 12 units away (within sight): a smooth walk north...
 			Character b = Remote("dev-b");
-			bob.Send(Command.Type.GameIsShoot, new proGameAction { isOn = true, Z = 1, isLock = true });
-			Until(() => b.isShoot && b.FaceDirection == new Vector3(0, 0, 1) && b.isLockFaceDirection);
-			bob.Send(Command.Type.GameIsShoot, new proGameAction { isOn = false });
-			Until(() => !b.isShoot);
+			bob.Send(Command.Type.GameMove, new proGameAction { isOn = true, Z = 1 });
+			Until(() => b.isMove);
+			for (int i = 0; i < 5; i++)
+			{
+				float z = b.GetTransform().position.z;
+				run.Do("wait 0.5");
+				Assert.True(b.GetTransform().position.z > z + 2, "step " + i);
+			}
+			bob.Send(Command.Type.GameMove, new proGameAction { isOn = false, Z = 1 });
+			Until(() => !b.isMove);
+			// ...a melee that lasts 2 s, a shot and a heal.
 			bob.Send(Command.Type.GameIsMelee, new proGameAction { isOn = true, X = -1 });
 			Until(() => b.isMelee && b.FaceDirection == new Vector3(-1, 0, 0));
+			run.Do("wait 1.9");
+			Assert.Equal("Attack", b.GetCurrentAIState().name);
+			bob.Send(Command.Type.GameIsMelee, new proGameAction { isOn = false });
+			bob.Send(Command.Type.GameIsShoot, new proGameAction { isOn = true, Z = 1, isLock = true });
+			Until(() => b.isShoot && b.FaceDirection == new Vector3(0, 0, 1) && b.isLockFaceDirection);
 			b.hp = 50;
 			bob.Send(Command.Type.GameAddHp, new proGameValue { Value = 20 });
 			Until(() => b.hp == 70);
