@@ -43,8 +43,6 @@ namespace Game.Tests
 			foreach (Bot bot in bots) bot.Dispose();
 			WebSocketInstance.Instance.Close(false);
 			server.Stop();
-			// A login through the login menu is remembered for the process; a later run starts anew.
-			UIMenuState.m_islogin = false;
 		}
 
 		static void Clear()
@@ -216,12 +214,8 @@ namespace Game.Tests
 			run.Do("click Canvas/Main_Menu/ButtonPlay");
 			Until(() => run.Do("scene") == Host.OnlineScenes.BattleScene && GameLogic.Instance != null && GameLogic.Instance.player != null, 1500);
 			// The game quits at once (its connection goes with it) and starts again: no chicken, no win.
-			var again = new Run("--scene", "UIGameLogin", "--device", "dev-a");
-			Until(() => server.match == null);
-			again.Do("wait 5");
-			WebSocketInstance.url = "ws://127.0.0.1:" + port + "/";
-			again.Do("click ButtonLogin");
-			Until(() => again.Do("scene") == "UIGame" && DataCenter.Save().Money == Server.StartGold);
+			var again = Run.Login(port, "dev-a");
+			Assert.Null(server.match);
 			again.Do("click Canvas/Main_Menu/ButtonRank");
 			Until(() => Text("Canvas/Rank_Menu/MyStats") == "1 / 0 / 0");
 			Assert.Equal("0", Text("Canvas/Main_Menu/Chicken"));
