@@ -174,7 +174,6 @@ namespace Game.Tests
 			run.Do("click OfflineMenuBack", "frames 1");
 			Assert.Equal("TestSurvival", run.Do("scene"));
 			run = new Run("--scene", "TestRandom", "--no-network");
-			Util.s_offlineMode = false;
 			run.Do("frames 2");
 			Assert.Null(Run.Find("ConfigPanel"));
 			Assert.Equal("mode: Random", Text("GameMode"));

@@ -10,10 +10,8 @@ namespace Game.Tests
 	/// in TestSurvival, and the rules they rest on: swap and ammo merge, slot choice, buff stacking
 	/// and expiry, volume enter and exit.
 	/// </summary>
-	public class SurvivalTests : System.IDisposable
+	public class SurvivalTests
 	{
-		public void Dispose() { Util.s_offlineMode = false; }
-
 		static Run Survival()
 		{
 			var run = new Run("--scene", "TestSelectHero");
