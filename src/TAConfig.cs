@@ -24,7 +24,7 @@ public class TAConfig
 	public WeChat wechat = new WeChat();
 
 	/// <summary>The url of the server so named in Configs/Server; null when there is none.</summary>
-	static string ServerUrl(string name)
+	public static string ServerUrl(string name)
 	{
 		JsonData servers = JsonMapper.ToObject(OMH2FileUtil.LoadResourcesFile("Configs/Server"))["servers"];
 		for (int i = 0; i < servers.Count; i++) {

@@ -1,5 +1,4 @@
 using System;
-using LitJson;
 
 namespace Syrolor.IAP
 {
@@ -9,19 +8,6 @@ namespace Syrolor.IAP
     /// </summary>
     public static class IAPServer
     {
-        public static readonly Uri Url = Load();
-
-        static Uri Load()
-        {
-            JsonData servers = JsonMapper.ToObject(OMH2FileUtil.LoadResourcesFile("Configs/Server"))["servers"];
-            for (int i = 0; i < servers.Count; i++)
-            {
-                if ((string)servers[i]["name"] == "IAP")
-                {
-                    return new Uri((string)servers[i]["url"]);
-                }
-            }
-            return null;
-        }
+        public static readonly Uri Url = new Uri(TAConfig.ServerUrl("IAP"));
     }
 }
