@@ -5,17 +5,14 @@ namespace TALTATOR
 	/// <summary>
 	/// A player's action in the match (move, aim, melee, shoot): the request carries on or off, a
 	/// direction and, where the caller passes it, whether the face is locked to it; the relay drives
-	/// the player it names (Apply). Actions of players not in the match are ignored.
+	/// the player it names (Apply, with the direction).
 	/// </summary>
-	public abstract class wsProtoclGameAction : wsProtoclBase
+	public abstract class wsProtoclGameAction : wsProtoclGamePlayer<proGameAction>
 	{
-		private Command.Type m_command;
-
-		protected wsProtoclGameAction(Command.Type command){
-			m_command = command;
+		protected wsProtoclGameAction(Command.Type command) : base(command, m => m.Uid){
 		}
 
-		public override byte[] GetRequest(params object[] args)
+		protected override proGameAction Request(object[] args)
 		{
 			proGameAction data = new proGameAction();
 			data.isOn = (bool)args[0];
@@ -24,23 +21,12 @@ namespace TALTATOR
 			data.Y = dir.y;
 			data.Z = dir.z;
 			data.isLock = args.Length > 2 && (bool)args[2];
-			byte[] ret = GetByteArray<proGameAction>(data, (int)m_command);
-			return ret;
+			return data;
 		}
 
-		public override bool SetRespone(byte[] data)
+		protected override void Apply(Character character, proGameAction action)
 		{
-			if(GameLogic.Instance == null)
-			{
-				return true;
-			}
-
-			proGameAction reponese = GetObject<proGameAction>(data);
-			if(GameLogic.Instance.allPlayer.ContainsKey(reponese.Uid))
-			{
-				Apply(GameLogic.Instance.allPlayer[reponese.Uid], reponese, new Vector3(reponese.X, reponese.Y, reponese.Z));
-			}
-			return true;
+			Apply(character, action, new Vector3(action.X, action.Y, action.Z));
 		}
 
 		protected abstract void Apply(Character character, proGameAction action, Vector3 dir);

@@ -1,40 +1,23 @@
 namespace TALTATOR
 {
-	using UnityEngine;
-
 	/// <summary>
 	/// Sends hp gained; the relay adds it to the player it names.
 	/// </summary>
-	public class wsProtoclGameAddHp : wsProtoclBase
+	public class wsProtoclGameAddHp : wsProtoclGamePlayer<proGameValue>
 	{
-		public wsProtoclGameAddHp(){
+		public wsProtoclGameAddHp() : base(Command.Type.GameAddHp, m => m.Uid){
 		}
 
-		public override byte[] GetRequest(params object[] args)
+		protected override proGameValue Request(object[] args)
 		{
 			proGameValue data = new proGameValue();
 			data.Value = (int)args[0];
-			byte[] ret = GetByteArray<proGameValue>(data, (int)Command.Type.GameAddHp);
-			return ret;
+			return data;
 		}
-	
-		public override bool SetRespone(byte[] data)
+
+		protected override void Apply(Character character, proGameValue reponese)
 		{
-			if(GameLogic.Instance == null)
-			{
-				return true;
-			}
-
-			proGameValue reponese = GetObject<proGameValue>(data);
-			string uid = reponese.Uid;
-			// Actions of players not in the match are ignored.
-			if(GameLogic.Instance.allPlayer.ContainsKey(uid))
-			{
-				Character character = GameLogic.Instance.allPlayer[uid];
-				character.hp += reponese.Value;
-			}
-			return true;
+			character.hp += reponese.Value;
 		}
-
 	}
 }

@@ -1,40 +1,23 @@
 namespace TALTATOR
 {
-	using UnityEngine;
-
 	/// <summary>
 	/// Sends fire on or off; the relay sets it on the player it names.
 	/// </summary>
-	public class wsProtoclGameIsFire : wsProtoclBase
+	public class wsProtoclGameIsFire : wsProtoclGamePlayer<proGameIsFire>
 	{
-		public wsProtoclGameIsFire(){
+		public wsProtoclGameIsFire() : base(Command.Type.GameIsFire, m => m.Uid){
 		}
 
-		public override byte[] GetRequest(params object[] args)
+		protected override proGameIsFire Request(object[] args)
 		{
 			proGameIsFire data = new proGameIsFire();
 			data.isFire = (bool)args[0];
-			byte[] ret = GetByteArray<proGameIsFire>(data, (int)Command.Type.GameIsFire);
-			return ret;
+			return data;
 		}
-	
-		public override bool SetRespone(byte[] data)
+
+		protected override void Apply(Character character, proGameIsFire reponese)
 		{
-			if(GameLogic.Instance == null)
-			{
-				return true;
-			}
-
-			proGameIsFire reponese = GetObject<proGameIsFire>(data);
-			string uid = reponese.Uid;
-			// Actions of players not in the match are ignored.
-			if(GameLogic.Instance.allPlayer.ContainsKey(uid))
-			{
-				Character character = GameLogic.Instance.allPlayer[uid];
-				character.SetFire(reponese.isFire);
-			}
-			return true;
+			character.SetFire(reponese.isFire);
 		}
-
 	}
 }

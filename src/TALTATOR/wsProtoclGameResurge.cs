@@ -1,43 +1,25 @@
 namespace TALTATOR
 {
-	using UnityEngine;
-
 	/// <summary>
 	/// Sends a revival; the relay brings the player it names back with full hp.
 	/// </summary>
-	public class wsProtoclGameResurge : wsProtoclBase
+	public class wsProtoclGameResurge : wsProtoclGamePlayer<proBase>
 	{
-		public wsProtoclGameResurge(){
+		public wsProtoclGameResurge() : base(Command.Type.GameResurge, m => m.Uid){
 		}
 
-		public override byte[] GetRequest(params object[] args)
+		protected override proBase Request(object[] args)
 		{
-			proBase data = new proBase();
-			byte[] ret = GetByteArray<proBase>(data, (int)Command.Type.GameResurge);
-			return ret;
+			return new proBase();
 		}
-	
-		public override bool SetRespone(byte[] data)
+
+		protected override void Apply(Character character, proBase reponese)
 		{
-			if(GameLogic.Instance == null)
+			character.hp = character.hpMax;
+			if(character is Player)
 			{
-				return true;
+				((Player)character).Resurgence();
 			}
-
-			proBase reponese = GetObject<proBase>(data);
-			string uid = reponese.Uid;
-			// Actions of players not in the match are ignored.
-			if(GameLogic.Instance.allPlayer.ContainsKey(uid))
-			{
-				Character character = GameLogic.Instance.allPlayer[uid];
-				character.hp = character.hpMax;
-				if(character is Player)
-				{
-					((Player)character).Resurgence();
-				}
-			}
-			return true;
 		}
-
 	}
 }

@@ -1,43 +1,26 @@
 namespace TALTATOR
 {
-	using UnityEngine;
-
 	/// <summary>
 	/// Sends an emoji; the relay shows it over the player it names.
 	/// </summary>
-	public class wsProtoclGameSelectEmoji : wsProtoclBase
+	public class wsProtoclGameSelectEmoji : wsProtoclGamePlayer<proGameIndex>
 	{
-		public wsProtoclGameSelectEmoji(){
+		public wsProtoclGameSelectEmoji() : base(Command.Type.GameSelectEmoji, m => m.Uid){
 		}
 
-		public override byte[] GetRequest(params object[] args)
+		protected override proGameIndex Request(object[] args)
 		{
 			proGameIndex data = new proGameIndex();
 			data.Index = (int)args[0];
-			byte[] ret = GetByteArray<proGameIndex>(data, (int)Command.Type.GameSelectEmoji);
-			return ret;
+			return data;
 		}
-	
-		public override bool SetRespone(byte[] data)
+
+		protected override void Apply(Character character, proGameIndex reponese)
 		{
-			if(GameLogic.Instance == null)
+			if(character is Player)
 			{
-				return true;
+				((Player)character).SelectEmoji(reponese.Index);
 			}
-
-			proGameIndex reponese = GetObject<proGameIndex>(data);
-			string uid = reponese.Uid;
-			// Actions of players not in the match are ignored.
-			if(GameLogic.Instance.allPlayer.ContainsKey(uid))
-			{
-				Character character = GameLogic.Instance.allPlayer[uid];
-				if(character is Player)
-				{
-					((Player)character).SelectEmoji(reponese.Index);
-				}
-			}
-			return true;
 		}
-
 	}
 }

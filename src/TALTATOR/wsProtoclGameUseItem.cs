@@ -1,40 +1,23 @@
 namespace TALTATOR
 {
-	using UnityEngine;
-
 	/// <summary>
 	/// Sends the use of an item slot; the relay uses it on the player it names.
 	/// </summary>
-	public class wsProtoclGameUseItem : wsProtoclBase
+	public class wsProtoclGameUseItem : wsProtoclGamePlayer<proGameIndex>
 	{
-		public wsProtoclGameUseItem(){
+		public wsProtoclGameUseItem() : base(Command.Type.GameUseItem, m => m.Uid){
 		}
 
-		public override byte[] GetRequest(params object[] args)
+		protected override proGameIndex Request(object[] args)
 		{
 			proGameIndex data = new proGameIndex();
 			data.Index = (int)args[0];
-			byte[] ret = GetByteArray<proGameIndex>(data, (int)Command.Type.GameUseItem);
-			return ret;
+			return data;
 		}
-	
-		public override bool SetRespone(byte[] data)
+
+		protected override void Apply(Character character, proGameIndex reponese)
 		{
-			if(GameLogic.Instance == null)
-			{
-				return true;
-			}
-
-			proGameIndex reponese = GetObject<proGameIndex>(data);
-			string uid = reponese.Uid;
-			// Actions of players not in the match are ignored.
-			if(GameLogic.Instance.allPlayer.ContainsKey(uid))
-			{
-				Character character = GameLogic.Instance.allPlayer[uid];
-				character.UseItem(reponese.Index);
-			}
-			return true;
+			character.UseItem(reponese.Index);
 		}
-
 	}
 }
