@@ -82,15 +82,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Runs frames until the condition holds (the server answers on its own threads).</summary>
-		static void Until(Func<bool> condition, int frames = 600)
-		{
-			for (int i = 0; i < frames && !condition(); i++)
-			{
-				Engine.RunFrames(1);
-				Thread.Sleep(3);
-			}
-			Assert.True(condition(), string.Join("\n", Engine.Exceptions));
-		}
+		static void Until(Func<bool> condition, int frames = 600) { Run.Until(condition, frames); }
 
 		static string Text(string path) { GameObject go = Run.Find(path); return go != null ? go.GetComponent<Text>().text : null; }
 		static bool IsOpen(string panel) { return UIEventManger.Instance[panel].GetComponent<UIPanelControl>().IsOpen(); }

@@ -60,7 +60,7 @@ namespace Game.Tests
                 Engine.RunFrames(1);
                 Thread.Sleep(5);
             }
-            Assert.True(condition());
+            Assert.True(condition(), string.Join("\n", Engine.Exceptions));
         }
 
         static void Forget(System.Type type, string field) { type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null); }
