@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using GameServer;
 using TALTATOR;
 using UnityEngine;
