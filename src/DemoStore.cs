@@ -96,15 +96,15 @@ public class DemoStore : MonoBehaviour {
         //response为购买成功时返回的参数
         Debug.Log("DemoStore.OnCheckStateClick response1: " + IAPSecurity.UnZip(response));
         JsonData data = IAPClient.CheckState(response);
-        response = data.ToJson();
-        Debug.Log("DemoStore.OnCheckStateClick response2: " + response);
+        string stateJson = data.ToJson();
+        Debug.Log("DemoStore.OnCheckStateClick response2: " + stateJson);
 
     }
     /// <summary>
     /// response为购买成功时返回的参数
     /// </summary>
     void OnCompleteOrderClick() {
-        Syrolor.IAP.IAPMono.Instance.CompleteOrder(response);
+        Syrolor.IAP.IAPMono.Instance.CompleteOrder(response == null ? null : IAPSecurity.UnZip(response));
         SetLogText("OnCompleteOrderClick response: " + response);
         response = null;
     }
