@@ -404,6 +404,10 @@ public class GameBattle : MonoBehaviour
         //删除敌人列表中的对象
         foreach (var enemy in m_cliqueComputerNeedDelete)
         {
+            if (enemy.objectType == OMH2Object.ObjectType.Role)
+            {
+                RemoveFromTeam((Character)enemy);
+            }
             m_cliqueComputerList.Remove(enemy);
             m_iCliqueComputerObjCount--;
         }
@@ -857,7 +861,7 @@ public class GameBattle : MonoBehaviour
                     target = obj;
                     minDistance = d;
                 }
-                if (d <= disMax * disMax)
+                if (target != null && d <= disMax * disMax)
                 {
                     break;
                 }
@@ -926,7 +930,7 @@ public class GameBattle : MonoBehaviour
     //向队伍添加队员
     public void AddToTeam(Character obj)
     {
-        if (obj.objectType == OMH2Object.ObjectType.Role)
+        if (obj.clique == OMH2ActiveObject.Clique.Player)
         {
             if (m_playerTeam.ContainsKey(obj.AttackType))
             {
@@ -961,7 +965,7 @@ public class GameBattle : MonoBehaviour
     /// </summary>
     public void RemoveFromTeam(Character obj)
     {
-        if (obj.objectType == OMH2Object.ObjectType.Role)
+        if (obj.clique == OMH2ActiveObject.Clique.Player)
         {
             if (m_playerTeam[obj.AttackType].Contains(obj))
                 m_playerTeam[obj.AttackType].Remove(obj);
@@ -1059,7 +1063,9 @@ public class GameBattle : MonoBehaviour
                 {
                     m_timeScale = Time.timeScale;
                 }
+                float resumeScale = m_timeScale;
                 TimeScale = 0.0f;
+                m_timeScale = resumeScale;
             }
             else
             {
