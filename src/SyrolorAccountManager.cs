@@ -546,7 +546,7 @@ public class SyrolorAccountManager
 	private void Syrolorid_OnShortTID(string callback)
 	{
 		if (string.IsNullOrEmpty (callback)) {
-			OnGameLoginCallback ("error", "网络错误",string.Empty);
+			OnGameShortTIDCallback ("error", "网络错误");
 			return;
 		}
 		logMgr.Log("Syrolorid_OnShortTID:"+callback);
@@ -587,6 +587,7 @@ public class SyrolorAccountManager
 	private void OnGameLoginCallback (string state, string data, string token = "")
 	{
 		loginkey = false;
+		bindkey = false;
 		JSONObject json = new JSONObject ();
 
 		if (state == "error") {
@@ -662,6 +663,10 @@ public class SyrolorAccountManager
 			json.Add ("error", string.Empty);
 			json.Add ("errorcode", errorcode);
 			json.Add ("intId", data);
+		} else if (state == "tid") {
+			json.Add ("error", string.Empty);
+			json.Add ("errorcode", errorcode);
+			json.Add ("tid", data);
 		}
 		logMgr.Log (json.ToString());
 		OnBind (json.ToString ());
