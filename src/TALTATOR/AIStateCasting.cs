@@ -78,7 +78,7 @@ namespace TALTATOR {
                     UIFlagModeManager.Instance.Casting(m_timer);
                 }
                 if (m_timer >= 1) {
-                    m_timer = -1.0f;
+                    m_time = -1.0f;
                     if (m_castingType == CastingType.PickupFlag) {
                         // Only offline mode applies the result from this state.
                         if (Util.s_offlineMode) {
