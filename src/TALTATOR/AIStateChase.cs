@@ -93,7 +93,7 @@ namespace TALTATOR {
                 diff = new Vector3(diff.x, diff.y, 0);
                 disSqrt = diff.sqrMagnitude;
                 if (!Util.s_zAxis) {
-                    disSqrt = Mathf.Abs(m_character.GetTransform().position.x - m_character.GetTransform().position.x);
+                    disSqrt = Mathf.Abs(pos.x - m_character.GetTransform().position.x);
                     disSqrt *= disSqrt;
                 }
 
