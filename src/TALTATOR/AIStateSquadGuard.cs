@@ -31,7 +31,7 @@ namespace TALTATOR {
             SquadController squadController = GameBattle.Instance.GetSquadController();
 
             if ((squadController.State == SquadController.SquadControllerStateType.SquadControllerStateAttack) && (squadController.lockedTarget != null) && (squadController.lockedTarget.Alive())) {
-                float dis = (m_character.lockedTarget.GetTransform().position - m_character.GetTransform().position).sqrMagnitude;
+                float dis = (squadController.lockedTarget.GetTransform().position - m_character.GetTransform().position).sqrMagnitude;
 
                 // The distance window is squared. With guardRange 4 and shootRangeLimitMin 1, a
                 // member chases when 1 to about 3.94 units away.
