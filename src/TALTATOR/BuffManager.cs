@@ -552,7 +552,10 @@ namespace TALTATOR
 			{
 				// This adds to the multiplier, but RemoveBuff resets the multiplier to 1 rather
 				// than subtracting.
-				m_character.MeleeDamageMultiplier += buff.Value;
+				if (!m_buffs.ContainsKey(buff.type) || accumulateMaxCount != -1)
+				{
+					m_character.MeleeDamageMultiplier += buff.Value;
+				}
 
 				break;
 			}
