@@ -178,7 +178,7 @@ namespace TALTATOR
         {
             m_triggered = false;
 
-            if (sourceType != Defined.EffectSourceType.SPINE)
+            if (sourceType == Defined.EffectSourceType.SPINE)
             {
                 AnimationPlay(flyAnimName, true);
             }
