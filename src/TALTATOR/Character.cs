@@ -1271,7 +1271,7 @@ namespace TALTATOR
 				
 				// Bosses are never knocked back. Knockback lasts 0.2 and pushes away from the
 				// source, so it needs a non-null source.
-				if(hitInfo.repelDistance > 0f && ! bossState)
+				if(hitInfo.repelDistance > 0f && ! bossState && hitInfo.source != null)
 				{
 					AIStateRepel repelState = GetAIState("Repel") as AIStateRepel;
 					Vector3 diff = GetTransform().position - hitInfo.source.GetTransform().position;
@@ -1360,9 +1360,8 @@ namespace TALTATOR
 				
 			}
 
-			// Unlike OnHit, buffs are read without a null check, so heals need a non-null buff
-			// list.
-			int buffSize = hitInfo.buffs.Count;
+			// As in OnHit, a missing buff list adds no buffs.
+			int buffSize = hitInfo.buffs != null ? hitInfo.buffs.Count : 0;
 			for(int i=0; i< buffSize; i++)
 			{
 				IBuffManager buffManager = GetBuffManager();
@@ -2269,9 +2268,8 @@ namespace TALTATOR
 							}
 						}
 					}
-					// && binds tighter than ||, so the self test only applies when selfState is
-					// false.
-					if(! neareastEnemy.Alive() || ! neareastEnemy.isVisible || neareastEnemy == source && ! selfState)
+					// The source itself is never returned as its own nearest enemy.
+					if(! neareastEnemy.Alive() || ! neareastEnemy.isVisible || neareastEnemy == source || ! selfState)
 					{
 						return null;
 					}
