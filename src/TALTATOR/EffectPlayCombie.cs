@@ -67,7 +67,7 @@ namespace TALTATOR
                 // here.
                 if (time != -1) {
                     m_timer += Time.deltaTime;
-                    if (m_timer >= time) {
+                    if (m_timer >= time && !IsInvoking("Disable")) {
                         if (middle != null) {
                             middle.GetGameObject().SetActive(false);
                         }
