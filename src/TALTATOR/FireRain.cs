@@ -62,9 +62,9 @@ namespace TALTATOR
             while(m_timer < m_flyTime)
             {
                 m_timer += Time.deltaTime;
-                // Translate works in local space while the object is rotated -60 degrees, so the
-                // world path differs from m_flyDir.
-                transform.Translate(m_flyDir.normalized * m_flySpeed * Time.deltaTime);
+                // Translate works in world space so the rotation does not change the path along
+                // m_flyDir.
+                transform.Translate(m_flyDir.normalized * m_flySpeed * Time.deltaTime, Space.World);
                 // The hit fires on the first frame the timer reaches m_flyTime, which can
                 // overshoot the target slightly.
                 if (m_timer >= m_flyTime)
