@@ -10,6 +10,7 @@ namespace TALTATOR
 	{
 		private float m_duration;
 		private float m_timer;
+		private float m_elapsed;
         public bool needChannelSpell{get; set;}
 		EffectBase m_effect = null;
         HeroSkillAttackCollider m_hsCollider;
@@ -47,6 +48,7 @@ namespace TALTATOR
             }
 
             m_timer = 0;
+            m_elapsed = 0;
             ret = false;
 
 			return ret;
@@ -77,6 +79,7 @@ namespace TALTATOR
                         // m_timer advances only on frames where skillHit was set, since this whole
                         // block sits inside that check.
                         m_timer += deltaTime;
+                        m_elapsed += deltaTime;
                         if (m_timer >= sd.interval)
                         {
                             m_timer = 0;
@@ -95,7 +98,7 @@ namespace TALTATOR
                                 }
                             }
                         }
-                        if (m_timer >= m_duration)
+                        if (m_elapsed >= m_duration)
                         {
                             ret = true;
                         }
