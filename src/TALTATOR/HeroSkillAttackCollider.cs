@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace TALTATOR
@@ -19,7 +20,7 @@ namespace TALTATOR
 
         private Character m_sourcePlayer;
 
-        private float m_timer;
+        private Dictionary<Collider, float> m_timers = new Dictionary<Collider, float>();
 
         private Collider m_Collider;
 
@@ -84,6 +85,7 @@ namespace TALTATOR
 
         public void OnTriggerEnter(Collider other)
         {
+            m_timers[other] = 0f;
             OMH2BindObject bindobj = other.gameObject.GetComponent<OMH2BindObject>();
             if (bindobj != null)
             {
@@ -101,13 +103,15 @@ namespace TALTATOR
             if(interval == 0)
             return;
             
-            // One timer is shared by every collider inside the trigger and accumulates once per
-            // OnTriggerStay call for each. With several targets it fills faster, and only the
-            // collider that crosses the threshold gets hit.
-            m_timer += Time.deltaTime;
-            if (m_timer >= interval)
+            // Each collider inside the trigger keeps its own timer, so every target
+            // is hit once per interval.
+            float timer;
+            m_timers.TryGetValue(other, out timer);
+            timer += Time.deltaTime;
+            m_timers[other] = timer;
+            if (timer >= interval)
             {
-                m_timer = 0;
+                m_timers[other] = 0f;
                 OMH2BindObject bindobj = other.gameObject.GetComponent<OMH2BindObject>();
                 if (bindobj != null)
                 {
