@@ -918,9 +918,9 @@ namespace TALTATOR
             }
             else
             {
-                // The mp cost is read for the skill at currentSkillIndex, before currentSkillIndex
+                // The mp cost is read for the skill at skillIndex, before currentSkillIndex
                 // is set to skillIndex.
-                DataConf.Conf_ActiveSkillData skillData = DataCenter.Conf().GetActiveSkillData((int)m_activeSkillList[currentSkillIndex].type);
+                DataConf.Conf_ActiveSkillData skillData = DataCenter.Conf().GetActiveSkillData((int)m_activeSkillList[skillIndex].type);
                 // mp is only compared here. This method does not subtract it.
                 if (skillData.mpCost <= m_character.mp)
                 {
