@@ -45,7 +45,7 @@ public partial class LinearMove : Mover
 
         // Clamps the last step so the object stops exactly at lifeDistance; 10 units of travel at
         // 4 per step gives 4, 4, then 2.
-        if (distance > m_distance - m_value)
+        if (m_distance > 0 && distance > m_distance - m_value)
         {
             distance = m_distance - m_value;
         }
