@@ -46,9 +46,9 @@ namespace TALTATOR {
 		}
 
 		protected override void OnUpdate(float deltaTime) {
-            // Once the clip ends, this runs every frame and calls OnDeathOver again each time;
+            // Once the clip ends, this runs once and calls OnDeathOver;
             // offline, Reset then brings the character back.
-            if (!m_character.SkeletonAnimDown.AnimationPlaying("Death")) 
+            if (!m_bWaitingRes && !m_character.SkeletonAnimDown.AnimationPlaying("Death")) 
 			{	
                 m_bWaitingRes = true;
                 //清人
