@@ -26,6 +26,7 @@ namespace TALTATOR
             if (comp != null)
             {
                 Player p = comp.GetObject() as Player;
+                if (p == null) return;
                 // Each entry adds a death handler and the matching exit removes it, so enter and
                 // exit must stay paired to avoid stacking handlers.
                 p.OnDeathEvent += DoPlayerDeath;
@@ -47,6 +48,7 @@ namespace TALTATOR
             if (comp != null)
             {
                 Player p = comp.GetObject() as Player;
+                if (p == null) return;
                 p.OnDeathEvent -= DoPlayerDeath;
                 if (p.groupType == Defined.GroupType.Team1)
                 {
@@ -66,11 +68,11 @@ namespace TALTATOR
                 Player p = obj as Player;
                 if (p.groupType == Defined.GroupType.Team1)
                 {
-                    OccupyPointController.Instance.team1PlayerCount++;
+                    OccupyPointController.Instance.team1PlayerCount--;
                 }
                 else if (p.groupType == Defined.GroupType.Team2)
                 {
-                    OccupyPointController.Instance.team2PlayerCount++;
+                    OccupyPointController.Instance.team2PlayerCount--;
                 }
             }
         }
