@@ -46,6 +46,7 @@ namespace TALTATOR
             switch (phase)
             {
                 case AIState.AIPhase.Enter:
+                    this.m_skillWhirwind.SetActive(true);
                     SetVisible(true, false);
                     DataConf.Conf_RoleData confHeroData = DataCenter.Conf().GetConfHeroData(base.roleIndex);
                     DataConf.Conf_UniqueSkillData uniqueSkillData = DataCenter.Conf().GetUniqueSkillData(confHeroData.uniqueSkill);
