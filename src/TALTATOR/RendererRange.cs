@@ -16,7 +16,8 @@ public partial class RendererRange : MonoBehaviour {
     private bool m_showCenterLine = false;
 
     private float m_radius = 5f;
-    private float m_anglePerSection = 1f;
+    private const float DefaultAnglePerSection = 1f;
+    private float m_anglePerSection = DefaultAnglePerSection;
     private int m_pointCount = 10;
     private float m_angle = 360;
 
@@ -237,9 +238,9 @@ public partial class RendererRange : MonoBehaviour {
     public void DrawRange(float angle, bool showCneterLine)
     {
         m_angle = angle;
-        // Uses the previous m_anglePerSection, so the spacing drifts between calls: 360 at 1
-        // degree gives 361 points of about 0.997 degrees.
-        m_pointCount = (int)(m_angle / m_anglePerSection) + 1;
+        // Spacing starts from the default each call: 360 at 1 degree gives 361 points of about
+        // 0.997 degrees.
+        m_pointCount = (int)(m_angle / DefaultAnglePerSection) + 1;
         m_anglePerSection = m_angle / m_pointCount; 
         m_showCenterLine = showCneterLine;
         this.rendering = true;
@@ -253,7 +254,7 @@ public partial class RendererRange : MonoBehaviour {
         m_angle = angle;
         m_radius = radius;
         m_bTerrainOn = terrainOn;
-        m_pointCount = (int)(m_angle / m_anglePerSection) + 1;
+        m_pointCount = (int)(m_angle / DefaultAnglePerSection) + 1;
         m_anglePerSection = m_angle / m_pointCount; 
         m_showCenterLine = false;
         this.rendering = true;
