@@ -46,6 +46,7 @@ namespace TALTATOR
                 // A bound object that is not a Character gives null, so a later call on it would
                 // throw.
                 Character oc = omh2BindObject.GetObject() as Character;
+                if (oc == null) return;
                 var hit = belong.GetHitInfo();
                 var hr = oc.OnHit(hit);
             }
@@ -57,6 +58,7 @@ namespace TALTATOR
             if (omh2BindObject != null)
             {
                 Character oc = omh2BindObject.GetObject() as Character;
+                if (oc == null) return;
                 var hit = belong.GetHitInfo();
                 var hr = oc.OnHit(hit);
             }
