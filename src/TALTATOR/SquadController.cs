@@ -94,9 +94,9 @@ namespace TALTATOR
                         }
                         else
                         {
-                            // Moves only along +x at full speed, whatever MoveDirection is; the
-                            // direction is used only to detect arrival within 0.1 units.
-                            base.GetTransform().Translate(Vector3.right * this.MoveSpeed * deltaTime, Space.World);
+                            // Moves toward the target at full speed; arrival means within 0.1
+                            // units.
+                            base.GetTransform().Translate((this.MoveDirection.normalized * this.MoveSpeed) * deltaTime, Space.World);
                         }
                         break;
                     }
@@ -439,11 +439,17 @@ namespace TALTATOR
                     {
                         siteIndex.Add(i);
                     }
-                    // Sites are drawn without replacement, so groups larger than 12 members run
-                    // out and Random.Range(0, 0) returns 0 on an empty list, making the index
-                    // access throw.
+                    // Sites are drawn without replacement; once all 12 are used the list is
+                    // refilled, so groups larger than 12 members reuse sites.
                     for (int i = 0; i < m_teamPoint[key].Length; i++)
                     {
+                        if (siteIndex.Count == 0)
+                        {
+                            for (int s = 0; s < siteCount; s++)
+                            {
+                                siteIndex.Add(s);
+                            }
+                        }
                         int index = UnityEngine.Random.Range(0, siteIndex.Count);
                         int site = siteIndex[index];
                         // Each attack type shifts its band back by one squad radius per enum
