@@ -52,6 +52,7 @@ namespace TALTATOR
         /// <param name="lifeTime"></param>
         public override void SetActive(float lifeTime, Vector3 position)
         {
+            m_gameObject.transform.parent.gameObject.SetActive(true);
             base.SetActive(lifeTime, position);
 
             hp = hpMax;
