@@ -45,6 +45,12 @@ namespace TALTATOR
                     targetTransform = target.GetTransform();
                 }
             }
+            else if (GameLogic.Instance.player == null)
+            {
+                m_visable = false;
+                m_image.color = new Color(m_image.color.r, m_image.color.g, m_image.color.b, 0.0f);
+                return;
+            }
             
 
             Vector3 playerPosition = GameLogic.Instance.player.GetTransform().position;
