@@ -38,7 +38,8 @@ public class UIDialogManager : MonoBehaviour {
     void Start () {
         // The default action is returning to the menu; ShowKickedOff switches it to the login
         // scene.
-        onClickButton = BackToMainMenu;
+        if (onClickButton == null)
+            onClickButton = BackToMainMenu;
     }
 
     public void DoButton()
