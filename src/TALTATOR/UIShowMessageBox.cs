@@ -62,6 +62,7 @@ namespace TALTATOR
                 {
                     m_fadeDisable = false;
                     m_gameObject.SetActive(false);
+                    contentText.color = m_originalColor;
                 }
             }
         }
@@ -85,6 +86,7 @@ namespace TALTATOR
         {
             contentText.text = message;
             m_bShowMessage = true;
+            m_fadeDisable = false;
             // Resetting the timer restarts the full 3 second display, even if a fade is already
             // under way.
             m_timer = 0;
@@ -105,6 +107,7 @@ namespace TALTATOR
             // text's current colour.
             m_originalColor = contentText.color;
             m_bShowMessage = true;
+            m_fadeDisable = false;
             m_timer = 0;
 
         }
@@ -116,6 +119,7 @@ namespace TALTATOR
             m_localControl.SetText(key);
             m_originalColor = contentText.color;
             m_bShowMessage = true;
+            m_fadeDisable = false;
             m_timer = 0;
         }
 
@@ -126,6 +130,7 @@ namespace TALTATOR
             m_localControl.SetText(key);
             m_originalColor = contentText.color;
             m_bShowMessage = true;
+            m_fadeDisable = false;
             m_timer = 0;
         }
 
