@@ -174,6 +174,11 @@ namespace TALTATOR
 
         public void OnPointerEnter(PointerEventData eventData)
         {
+            if (GameLogic.Instance.player.currentItemPointerId != eventData.pointerId)
+            {
+                return;
+            }
+            m_isPointerIn = true;
         }
 
         public void OnPointerExit(PointerEventData eventData)
