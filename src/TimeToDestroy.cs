@@ -12,15 +12,14 @@ public class TimeToDestroy : MonoBehaviour
 
     private bool m_bDoCallback = true;
 
-    private bool enable = true;
+    private bool enable = false;
 
     /// <summary>
-    /// The countdown stays off until Destroy is called, even though the field starts true.
+    /// The countdown stays off until Destroy is called.
     /// </summary>
     private void Start()
     {
         m_timer = 0;
-        enable = false;
     }
 
     /// <summary>
