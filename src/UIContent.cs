@@ -23,7 +23,10 @@ public class UIContent : MonoBehaviour
     public void InstantiateNum(int num)
     {
         // The template itself counts as the first item, so num 3 adds the template plus 2 clones.
-        prefabList.Add(obj);
+        if (!prefabList.Contains(obj))
+        {
+            prefabList.Add(obj);
+        }
         for (int i = 0; i < num - 1; i++)
         {
             GameObject go = Instantiate(obj, this.gameObject.transform) as GameObject;
@@ -32,18 +35,19 @@ public class UIContent : MonoBehaviour
     }
 
     /// <summary>
-    /// Also destroys the template and never clears the list, so a later InstantiateNum adds
-    /// destroyed entries.
+    /// Destroys the clones, keeps the template and clears the list, so a later InstantiateNum
+    /// starts afresh.
     /// </summary>
     public void DestoryObj()
     {
         foreach (GameObject go in prefabList)
         {
-            if (go != null)
+            if (go != null && go != obj)
             {
                 Destroy(go);
             }
         }
+        prefabList.Clear();
     }
 
     public int Count { get { return prefabList.Count; } }
