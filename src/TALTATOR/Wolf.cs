@@ -237,6 +237,7 @@ namespace TALTATOR
                                         if (bindObjTemp != null)
                                         {
                                             target = bindObjTemp.GetObject() as Character;
+                                            n_distance = t_distance;
                                         }
                                     }
                                 }
