@@ -60,6 +60,8 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(10, 0, 0), Logic.FlagBlueTranform.position);
 			Assert.Equal("0", Text("scoreRedText"));
 			Assert.Equal("we got the flag by MidageMan", Text("UI/MessageBox/Text"));
+			// The first message faded out long before; this one shows.
+			Assert.True(Run.Get<UnityEngine.UI.Text>("UI/MessageBox/Text").color.a > 0.5f);
 			Assert.Equal("09:45", Text("timeText"));
 			Assert.Empty(Engine.Exceptions);
 		}

@@ -15,11 +15,11 @@ namespace Game.Tests
 	public class LanTests
 	{
 		/// <summary>Picks a hero, a team and TestOccupy on the select screen, then enters as the LAN host.</summary>
-		static Run Lan(string team = "Red")
+		static Run Lan(string team = "Red", string scene = "TestOccupy")
 		{
 			var run = new Run("--scene", "TestSelectHero");
 			lock (Debug.log) Debug.log.Clear();
-			run.Do("click 2", "click " + team, "click TestOccupy", "click Enter", "wait 1");
+			run.Do("click 2", "click " + team, "click " + scene, "click Enter", "wait 1");
 			return run;
 		}
 
@@ -82,6 +82,12 @@ namespace Game.Tests
 			MoveTo(new Vector3(-3, 0, 0));
 			run.Do("frames 2");
 			Assert.Equal(0, Count("team1PlayerCount"));
+			// One who dies inside is no longer counted.
+			MoveTo(Run.Find("OccupyPoint").transform.position);
+			run.Do("frames 2");
+			Player.hp = 0;
+			run.Do("frames 2");
+			Assert.Equal(0, Count("team1PlayerCount"));
 			Assert.Empty(Engine.Exceptions);
 		}
 
@@ -130,6 +136,15 @@ namespace Game.Tests
 			string screen = run.Do("screen");
 			Assert.DoesNotContain("SyncGameData", screen);
 			Assert.DoesNotContain("Youngman(Clone)", screen);
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		[Fact]
+		public void J25_AFlagMatchsArrowsStayQuietOnceTheHostStopsAndThePlayerIsGone()
+		{
+			var run = Lan(scene: "TestFlag");
+			run.Do("key X", "wait 1");
+			Assert.Null(GameLogic.Instance.player);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}

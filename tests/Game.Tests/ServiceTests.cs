@@ -67,6 +67,8 @@ namespace Game.Tests
 			Assert.Equal("", login.GetString("error"));
 			Assert.Equal(32, login.GetString("tid").Length);
 			Assert.Equal("OnLogin {\"error\":\"login error\",\"tid\":\"\",\"validToken\":\"\"}", run.Do("account bind facebook"));
+			// The failed bind is over: another device's login gets its own tid, not this one's.
+			Assert.NotEqual(login.GetString("tid"), JSONObject.Parse(run.Do("account guest other-device")["OnLogin ".Length..]).GetString("tid"));
 			Assert.Equal("OnCheckTID True", run.Do("account check"));
 			Assert.Matches("^[0-9]+$", JSONObject.Parse(run.Do("account short")["OnShortTID ".Length..]).GetString("intId"));
 			Assert.Equal("OnCheckTID False", run.Do("account check wrong"));
