@@ -185,7 +185,7 @@ public class DataConf {
 		// the text inside the resource file is parsed. Every loader does this.
 		xmlDoc.XmlResolver = null;
 		xmlDoc.LoadXml(text);
-		XmlElement xmlRoot = (XmlElement)xmlDoc.DocumentElement;
+		XmlElement xmlRoot = xmlDoc.DocumentElement;
 
 		// heroes
 		m_heroesData = null;
@@ -389,7 +389,7 @@ public class DataConf {
 		XmlDocument xmlDoc = new XmlDocument();
 		xmlDoc.XmlResolver = null;
 		xmlDoc.LoadXml(text);
-		XmlElement xmlRoot = (XmlElement)xmlDoc.DocumentElement;
+		XmlElement xmlRoot = xmlDoc.DocumentElement;
 
 		// 主动技能
 		string cdTemp;
@@ -608,7 +608,7 @@ public class DataConf {
 		XmlDocument xmlDoc = new XmlDocument();
 		xmlDoc.XmlResolver = null;
 		xmlDoc.LoadXml(text);
-		XmlElement xmlRoot = (XmlElement)xmlDoc.DocumentElement;
+		XmlElement xmlRoot = xmlDoc.DocumentElement;
 
 		int lengthNum = xmlRoot.GetElementsByTagName("Avatar").Count;
 		m_avatars = new Conf_AvatarData[lengthNum];
@@ -664,7 +664,7 @@ public class DataConf {
 		XmlDocument xmlDoc = new XmlDocument();
 		xmlDoc.XmlResolver = null;
 		xmlDoc.LoadXml(text);
-		XmlElement xmlRoot = (XmlElement)xmlDoc.DocumentElement;
+		XmlElement xmlRoot = xmlDoc.DocumentElement;
 
 		m_animations = null;
 		m_animations = new Dictionary<string, Dictionary<string, Conf_AnimationData>>();
@@ -737,7 +737,7 @@ public class DataConf {
 		XmlDocument xmlDoc = new XmlDocument();
 		xmlDoc.XmlResolver = null;
 		xmlDoc.LoadXml(text);
-		XmlElement xmlRoot = (XmlElement)xmlDoc.DocumentElement;
+		XmlElement xmlRoot = xmlDoc.DocumentElement;
 
 		m_buffs = null;
 		m_buffs = new Dictionary<int, Conf_BuffBaseData>();
@@ -810,7 +810,7 @@ public class DataConf {
 		xmlDoc.XmlResolver = null;
 		xmlDoc.LoadXml(text);
 		
-		XmlElement nRoot = (XmlElement)xmlDoc.DocumentElement;
+		XmlElement nRoot = xmlDoc.DocumentElement;
 		// This creates a new list instead of clearing the old one. A list a caller got earlier
 		// from GetEffectsData keeps the old entries.
 		m_effectData = new List<EffectData> ();
@@ -868,7 +868,7 @@ public class DataConf {
 		xmlDoc.XmlResolver = null;
 		xmlDoc.LoadXml(text);
 		
-		XmlElement nRoot = (XmlElement)xmlDoc.DocumentElement;
+		XmlElement nRoot = xmlDoc.DocumentElement;
 		m_bulletData = new List<BulletData> ();
 		
 		foreach (XmlElement nb in nRoot.GetElementsByTagName("Bullet"))
@@ -950,7 +950,7 @@ public class DataConf {
 		string text = OMH2FileUtil.LoadResourcesFile("Configs/Weapons");
 		xmlDoc.LoadXml(text);
 		
-		XmlElement nRoot = (XmlElement)xmlDoc.DocumentElement;
+		XmlElement nRoot = xmlDoc.DocumentElement;
 		m_weaponsData = new List<WeaponData> ();
 		
 		int i = 0;
@@ -1035,7 +1035,7 @@ public class DataConf {
 		xmlDoc.XmlResolver = null;
 		string text = OMH2FileUtil.LoadResourcesFile("Configs/Items");
 		xmlDoc.LoadXml(text);
-		XmlElement nRoot = (XmlElement)xmlDoc.DocumentElement;
+		XmlElement nRoot = xmlDoc.DocumentElement;
 		m_itemsData = new List<ItemData> ();
 
 		foreach (XmlElement nb in nRoot.GetElementsByTagName("Item"))
@@ -1100,7 +1100,7 @@ public class DataConf {
 		string strTemp = string.Empty;
 		string[] args;
 
-		XmlElement nRoot = (XmlElement)xmlDoc.DocumentElement;
+		XmlElement nRoot = xmlDoc.DocumentElement;
 		m_dialogsData = new List<DialogData> ();
 		
 		foreach (XmlElement nb in nRoot.GetElementsByTagName("Dialog"))
@@ -1165,7 +1165,7 @@ public class DataConf {
 		string text = OMH2FileUtil.LoadResourcesFile("Configs/Emojis");
 		xmlDoc.LoadXml(text);
 		
-		XmlElement nRoot = (XmlElement)xmlDoc.DocumentElement;
+		XmlElement nRoot = xmlDoc.DocumentElement;
 		m_emojisData = new List<EmojiData> ();
 		
 		foreach (XmlElement nb in nRoot.GetElementsByTagName("Emoji"))
@@ -1184,7 +1184,7 @@ public class DataConf {
 		XmlDocument xmlDoc = new XmlDocument();
 		xmlDoc.XmlResolver = null;
 		xmlDoc.LoadXml(text);
-		XmlElement xmlRoot = (XmlElement)xmlDoc.DocumentElement;
+		XmlElement xmlRoot = xmlDoc.DocumentElement;
 
 
 		// squad

@@ -35,7 +35,7 @@ public class EffectSkeletonAnimation : EffectControl
             {
                 // The prefab must exist in Resources under Models/Effects with the configured
                 // name.
-                GameObject go = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("Models/Effects/" + effectGameObjectInfos[i].gameObjectName));
+                GameObject go = GameObject.Instantiate(Resources.Load<GameObject>("Models/Effects/" + effectGameObjectInfos[i].gameObjectName));
                 go.transform.SetParent(transform);
                 go.transform.localPosition = effectGameObjectInfos[i].localPosition;
                 go.transform.localRotation = Quaternion.Euler(effectGameObjectInfos[i].rotation);

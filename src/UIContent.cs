@@ -29,7 +29,7 @@ public class UIContent : MonoBehaviour
         }
         for (int i = 0; i < num - 1; i++)
         {
-            GameObject go = Instantiate(obj, this.gameObject.transform) as GameObject;
+            GameObject go = Instantiate(obj, this.gameObject.transform);
             prefabList.Add(go);
         }
     }

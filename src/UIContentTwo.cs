@@ -48,11 +48,11 @@ public class UIContentTwo : MonoBehaviour
                 // obj1.
                 if (i % 2 == 0)
                 {
-                    go = Instantiate(obj1, this.gameObject.transform) as GameObject;
+                    go = Instantiate(obj1, this.gameObject.transform);
                 }
                 else
                 {
-                    go = Instantiate(obj2, this.gameObject.transform) as GameObject;
+                    go = Instantiate(obj2, this.gameObject.transform);
                 }
                 go.SetActive(true);
                 prefabList.Add(go);

@@ -7,7 +7,7 @@ namespace TALTATOR {
     public class AIStateChase : AIState {
         Character m_character;
         public AIStateChase(Character character, string name) : base(character, name) {
-            m_character = character as Character;
+            m_character = character;
         }
         protected override void OnEnter() {
             // Only the local player's members reset animation and speed on entry.

@@ -7,7 +7,7 @@ namespace TALTATOR {
         Character m_character;
         bool m_bWaitingRes;
         public AIStateDeath(Character character, string name) : base(character, name) {
-            m_character = character as Character;
+            m_character = character;
         }
         protected override void OnEnter() {
             m_bWaitingRes = false;

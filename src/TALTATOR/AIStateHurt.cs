@@ -6,7 +6,7 @@ namespace TALTATOR {
     class AIStateHurt : AIState {
         Character m_character;
         public AIStateHurt(Character character, string name) : base(character, name) {
-            m_character = character as Character;
+            m_character = character;
         }
         protected override void OnEnter() {
             m_character.AnimationPlay("Under_fire", false, -1);

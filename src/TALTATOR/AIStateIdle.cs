@@ -3,7 +3,7 @@ namespace TALTATOR {
     class AIStateIdle : AIState {
         Character m_character;
         public AIStateIdle(Character character, string name):base(character, name) {
-            m_character = character as Character;
+            m_character = character;
         }
         public Vector3 direction {
             get;

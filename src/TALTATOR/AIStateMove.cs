@@ -6,7 +6,7 @@ namespace TALTATOR {
     class AIStateMove : AIState {
         Character m_character;
         public AIStateMove(Character character, string name) : base(character, name) {
-            m_character = character as Character;
+            m_character = character;
         }
         public Vector3 direction {
             get;

@@ -7,7 +7,7 @@ namespace TALTATOR {
     public class AIStateReturn : AIState {
         Character m_character;
         public AIStateReturn(Character character, string name) : base(character, name) {
-            m_character = character as Character;
+            m_character = character;
         }
         protected override void OnEnter() {
             // Speed is saved here and restored on exit. Exit also clears targets and ends

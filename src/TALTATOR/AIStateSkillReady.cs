@@ -8,7 +8,7 @@ namespace TALTATOR {
         Character m_character;
         bool m_bAnimLoop;
         public AIStateSkillReady(Character character, string name) : base(character, name) {
-            m_character = character as Character;
+            m_character = character;
         }
         protected override void OnEnter() {
             base.OnEnter();

@@ -10,7 +10,7 @@ namespace TALTATOR {
         float m_animInterruptTime;
         bool m_bAnimLoop;
         public AIStateSkillRelease(Character character, string name) : base(character, name) {
-            m_character = character as Character;
+            m_character = character;
         }
         protected override void OnEnter() {
             base.OnEnter();

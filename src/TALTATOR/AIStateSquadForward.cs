@@ -7,7 +7,7 @@ namespace TALTATOR {
     class AIStateSquadForward : AIState {
         Character m_character;
         public AIStateSquadForward(Character character, string name) : base(character, name) {
-            m_character = character as Character;
+            m_character = character;
         }
         protected override void OnEnter() {
             if (m_character.objectType == Defined.OBJECT_TYPE.OBJECT_TYPE_LOCAL_PLAYER) {

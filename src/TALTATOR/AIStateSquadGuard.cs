@@ -7,7 +7,7 @@ namespace TALTATOR {
     public class AIStateSquadGuard : AIState {
         Player m_character;
         public AIStateSquadGuard(Player character, string name) : base(character, name) {
-            m_character = character as Player;
+            m_character = character;
         }
         float m_timer;
         float m_animPlayTime;

@@ -6,7 +6,7 @@ namespace TALTATOR {
     public class AIStateSquadReturn : AIState {
         Player m_character;
         public AIStateSquadReturn(Player character, string name) : base(character, name) {
-            m_character = character as Player;
+            m_character = character;
         }
         protected override void OnEnter() {
             // Local members start from the original speed. The value saved below and restored on

@@ -87,7 +87,7 @@ namespace TALTATOR
             for (int i = 0; i < objectBuffer.Size; i++)
             {
                 OMH2HalfStaticObject halfStaticObject = new OMH2HalfStaticObject();
-                lastObj = GameObject.Instantiate(FileManager.loadBattleEffectFroemAB(effectData.fileName)) as GameObject;
+                lastObj = GameObject.Instantiate(FileManager.loadBattleEffectFroemAB(effectData.fileName));
                 halfStaticObject.Initialize(lastObj);
                 if (effectData.playTime != -1)
                 {

@@ -1312,7 +1312,7 @@ namespace TALTATOR
 					for(int i=0,buffSize = hitInfo.buffs.Count; i< buffSize; i++)
 					{
 						IBuffManager buffManager = GetBuffManager();
-						buffManager.AddBuff(hitInfo.buffs[i] as Buff);
+						buffManager.AddBuff(hitInfo.buffs[i]);
 					}
 				}
 				#endregion
@@ -1365,7 +1365,7 @@ namespace TALTATOR
 			for(int i=0; i< buffSize; i++)
 			{
 				IBuffManager buffManager = GetBuffManager();
-				buffManager.AddBuff(hitInfo.buffs[i] as Buff);
+				buffManager.AddBuff(hitInfo.buffs[i]);
 			}
 
 			result.target = this;

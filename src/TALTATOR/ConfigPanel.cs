@@ -42,15 +42,15 @@ public class ConfigPanel : MonoBehaviour {
 			this.gameObject.SetActive(false);
 			return;
 		}
-		sliderCameraY = (Slider)this.camareY.GetComponent<Slider>();
+		sliderCameraY = this.camareY.GetComponent<Slider>();
 		// Each slider maps 0..1 onto a range: Y times 50, angle times 90, FOV 0.03 plus 100 times
 		// the value; 0.25 gives a FOV of 25.03.
 		this.sliderCameraY.value = (float)(Defined.CAMERA_OFFSET_DIS / 50f);
 
-		this.sliderCameraZ = (Slider)this.camareZ.GetComponent<Slider>();
+		this.sliderCameraZ = this.camareZ.GetComponent<Slider>();
 		this.sliderCameraZ.value = 0.48f;
 
-		this.sliderCameraFOV = (Slider)this.camareFOV.GetComponent<Slider>();
+		this.sliderCameraFOV = this.camareFOV.GetComponent<Slider>();
 		this.sliderCameraFOV.value = 0.25f;
 
 		this.yText.text = "(" + this.sliderCameraY.value * 50 + ")";

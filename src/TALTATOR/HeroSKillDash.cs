@@ -69,7 +69,7 @@ namespace TALTATOR
             m_hsCollider.GetGameObject().SetActive(true);
             BoxCollider collider = m_hsCollider.GetCollider() as BoxCollider;
             // The box footprint is targetArea.y on both X and Z, and its height is kept.
-            collider.size = new Vector3(data.targetArea.y, (collider as BoxCollider).size.y, data.targetArea.y);
+            collider.size = new Vector3(data.targetArea.y, collider.size.y, data.targetArea.y);
 
 
             ret = true;

@@ -37,7 +37,7 @@ namespace TALTATOR
 			Character ch = m_manager.GetCharacter ();
             DataConf.Conf_SkillData sd = DataCenter.Conf().GetSkillData(m_manager.isUniqueSKill, type);
 
-            m_duration = (float)(sd.duration);
+            m_duration = sd.duration;
             if (m_hsCollider != null)
             {
                 m_hsCollider.interval = sd.interval;

@@ -254,13 +254,13 @@ namespace TALTATOR
                             HeroSkillHook tSkill = new HeroSkillHook(this, tID);
                             // The hook and chain are two separate instantiated objects handed to
                             // the skill, both starting hidden.
-                            GameObject hook = (GameObject)GameObject.Instantiate(Resources.Load("Skill/bm_skill_02_01") as GameObject);
+                            GameObject hook = GameObject.Instantiate(Resources.Load("Skill/bm_skill_02_01") as GameObject);
                             hook.transform.parent = BattleBufferManager.s_objectRoot.transform;
                             hook.SetActive(false);
 
                             tSkill.SetHook(hook);
 
-                            GameObject chain = (GameObject)GameObject.Instantiate(Resources.Load("Skill/bm_skill_02_02") as GameObject);
+                            GameObject chain = GameObject.Instantiate(Resources.Load("Skill/bm_skill_02_02") as GameObject);
                             chain.transform.parent = BattleBufferManager.s_objectRoot.transform;
                             chain.SetActive(false);
                             tSkill.SetChain(chain);

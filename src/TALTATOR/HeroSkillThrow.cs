@@ -82,14 +82,14 @@ public class HeroSkillThrow : HeroSkill
 
                 if (bullet.attribute.trajectoryType == Bullet.TRAJECTORY_TYPE.Bezier) { //斧子专属
 
-                    bullet.SetBullet ((OMH2ActiveObject)m_manager.GetCharacter (), m_manager.GetCharacter ().m_firePoint.position);
+                    bullet.SetBullet (m_manager.GetCharacter (), m_manager.GetCharacter ().m_firePoint.position);
                     // The curve height is a tenth of the range: range 10 gives 1.
                     bullet.EmitBezier3D (pos, range / 10.0f);
                 } else if (bullet.attribute.trajectoryType == Bullet.TRAJECTORY_TYPE.LINE || bullet.attribute.trajectoryType == Bullet.TRAJECTORY_TYPE.Tracking) {
 
                     // Starts 0.5 ahead and flies range + 0.5, so it stops exactly at range.
                     Vector3 firePosition = m_manager.GetCharacter().m_firePoint.position + m_manager.GetCharacter().FaceDirection.normalized * 0.5f;
-                    bullet.SetBullet ((OMH2ActiveObject)m_manager.GetCharacter (), firePosition);
+                    bullet.SetBullet (m_manager.GetCharacter (), firePosition);
                     bullet.Emit (range + 0.5f, m_manager.GetCharacter ().FaceDirection);
                 }
 
@@ -99,16 +99,16 @@ public class HeroSkillThrow : HeroSkill
 
             if (bullet.attribute.trajectoryType == Bullet.TRAJECTORY_TYPE.Bezier) { //斧子专属
 
-                bullet.SetBullet ((OMH2ActiveObject)m_manager.GetCharacter (), m_manager.GetCharacter ().m_firePoint.position);
+                bullet.SetBullet (m_manager.GetCharacter (), m_manager.GetCharacter ().m_firePoint.position);
                 bullet.EmitBezier3D (target);
             } else if (bullet.attribute.trajectoryType == Bullet.TRAJECTORY_TYPE.LINE) {
-                bullet.SetBullet ((OMH2ActiveObject)m_manager.GetCharacter (), m_manager.GetCharacter ().m_firePoint.position);
+                bullet.SetBullet (m_manager.GetCharacter (), m_manager.GetCharacter ().m_firePoint.position);
                 bullet.Emit (range + 0.5f, m_manager.GetCharacter ().FaceDirection);
             } else if (bullet.attribute.trajectoryType == Bullet.TRAJECTORY_TYPE.PARABOLA) {
-                bullet.SetBullet ((OMH2ActiveObject)m_manager.GetCharacter (), m_manager.GetCharacter ().m_firePoint.position);   //子弹的发射点为发射者的发射点
+                bullet.SetBullet (m_manager.GetCharacter (), m_manager.GetCharacter ().m_firePoint.position);   //子弹的发射点为发射者的发射点
                 bullet.EmitParabola (target);
             } else if (bullet.attribute.trajectoryType == Bullet.TRAJECTORY_TYPE.Tracking) {
-                bullet.SetBullet ((OMH2ActiveObject)m_manager.GetCharacter (), m_manager.GetCharacter ().m_firePoint.position);   //子弹的发射点为发射者的发射点
+                bullet.SetBullet (m_manager.GetCharacter (), m_manager.GetCharacter ().m_firePoint.position);   //子弹的发射点为发射者的发射点
                 bullet.EmitTracking (target);
             }
     

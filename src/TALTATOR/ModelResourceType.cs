@@ -7,6 +7,6 @@ namespace TALTATOR
     public enum ModelResourceType
     {
         Bullet_IcicleHit = -1,
-        Bullet_Bomb = (int)Defined.SURVIVAL_EFFECT_TYPE.chi_boom_kongtou,
+        Bullet_Bomb = Defined.SURVIVAL_EFFECT_TYPE.chi_boom_kongtou,
     }
 }

@@ -782,7 +782,7 @@ namespace TALTATOR
             for (int i = 0; i < objectBuffer.Size; i++)
             {
                 OMH2HalfStaticObject halfStaticObject = new OMH2HalfStaticObject();
-                lastObj = GameObject.Instantiate(FileManager.loadBattleEffectFroemAB(effectData.fileName)) as GameObject;
+                lastObj = GameObject.Instantiate(FileManager.loadBattleEffectFroemAB(effectData.fileName));
                 halfStaticObject.Initialize(lastObj);
                 // A timer is attached only when the config has a playTime. Particle effects then
                 // also get an EffectParticleControl if they lack one.

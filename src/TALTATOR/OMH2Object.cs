@@ -41,7 +41,7 @@ namespace TALTATOR
             id = idCounter++;
             this.name = name;
             m_gameObject = null;
-            m_wrapGameObject = GameObject.Instantiate(prefab) as GameObject;
+            m_wrapGameObject = GameObject.Instantiate(prefab);
             m_wrapGameObject.name = name + id;
             m_wrapTransform = m_wrapGameObject.transform;
             Transform t = m_wrapTransform.Find("model");

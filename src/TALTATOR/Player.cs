@@ -811,7 +811,7 @@ namespace TALTATOR
                         {
                             type = Defined.ItemType.BloodBag;
                             data = DataCenter.Conf().GetItemData((int)type);
-                            GameObject go = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("Items/" + data.fileName));
+                            GameObject go = GameObject.Instantiate(Resources.Load<GameObject>("Items/" + data.fileName));
                             item = new GameItem(-1);
                             go.name = item.name = data.name;
                             item.type = type;
@@ -840,7 +840,7 @@ namespace TALTATOR
                         {
                             type = Defined.ItemType.Telescope;
                             data = DataCenter.Conf().GetItemData((int)type);
-                            GameObject go = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("Items/" + data.fileName));
+                            GameObject go = GameObject.Instantiate(Resources.Load<GameObject>("Items/" + data.fileName));
                             item = new GameItem(-1);
                             go.name = item.name = data.name;
                             item.type = type;

@@ -53,7 +53,7 @@ namespace TALTATOR
             GameObject target = new GameObject("Lighning");
             for (int i = 0; i < length; i++)
             {
-                GameObject lightningObject = UnityEngine.Object.Instantiate(Resources.Load("SFX/H004_skill03_01") as GameObject) as GameObject;
+                GameObject lightningObject = UnityEngine.Object.Instantiate(Resources.Load("SFX/H004_skill03_01") as GameObject);
                 this.m_lightning[i] = lightningObject.AddComponent<Lightning>();
                 // Each segment gets a fixed life of 0.5, and a new skill can reuse it before that
                 // life ends.
@@ -148,7 +148,7 @@ namespace TALTATOR
                                 {
                                     break;
                                 }
-                                this.m_lightning[this.m_activeLightningIndex].GetTransform().position = startPoint + (direction.normalized * ((float) j));
+                                this.m_lightning[this.m_activeLightningIndex].GetTransform().position = startPoint + (direction.normalized * j);
                                 this.m_lightning[this.m_activeLightningIndex].GetTransform().forward = direction;
                                 this.m_activeLightningIndex++;
                             }

@@ -24,7 +24,7 @@ namespace TALTATOR
 	    {
 	        // The prefab is parented with identity local transform so it sits exactly on this
 	        // object at its own scale.
-	        m_propObj = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("Models/Props/Prop"));
+	        m_propObj = GameObject.Instantiate(Resources.Load<GameObject>("Models/Props/Prop"));
 	        m_propObj.transform.parent = transform;
 	        m_propObj.transform.localPosition = Vector3.zero;
 	        m_propObj.transform.localRotation = Quaternion.identity;

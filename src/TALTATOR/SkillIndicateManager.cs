@@ -45,27 +45,27 @@ namespace TALTATOR
 		private void Initialize()
 		{
 	        // Prefabs load from Resources/UI; a missing prefab makes Instantiate fail here.
-	        m_cover = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("UI/indicateCover"));
+	        m_cover = GameObject.Instantiate(Resources.Load<GameObject>("UI/indicateCover"));
 			m_cover.name = "indicateCover";
 			m_coverTranform = m_cover.transform;
 			m_cover.SetActive(false);
 
-	        m_cursor = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("UI/indicateCursor"));
+	        m_cursor = GameObject.Instantiate(Resources.Load<GameObject>("UI/indicateCursor"));
 			m_cursor.name = "indicateCursor";
 			m_cursorTransform = m_cursor.transform;
 			m_cursor.SetActive(false);
 
-	        m_direction = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("UI/indicateDirection"));
+	        m_direction = GameObject.Instantiate(Resources.Load<GameObject>("UI/indicateDirection"));
 			m_direction.name = "indicateDirection";
 			m_dirTransform = m_direction.transform;
 			m_direction.SetActive(false);
 
-	        m_sector = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("UI/indicateSector"));
+	        m_sector = GameObject.Instantiate(Resources.Load<GameObject>("UI/indicateSector"));
 			m_sector.name = "indicateSector";
 			m_sectorTransform = m_sector.transform;
 			m_sector.SetActive(false);
 
-	        m_sector90 = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("UI/indicateSector90"));
+	        m_sector90 = GameObject.Instantiate(Resources.Load<GameObject>("UI/indicateSector90"));
 			m_sector90.name = "indicateSector90";
 			m_sector90Transform = m_sector90.transform;
 			m_sector90.SetActive(false);

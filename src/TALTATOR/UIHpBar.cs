@@ -51,7 +51,7 @@ namespace TALTATOR
             Vector3 pos = GameLogic.Instance.GetCamera().WorldToScreenPoint(bindObject.hpBarPoint.position);
             m_transform.position = pos;
 
-            slider.value = (float)bindObject.hp / (float)bindObject.hpMax;
+            slider.value = bindObject.hp / (float)bindObject.hpMax;
         }
 
         /// <summary>

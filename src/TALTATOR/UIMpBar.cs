@@ -30,7 +30,7 @@ namespace TALTATOR
             }
             else
             {
-                slider.value = (float)bindPlayer.mp / (float)bindPlayer.mpMax;
+                slider.value = bindPlayer.mp / (float)bindPlayer.mpMax;
             }
             
         }

@@ -117,7 +117,7 @@ namespace TALTATOR {
             m_muzzleRange = weaponData.muzzleRange;
 
             // create model
-            m_gameObject = GameObject.Instantiate(FileManager.loadBattleItemFroemAB(m_sourceFileName), Vector3.zero, Quaternion.identity) as GameObject;
+            m_gameObject = GameObject.Instantiate(FileManager.loadBattleItemFroemAB(m_sourceFileName), Vector3.zero, Quaternion.identity);
             m_transform = m_gameObject.transform;
 
             m_model = this.m_transform.Find("model").gameObject;

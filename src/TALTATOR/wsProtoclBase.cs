@@ -29,7 +29,7 @@ namespace TALTATOR
             byte[] protocalContent = new byte[dataLength + 4 + 2 + uuids.Length + 2]; ;
 
             //4字节整型 数据长度
-            byte[] lengthBytes = BitConverter.GetBytes((int)dataLength);
+            byte[] lengthBytes = BitConverter.GetBytes(dataLength);
             lengthBytes.CopyTo(protocalContent, 0);
 
             //2字节short类型数据类型

@@ -510,7 +510,7 @@ namespace UnityEngine.Networking
         {
             if (playerPrefab == null) { Debug.LogError("The PlayerPrefab is empty on the NetworkManager. Please setup a PlayerPrefab object."); return; }
             if (conn.playerControllers.Any(p => p.playerControllerId == playerControllerId)) { Debug.LogError("There is already a player at that playerControllerId for this connections."); return; }
-            GameObject player = (GameObject)Instantiate(playerPrefab, Vector3.zero, Quaternion.identity);
+            GameObject player = Instantiate(playerPrefab, Vector3.zero, Quaternion.identity);
             NetworkServer.AddPlayerForConnection(conn, player, playerControllerId);
         }
 
