@@ -821,33 +821,34 @@ namespace TALTATOR
 		#region Layer
 		public int GetAllianLayerMask ()
 		{
-			// 256 is 1 << 8 and 512 is 1 << 9, so a character's allies are its own layer. Any
-			// other layer gets mask 0 and finds nothing.
-			if(Layer == 8)
+			// A character's allies are on its own layer. Any other layer gets mask 0 and finds
+			// nothing.
+			if(Layer == GameLayer.Player)
 			{
-				return 256;
+				return GameLayer.BitPlayer;
 			}
-			else if(Layer == 9)
+			else if(Layer == GameLayer.Enemy)
 			{
-				return 512;
+				return GameLayer.BitEnemy;
 			}
 			return 0;
 		}
 		
 		public int GetEnemyLayerMask ()
 		{
-			// In survival mode enemies are always on layer 8, whatever this character's layer is.
+			// In survival mode enemies are always on the player layer, whatever this character's
+			// layer is.
 			if(DataCenter.State().customConfig.gameMode == Defined.GameMode.Survival)
 			{
-				return 256;
+				return GameLayer.BitPlayer;
 			}
-			if(Layer == 8)
+			if(Layer == GameLayer.Player)
 			{
-				return 512;
+				return GameLayer.BitEnemy;
 			}
-			else if(Layer == 9)
+			else if(Layer == GameLayer.Enemy)
 			{
-				return 256;
+				return GameLayer.BitPlayer;
 			}
 			return 0;
 		}
@@ -1110,7 +1111,7 @@ namespace TALTATOR
 			get
 			{
 				// The ground probe casts 0.7 down on bit 16 only.
-				return Physics.Raycast(m_leftGoundPoint.position, Vector3.down, 0.7f, 65536);
+				return Physics.Raycast(m_leftGoundPoint.position, Vector3.down, 0.7f, GameLayer.BitScene);
 			}
 		}
 		
@@ -1118,7 +1119,7 @@ namespace TALTATOR
 		{
 			get
 			{
-				return Physics.Raycast(m_rightGoundPoint.position, Vector3.down,0.7f, 65536);
+				return Physics.Raycast(m_rightGoundPoint.position, Vector3.down,0.7f, GameLayer.BitScene);
 			}
 		}
 		
@@ -1126,7 +1127,7 @@ namespace TALTATOR
 		{
 			get
 			{
-				return Physics.Raycast(m_upGoundPoint.position, Vector3.down, 0.7f, 65536);
+				return Physics.Raycast(m_upGoundPoint.position, Vector3.down, 0.7f, GameLayer.BitScene);
 			}
 		}
 		
@@ -1134,7 +1135,7 @@ namespace TALTATOR
 		{
 			get
 			{
-				return Physics.Raycast(m_downGoundPoint.position, Vector3.down, 0.7f, 65536);
+				return Physics.Raycast(m_downGoundPoint.position, Vector3.down, 0.7f, GameLayer.BitScene);
 			}
 		}
 		#endregion
@@ -2489,8 +2490,8 @@ namespace TALTATOR
 		
 		private bool IsBlocked(Vector3 positionA,Vector3 positionB)
 		{
-			// 65536 is bit 16, the same mask as the ground rays.
-			int mask = 65536;
+			// The scene layer, the same mask as the ground rays.
+			int mask = GameLayer.BitScene;
 			// The ray runs at A's height toward B's x and z. When B is at or below 0.1, the ray is
 			// raised 0.2 so it does not graze the ground.
 			Vector3 direction  = new Vector3(positionB.x,positionA.y,positionB.z) - positionA;
@@ -2510,8 +2511,7 @@ namespace TALTATOR
 
 		public bool IsMoveBlocked(Vector3 positionA,Vector3 positionB)
 		{
-			// 8454144 is bits 16 and 23 (65536 + 8388608).
-			int mask = 8454144;
+			int mask = GameLayer.BitScene | GameLayer.BitWall;
 			Vector3 direction  = positionB - positionA ;
 			Vector3 offset = Vector3.zero;
 			if(positionA.y <= 0.1f )

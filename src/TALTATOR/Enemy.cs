@@ -51,7 +51,7 @@ namespace TALTATOR
             base.Initialize(prefab, name);
 
             //设置层
-            Layer = 9;
+            Layer = GameLayer.Enemy;
 
             //添加状态机
             AIStateMove ai_move = new AIStateMove(this, "Move");

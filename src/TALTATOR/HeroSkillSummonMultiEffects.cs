@@ -114,9 +114,8 @@ public class HeroSkillSummonMultiEffects : HeroSkill{
                 Vector3 dir = (character.skillPosition - character.GetTransform().position).normalized;
 
                 
-                // The angle of the aim in the XZ plane, in degrees (57.29578 per radian), over
-                // all four quadrants.
-                float a = Mathf.Atan2 (dir.z, dir.x) * 57.29578f;
+                // The angle of the aim in the XZ plane, in degrees, over all four quadrants.
+                float a = Mathf.Atan2 (dir.z, dir.x) * Mathf.Rad2Deg;
                 // The rotation is reset before Rotate so that the turn does not add up across
                 // reuses.
                 objEffect.transform.rotation = Quaternion.Euler (0, 0, 0);

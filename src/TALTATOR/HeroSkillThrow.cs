@@ -60,12 +60,12 @@ public class HeroSkillThrow : HeroSkill
 
             if (bullet.isHeal)
             {
-                // Heal bullets go to the collision layer matching the caster's side: layer 9 uses
-                // 22, any other uses 21.
-                if (m_manager.GetCharacter().Layer == 9) {
-                    bullet.GetGameObject ().layer = 22; //设置子弹组
+                // Heal bullets go to the collision layer matching the caster's side: the enemy
+                // layer uses the enemies' heal layer, any other the players'.
+                if (m_manager.GetCharacter().Layer == GameLayer.Enemy) {
+                    bullet.GetGameObject ().layer = GameLayer.HealColliderEnemy; //设置子弹组
                 } else {
-                    bullet.GetGameObject ().layer = 21; //设置子弹组
+                    bullet.GetGameObject ().layer = GameLayer.HealColliderPlayer; //设置子弹组
                 }
             }
 

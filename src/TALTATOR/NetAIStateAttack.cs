@@ -72,9 +72,9 @@ namespace TALTATOR
                     // 则不能释放(因为疾跑状态下也会自动播放攻击动画可能暗中tempTarget为空则无法进入攻击状态)
                     //case1. 不允许的状态
                     bool canPlayAttack = true;
-                    // The layer number picks the opposing side's mask: 512 is bit 9 and 256 is bit
-                    // 8, so layer 8 checks bit 9 and any other layer checks bit 8.
-                    int collideMask = m_character.Layer == 8 ? 512 : 256;
+                    // The layer picks the opposing side's mask: the player layer checks the enemy
+                    // layer and any other layer checks the player layer.
+                    int collideMask = m_character.Layer == GameLayer.Player ? GameLayer.BitEnemy : GameLayer.BitPlayer;
                     Collider[] colliders = Physics.OverlapSphere(m_character.GetTransform().position, m_character.lockTargetRange, collideMask);
                     if (colliders.Length > 0)
                     {

@@ -196,7 +196,7 @@ namespace TALTATOR
                 if (m_character.aiControl)
                 {
                     //锁定对象近战范围的更加细化判断,但是首先我们需要判断近战的距离是否足够大,如果足够相近我们没必要进行这样的判断
-                    int collideMask = m_character.Layer == 8 ? 512 : 256;
+                    int collideMask = m_character.Layer == GameLayer.Player ? GameLayer.BitEnemy : GameLayer.BitPlayer;
                     Collider[] colliders = Physics.OverlapSphere(m_character.GetTransform().position, m_character.lockTargetRange, collideMask);
                     if (colliders.Length > 0)
                     {

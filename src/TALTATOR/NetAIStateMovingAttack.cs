@@ -70,7 +70,7 @@ namespace TALTATOR
                 {
                     bool playAttack = true;
                     // 行走中射击, 不是被锁定的对象则播放射击动画
-                    int layer = m_character.Layer == 8 ? 512 : 256;
+                    int layer = m_character.Layer == GameLayer.Player ? GameLayer.BitEnemy : GameLayer.BitPlayer;
                     Collider[] hitColliders = Physics.OverlapSphere(m_character.GetTransform().position, m_character.lockTargetRange, layer);
                     // Only the first collider is examined. If it belongs to a live object, the
                     // opening shot is skipped because the lock-on logic in OnUpdate will take

@@ -71,8 +71,7 @@ namespace TALTATOR
             // gives a scale of about 1.
             BattleBufferManager.Instance.PlayEffectFromBuffer(8, GetTransform().position, Vector3.forward, new Vector3(0.33f, 0.33f, 0.33f) * damageRange, 0, null, true);
 
-            // Layer mask 256 selects only layer 8.
-            Collider[] cols = Physics.OverlapSphere(GetTransform().position, damageRange, 256);
+            Collider[] cols = Physics.OverlapSphere(GetTransform().position, damageRange, GameLayer.BitPlayer);
             int length = cols.Length;
             if (length > 0)
             {

@@ -71,7 +71,7 @@ public partial class RendererRange : MonoBehaviour {
                 RaycastHit hit;
                 // With terrain on, each point is recast from the camera onto layer 16 so the
                 // outline sits on the ground as seen.
-                Physics.Raycast(new Ray(camera.transform.position, point - camera.transform.position), out hit, 1000, 1 << 16);
+                Physics.Raycast(new Ray(camera.transform.position, point - camera.transform.position), out hit, 1000, GameLayer.BitScene);
                 if (null != hit.collider)
                 {
                     point = hit.point;
@@ -101,7 +101,7 @@ public partial class RendererRange : MonoBehaviour {
             if (this.m_bTerrainOn)
             {
                 RaycastHit hit;
-                Physics.Raycast(new Ray(camera.transform.position, point - camera.transform.position), out hit, 1000, 1 << 16);
+                Physics.Raycast(new Ray(camera.transform.position, point - camera.transform.position), out hit, 1000, GameLayer.BitScene);
                 if (null != hit.collider)
                 {
                     point = hit.point;
@@ -119,7 +119,7 @@ public partial class RendererRange : MonoBehaviour {
             if (this.m_bTerrainOn)
             {
                 RaycastHit hit;
-                Physics.Raycast(new Ray(camera.transform.position, point - camera.transform.position), out hit, 1000, 1 << 16);
+                Physics.Raycast(new Ray(camera.transform.position, point - camera.transform.position), out hit, 1000, GameLayer.BitScene);
                 if (null != hit.collider)
                 {
                     point = hit.point;
@@ -140,7 +140,7 @@ public partial class RendererRange : MonoBehaviour {
             if (this.m_bTerrainOn)
             {
                 RaycastHit hit;
-                Physics.Raycast(new Ray(camera.transform.position, pointCenter - camera.transform.position), out hit, 1000, 1 << 16);
+                Physics.Raycast(new Ray(camera.transform.position, pointCenter - camera.transform.position), out hit, 1000, GameLayer.BitScene);
                 if (null != hit.collider)
                 {
                     pointCenter = hit.point;

@@ -34,7 +34,7 @@ namespace TALTATOR
 
             // Casts 20 units against layer 14 only; the hit collider's parent is taken to be the
             // enemy root.
-            RaycastHit[] hits = Physics.RaycastAll(inputRay, 20.0f, 1 << 14);
+            RaycastHit[] hits = Physics.RaycastAll(inputRay, 20.0f, GameLayer.BitEnemyInputCollider);
 
             if (hits.Length >= 1)
             {

@@ -297,15 +297,15 @@ namespace TALTATOR {
                         }
                     }
 
-                    // Layer 13 is used for colliding bullets and 12 for instant-hit ones;
-                    // layer-based collision filtering depends on these two numbers.
+                    // Colliding bullets go on the real-collide layer and instant-hit ones on the
+                    // dummy layer; layer-based collision filtering depends on these two.
                     if (isIsRealBulletCollide)
                     {
-                        bullet.GetGameObject().layer = 13;
+                        bullet.GetGameObject().layer = GameLayer.BulletCollideReal;
                     }
                     else
                     {
-                        bullet.GetGameObject().layer = 12;
+                        bullet.GetGameObject().layer = GameLayer.BulletCollideDummy;
                     }
 
                     // Pooled bullets start inactive under the shared bullet root until Fire takes

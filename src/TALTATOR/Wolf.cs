@@ -30,7 +30,7 @@ namespace TALTATOR
         {
             base.Initialize(prefab, name);
             // Layer 17 is fixed for wolves whatever the master's layer.
-            Layer = 17;           
+            Layer = GameLayer.Pet;           
             //FSM
 
             AIState idle = new AIState(this, "Idle");
