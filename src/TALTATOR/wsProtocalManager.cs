@@ -247,8 +247,8 @@ namespace TALTATOR
         }
 
         /// <summary>
-        /// May be called from the socket thread; it only stores the payload so that handlers run
-        /// later in Update.
+        /// Called on the main thread by WebSocketInstance's Update; it only stores the payload so
+        /// that handlers run later in this Update.
         /// </summary>
         public void DoRespone(Command.Type cmd, byte[] data)
         {
