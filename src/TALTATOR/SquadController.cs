@@ -435,12 +435,8 @@ namespace TALTATOR
                 if (m_teamPoint[key] != null && m_teamPoint[key].Length > 0)
                 {
                     List<int> siteIndex = new List<int>();
-                    for (int i = 0; i < siteCount; i++)
-                    {
-                        siteIndex.Add(i);
-                    }
-                    // Sites are drawn without replacement; once all 12 are used the list is
-                    // refilled, so groups larger than 12 members reuse sites.
+                    // Sites are drawn without replacement; the list is filled whenever it is
+                    // empty, so groups larger than 12 members reuse sites.
                     for (int i = 0; i < m_teamPoint[key].Length; i++)
                     {
                         if (siteIndex.Count == 0)

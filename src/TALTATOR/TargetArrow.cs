@@ -27,29 +27,19 @@ namespace TALTATOR
 
         void Update()
         {
-            if (isActive)
-            {
-                // Hides the arrow by setting alpha to zero rather than deactivating it, so Update
-                // keeps running and can show it again.
-                if (target == null || target.Alive() == false || GameLogic.Instance.player == null)
-                {
-                    m_visable = false;
-                    m_image.color = new Color(m_image.color.r, m_image.color.g, m_image.color.b, 0.0f);
-                    return;
-                }
-            
-                // Flag arrows have isActive false and a targetTransform set by the manager, so
-                // they skip the target checks above.
-                if (targetTransform == null)
-                {
-                    targetTransform = target.GetTransform();
-                }
-            }
-            else if (GameLogic.Instance.player == null)
+            // Hides the arrow by setting alpha to zero rather than deactivating it, so Update
+            // keeps running and can show it again. Flag arrows have isActive false and a
+            // targetTransform set by the manager, so they skip the target checks.
+            if (GameLogic.Instance.player == null || isActive && (target == null || target.Alive() == false))
             {
                 m_visable = false;
                 m_image.color = new Color(m_image.color.r, m_image.color.g, m_image.color.b, 0.0f);
                 return;
+            }
+
+            if (isActive && targetTransform == null)
+            {
+                targetTransform = target.GetTransform();
             }
             
 
