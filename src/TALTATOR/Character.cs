@@ -1110,7 +1110,7 @@ namespace TALTATOR
 		{
 			get
 			{
-				// The ground probe casts 0.7 down on bit 16 only.
+				// The ground probe casts 0.7 down on the scene layer only.
 				return Physics.Raycast(m_leftGoundPoint.position, Vector3.down, 0.7f, GameLayer.BitScene);
 			}
 		}

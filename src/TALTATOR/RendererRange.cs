@@ -69,8 +69,8 @@ public partial class RendererRange : MonoBehaviour {
             if (this.m_bTerrainOn)
             {
                 RaycastHit hit;
-                // With terrain on, each point is recast from the camera onto layer 16 so the
-                // outline sits on the ground as seen.
+                // With terrain on, each point is recast from the camera onto the scene layer so
+                // the outline sits on the ground as seen.
                 Physics.Raycast(new Ray(camera.transform.position, point - camera.transform.position), out hit, 1000, GameLayer.BitScene);
                 if (null != hit.collider)
                 {

@@ -32,8 +32,8 @@ namespace TALTATOR
             Enemy enemy = null;
             Ray inputRay = GameBattle.Instance.GetCamera().ScreenPointToRay(inputPosition);
 
-            // Casts 20 units against layer 14 only; the hit collider's parent is taken to be the
-            // enemy root.
+            // Casts 20 units against the enemy input layer only; the hit collider's parent is taken
+            // to be the enemy root.
             RaycastHit[] hits = Physics.RaycastAll(inputRay, 20.0f, GameLayer.BitEnemyInputCollider);
 
             if (hits.Length >= 1)

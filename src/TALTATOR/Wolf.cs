@@ -29,7 +29,7 @@ namespace TALTATOR
         public override void Initialize(GameObject prefab, string name)
         {
             base.Initialize(prefab, name);
-            // Layer 17 is fixed for wolves whatever the master's layer.
+            // The pet layer is fixed for wolves whatever the master's layer.
             Layer = GameLayer.Pet;           
             //FSM
 
