@@ -86,34 +86,31 @@ namespace TALTATOR
                         {
                             target.hatredTarget = hitInfo.source;
                         }
-                        else
+                        // repel
+                        bool isBoss = false;
+                        if (target.objectType == Defined.OBJECT_TYPE.OBJECT_TYPE_ENEMY)
                         {
-                            // repel
-                            bool isBoss = false;
-                            if (target.objectType == Defined.OBJECT_TYPE.OBJECT_TYPE_ENEMY)
-                            {
-                                Enemy enemy = (Enemy)target;
-                                isBoss = enemy.isBoss;
-                            }
+                            Enemy enemy = (Enemy)target;
+                            isBoss = enemy.isBoss;
+                        }
 
-                            // Bosses are never knocked back. Repel pushes directly away from the
-                            // hit source over 0.2 seconds.
-                            if (hitInfo.repelDistance > 0 && !isBoss)
-                            {
-                                AIStateRepel repelAI = target.GetAIState("Repel") as AIStateRepel;
-                                Vector3 repelDirection = target.GetTransform().position - hitInfo.source.GetTransform().position;
-                                repelAI.SetRepel(hitInfo.repelDistance, 0.2f, repelDirection);
-                                target.SwitchFSM(repelAI);
-                            }
+                        // Bosses are never knocked back. Repel pushes directly away from the
+                        // hit source over 0.2 seconds.
+                        if (hitInfo.repelDistance > 0 && !isBoss)
+                        {
+                            AIStateRepel repelAI = target.GetAIState("Repel") as AIStateRepel;
+                            Vector3 repelDirection = target.GetTransform().position - hitInfo.source.GetTransform().position;
+                            repelAI.SetRepel(hitInfo.repelDistance, 0.2f, repelDirection);
+                            target.SwitchFSM(repelAI);
+                        }
 
-                            // add buff
-                            if (hitInfo.buffs != null)
+                        // add buff
+                        if (hitInfo.buffs != null)
+                        {
+                            for (int j = 0, jmax = hitInfo.buffs.Count; j < jmax; j++)
                             {
-                                for (int j = 0, jmax = hitInfo.buffs.Count; j < jmax; j++)
-                                {
-                                    IBuffManager buffManager = target.GetBuffManager();
-                                    buffManager.AddBuff(hitInfo.buffs[j]);
-                                }
+                                IBuffManager buffManager = target.GetBuffManager();
+                                buffManager.AddBuff(hitInfo.buffs[j]);
                             }
                         }
                     }

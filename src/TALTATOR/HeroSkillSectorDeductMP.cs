@@ -99,43 +99,41 @@ public class HeroSkillSectorDeductMP : HeroSkill
                         }
                     }
 
-                    // An enemy with no hatred target takes the source as its target and then skips
-                    // repel and buffs for this hit; the repel and buff branch runs only when a
-                    // target already exists.
+                    // An enemy with no hatred target takes the source as its target; repel and buffs
+                    // apply either way.
                     if (enemy.hatredTarget == null && hitInfo.source != null) {
                         enemy.hatredTarget = hitInfo.source;
-                    } else {
-                        bool canFly = false;
-                        // Bosses count as able to fly and are never repelled.
-                        if (enemy.objectType == OBJECT_TYPE.OBJECT_TYPE_ENEMY) {
-                            Enemy e = enemy as Enemy;
-                            canFly = e.isBoss;
-                        }
+                    }
+                    bool canFly = false;
+                    // Bosses count as able to fly and are never repelled.
+                    if (enemy.objectType == OBJECT_TYPE.OBJECT_TYPE_ENEMY) {
+                        Enemy e = enemy as Enemy;
+                        canFly = e.isBoss;
+                    }
 
-                        if (hitInfo.repelDistance > 0.0f && !canFly) {
-                            AIStateRepel repel = enemy.GetAIState("Repel") as AIStateRepel;
-                            // Repel pushes the enemy away from the source over 0.2 seconds, so a
-                            // non-null source is needed here.
-                            Vector3 dir = enemy.GetTransform().position - hitInfo.source.GetTransform().position;
-                            repel.SetRepel(hitInfo.repelDistance, 0.2f, dir);
-                            enemy.SwitchFSM(repel);
+                    if (hitInfo.repelDistance > 0.0f && !canFly) {
+                        AIStateRepel repel = enemy.GetAIState("Repel") as AIStateRepel;
+                        // Repel pushes the enemy away from the source over 0.2 seconds, so a
+                        // non-null source is needed here.
+                        Vector3 dir = enemy.GetTransform().position - hitInfo.source.GetTransform().position;
+                        repel.SetRepel(hitInfo.repelDistance, 0.2f, dir);
+                        enemy.SwitchFSM(repel);
+                    } else {
+                        bool bPlayHitAudio = false;
+                        if (enemy.objectType == OBJECT_TYPE.OBJECT_TYPE_HERO) {
+                            if (hitInfo.isBash) {
+                                bPlayHitAudio = true;
+                            }
                         } else {
-                            bool bPlayHitAudio = false;
-                            if (enemy.objectType == OBJECT_TYPE.OBJECT_TYPE_HERO) {
-                                if (hitInfo.isBash) {
-                                    bPlayHitAudio = true;
-                                }
-                            } else {
-                                if (!enemy.inAttackState || hitInfo.isBash) {
-                                    bPlayHitAudio = true;
-                                }
+                            if (!enemy.inAttackState || hitInfo.isBash) {
+                                bPlayHitAudio = true;
                             }
                         }
-                        if (hitInfo.buffs != null) {
-                            for (int j = 0; j < hitInfo.buffs.Count; j++) {
-                                IBuffManager bfm = enemy.GetBuffManager();
-                                bfm.AddBuff(hitInfo.buffs[j]);
-                            }
+                    }
+                    if (hitInfo.buffs != null) {
+                        for (int j = 0; j < hitInfo.buffs.Count; j++) {
+                            IBuffManager bfm = enemy.GetBuffManager();
+                            bfm.AddBuff(hitInfo.buffs[j]);
                         }
                     }
                 }
