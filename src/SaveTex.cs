@@ -81,6 +81,7 @@ public class SaveTex : MonoBehaviour {
 
             Debug.Log("Saved");
             datas.Clear();
+            byteLength = 0;
             _bSave = false;
         }
     }

@@ -108,6 +108,10 @@ namespace Game.Tests
 			Assert.Equal(new byte[] { 137, 80, 78, 71 }, bytes[..4]);
 			Assert.Equal(bytes[..(bytes.Length / 2)], bytes[(bytes.Length / 2)..]);
 			File.Delete(file);
+			// The next batch holds only its own capture.
+			run.Do("key F10", "key F11");
+			Assert.Equal(bytes[..(bytes.Length / 2)], File.ReadAllBytes("x:\\TestMovie\\xxx1.png"));
+			File.Delete("x:\\TestMovie\\xxx1.png");
 		}
 
 		[Fact]
