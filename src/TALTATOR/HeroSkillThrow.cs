@@ -48,11 +48,9 @@ public class HeroSkillThrow : HeroSkill
         if (null == m_bulletBuffer)
             return true;
 
-        // A bullet is taken from the pool on every update, even ones where no hit fires.
-        Bullet bullet = m_bulletBuffer.GetObject() as Bullet;
-
         if (m_manager.GetCharacter().skillHit)
         {
+            Bullet bullet = m_bulletBuffer.GetObject() as Bullet;
             DataConf.Conf_SkillData skillData = DataCenter.Conf ().GetSkillData (m_manager.isUniqueSKill, type);
             m_manager.GetCharacter().skillHit = false;
 
