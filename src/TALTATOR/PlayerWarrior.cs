@@ -21,6 +21,7 @@ namespace TALTATOR
         {
             base.Initialize(prefab);
             AIState state = base.GetAIState("SkillRelease");
+            state.SetCustomFunc(new AIState.CustomFunc(this.OnSkillRelease));
             // Find throws if the prefab lacks a "skillWhirlwind" child, because .gameObject is
             // read on the result.
             this.m_skillWhirwind = base.GetTransform().Find("skillWhirlwind").gameObject;
